@@ -1,0 +1,168 @@
+using UnityEngine;
+using System.Collections;
+using System.Collections.Generic;
+
+public class Pistol : MonoBehaviour, IWeapon
+{
+	public Transform MuzzleTransform;
+	public ParticleEmitter TracerParticles;
+	public ParticleEmitter CasingParticles;
+	public Transform[] HitParticles;
+	public Transform MuzzleFlash;
+	public Light MuzzleLight;
+	public LayerMask LayersChecked;
+	public AudioClip ShootSound;
+	public AudioClip ReloadSound;
+	public float MinMuzzleLightIntensity = 5.0f;
+	public float MaxMuzzleLightIntensity = 8.0f;
+	public float TracerSpeed = 100.0f;
+	private float _lastFrameShot = -1;
+	
+	private AudioSource _audio;
+	private EnemyManager _enemyManager;
+	private Queue<IDamageable<int>> _hitDamageables;
+	private Vector3 _spread;
+	private float _nextShotTimer = 0f;
+	private WeaponData _dataScript;
+	
+	void Awake ()
+	{
+		_dataScript = GetComponent<WeaponData>();
+		_enemyManager = FindObjectOfType(typeof(EnemyManager)) as EnemyManager;
+		_audio = audio;
+		_hitDamageables = new Queue<IDamageable<int>>();
+	}
+	
+	void Start()
+	{
+		TracerParticles.emit = false;
+		MuzzleFlash.renderer.enabled = false;
+		MuzzleLight.intensity = 0f;
+		_nextShotTimer = 0f;
+		_lastFrameShot = 0f;
+		
+		if(PlayerPrefs.HasKey(_dataScript.transform.name+"AmmoCurrent"))
+		{
+			_dataScript.CurrentRound = PlayerPrefs.GetInt(_dataScript.transform.name+"AmmoCurrent");
+		}
+	}
+	
+	// Update is called once per frame
+	void Update ()
+	{
+		if(PlayerManager.state != PlayerStates.Weapon) return;
+		
+		if(!FireButton.Instance.MessageActive)
+		{
+			_nextShotTimer = 0;
+		}
+	}
+	
+	void LateUpdate()
+	{
+		if (_lastFrameShot == Time.frameCount)
+		{
+			MuzzleFlash.renderer.enabled = true;
+			MuzzleLight.intensity = Random.Range (MinMuzzleLightIntensity, MaxMuzzleLightIntensity);
+
+			if (_audio)
+			{
+				_audio.clip = ShootSound;
+				_audio.Play();
+				_audio.loop = true;
+			}
+		}
+		else
+		{
+			MuzzleFlash.renderer.enabled = false;
+			MuzzleLight.intensity = 0f;
+			if(_audio)
+			{
+				_audio.loop = false;
+			}
+		}
+	}
+	
+	#region IWeapon implementation
+	public void FireWeapon ()
+	{
+		transform.position = _dataScript.WeaponMesh.position;
+		
+		if(_nextShotTimer <= 0)
+		{
+			if(_dataScript.RoundsMax != -1 && _dataScript.RoundsTotal <= 0)
+			{
+				_dataScript.RoundsTotal = 0;
+				_dataScript.SwitchEmptyWeapon();
+				return;
+			}
+
+			_spread = new Vector3(Random.Range(-_dataScript.HSpread, _dataScript.HSpread), Random.Range(-_dataScript.VSpread, _dataScript.VSpread), 0f);
+			FireSingleShot();
+
+			_nextShotTimer = _dataScript.RateOfFire;
+		}
+		_nextShotTimer -= Time.deltaTime;
+	}
+	
+	void FireSingleShot ()
+	{
+		Ray ray = new Ray(MuzzleTransform.position, MuzzleTransform.forward + MuzzleTransform.TransformDirection(_spread));
+		RaycastHit hit;
+		if(Physics.Raycast(ray, out hit, 200, LayersChecked))
+		{
+			Quaternion rot = Quaternion.FromToRotation(Vector3.up, hit.normal);
+			TracerParticles.Emit(TracerParticles.transform.position + MuzzleTransform.forward * 3, (MuzzleTransform.forward + MuzzleTransform.TransformDirection(_spread)) * TracerSpeed, TracerParticles.minSize, _dataScript.Distance/TracerParticles.localVelocity.z, Color.white);
+			CasingParticles.Emit(1);
+			if(Vector3.Distance(ray.origin, hit.point) <= _dataScript.Distance)
+			{
+				foreach(IDamageable<int> damagable in _enemyManager.damagableListInt)
+				{
+					if(hit.collider == damagable.GetCollider())
+					{
+						_hitDamageables.Enqueue(damagable);
+						break;
+					}
+				}
+				
+				if(_hitDamageables.Count > 0)
+				{
+					IDamageable<int> hitDamageable = _hitDamageables.Dequeue();
+					hitDamageable.AdjustHealth(-_dataScript.Damage - (int)(Random.value * _dataScript.RandomDamageModifier));
+					hitDamageable.SetHitPosition(hit.point);
+				}
+				else
+				{
+					foreach(Transform particle in HitParticles)
+					{
+						if(particle != null)
+						{
+							particle.position = hit.point;
+							particle.rotation = rot;
+							particle.particleSystem.Play();
+						}
+					}
+				}
+			}
+		}
+		_lastFrameShot = Time.frameCount;
+		if(_dataScript.RoundsMax != -1)
+		{
+			_dataScript.RoundsTotal--;
+			AmmoDisplay.Instance.ammoLabel.text = _dataScript.RoundsTotal.ToString();
+		}
+	}
+	#endregion
+	
+	void OnEnable()
+	{
+		if(AmmoDisplay.Instance != null)
+		{
+		}
+	}
+	
+	void OnDisable()
+	{
+		StopAllCoroutines();
+	}
+}

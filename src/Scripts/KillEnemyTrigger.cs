@@ -1,0 +1,10 @@
+using UnityEngine; 
+ 
+public class KillEnemyTrigger : MonoBehaviour { 
+ 
+  void OnTriggerEnter (Collider other) { 
+    if (other.tag == "Enemy") { 
+      other.SendMessage("AdjustCurrentHealth", -500, SendMessageOptions.DontRequireReceiver); 
+    }     
+  } 
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class SaveGame : MonoBehaviour
+{
+	void Start ()
+	{
+		SaveGame_Helper.LoadScore();
+	}
+}
