@@ -39,7 +39,7 @@ public class DoorGeneratorTrigger : MonoBehaviour {
   } 
    
   void OnTriggerStay (Collider other) { 
-    if (PlayerManager.state != PlayerManager.PlayerState.Idle) return;
+    if (PlayerManager.state != PlayerManager.PlayerState.Play) return;
 
     if (other == player.collider) { 
       RaycastHit hit; 

@@ -14,7 +14,7 @@ public class EnemyFootstepController : MonoBehaviour {
 	
     void Update () {
 
-        if(PlayerManager.state != PlayerManager.PlayerState.Running)
+        if(PlayerManager.state != PlayerManager.PlayerState.Play)
         {
             return;
         }

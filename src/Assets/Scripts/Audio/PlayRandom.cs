@@ -12,7 +12,7 @@ public class PlayRandom : MonoBehaviour {
             return;
         }
 
-		if(PlayerManager.state != PlayerManager.PlayerState.Running && PlayerManager.state != PlayerManager.PlayerState.Cutscene)
+		if(PlayerManager.state != PlayerManager.PlayerState.Play && PlayerManager.state != PlayerManager.PlayerState.Cutscene)
 		{
 			return;
 		}

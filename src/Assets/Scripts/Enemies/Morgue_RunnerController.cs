@@ -55,7 +55,7 @@ public class Morgue_RunnerController : MonoBehaviour {
 	}
 
 	public void Update() {
-		if (PlayerManager.state==PlayerManager.State.Playing) {
+		if (PlayerManager.state==PlayerManager.PlayerState.Play) {
 			stateMethod();
 		}
 	}

@@ -16,7 +16,7 @@ public class ActionButtonMessage : MonoBehaviour {
     void Update()
     {
 
-		if(PlayerManager.state != PlayerManager.PlayerState.Running)
+		if(PlayerManager.state != PlayerManager.PlayerState.Play)
 		{
             gui.enabled = false;
             return;

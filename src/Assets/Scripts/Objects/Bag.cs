@@ -20,7 +20,7 @@ public class Bag : MonoBehaviour
 	
 	void OnTriggerEnter (Collider other)
 	{
-		if(PlayerManager.state != PlayerStates.Weapon) return;
+		if(PlayerManager.state != PlayerManager.PlayerState.Play) return;
 
 		if(other.tag == "Player")
 		{

@@ -55,7 +55,7 @@ public class Machinegun : MonoBehaviour, IWeapon
 	// Update is called once per frame
 	void Update ()
 	{
-		if(PlayerManager.state != PlayerStates.Weapon) return;
+		if(PlayerManager.state != PlayerManager.PlayerState.Play) return;
 		
 		if(!FireButton.Instance.MessageActive)
 		{

@@ -50,7 +50,7 @@ public class Pistol : MonoBehaviour, IWeapon
 	// Update is called once per frame
 	void Update ()
 	{
-		if(PlayerManager.state != PlayerStates.Weapon) return;
+		if(PlayerManager.state != PlayerManager.PlayerState.Play) return;
 		
 		if(!FireButton.Instance.MessageActive)
 		{

@@ -28,7 +28,7 @@ public class RocketLauncher : MonoBehaviour, IWeapon
 	
 	void Update ()
 	{
-		if(PlayerManager.state != PlayerStates.Weapon) return;
+		if(PlayerManager.state != PlayerManager.PlayerState.Play) return;
 
 		if (nextShotTimer > 0)
 		{

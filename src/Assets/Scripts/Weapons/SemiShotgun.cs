@@ -58,7 +58,7 @@ public class SemiShotgun : MonoBehaviour, IWeapon
 	// Update is called once per frame
 	void Update ()
 	{
-		if(PlayerManager.state != PlayerStates.Weapon) return;
+		if(PlayerManager.state != PlayerManager.PlayerState.Play) return;
 		
 		if(!FireButton.Instance.MessageActive)
 		{

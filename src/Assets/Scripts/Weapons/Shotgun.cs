@@ -59,7 +59,7 @@ public class Shotgun : MonoBehaviour, IWeapon
 	
 	void Update ()
 	{
-		if(PlayerManager.state != PlayerStates.Weapon) return;
+		if(PlayerManager.state != PlayerManager.PlayerState.Play) return;
 		
 		if (_nextShotTimer > 0)
 		{

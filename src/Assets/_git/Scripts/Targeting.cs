@@ -58,7 +58,7 @@ public class Targeting : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
 
-        if (PlayerManager.state != TPPlayerState.Normal)
+        if (PlayerManager.state != PlayerManager.PlayerState.Play)
         {
             Crosshair.enabled = false;
             return;

@@ -218,7 +218,7 @@ public class AI_Controller_Officer : AI_Controller
 
         void State_FollowPlayer() //FOLLOW
         {
-            if (PlayerManager.state == PlayerState.Active)
+            if (PlayerManager.state == PlayerManager.PlayerState.Play)
             {
                 steeringScript.MoveToPosition(player.position);
                 steeringScript.Face(player);

@@ -155,7 +155,7 @@ public class AI_Controller_SWAT : AI_Controller
 
         void State_Patrol()
         {
-            if(PlayerManager.state != PlayerState.Active)
+            if(PlayerManager.state != PlayerManager.PlayerState.Play)
             {
                 return;
             }
@@ -191,7 +191,7 @@ public class AI_Controller_SWAT : AI_Controller
 
         void State_Wander()
         {
-            if(PlayerManager.state != PlayerState.Active)
+            if(PlayerManager.state != PlayerManager.PlayerState.Play)
             {
                 return;
             }
@@ -229,7 +229,7 @@ public class AI_Controller_SWAT : AI_Controller
 
         void State_FollowPlayer() //FOLLOW
         {
-            if(PlayerManager.state == PlayerState.Active)
+            if(PlayerManager.state == PlayerManager.PlayerState.Play)
             {
                 SteeringScript.MoveToPosition(player.position);
                 steeringScript.Face(player);
@@ -267,7 +267,7 @@ public class AI_Controller_SWAT : AI_Controller
 
         void State_AttackPlayer() //SHOOT
         {
-            if (PlayerManager.state != PlayerState.Active)
+            if (PlayerManager.state != PlayerManager.PlayerState.Play)
             {
                 return;
             }

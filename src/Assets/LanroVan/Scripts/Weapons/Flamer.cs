@@ -58,7 +58,7 @@ public class Flamer : MonoBehaviour, IWeapon
 
     void Update()
     {
-        if (PlayerManager.state != GlobalState.Normal)
+        if (PlayerManager.state != PlayerManager.PlayerState.Play)
         {
             return;
         }

@@ -16,7 +16,7 @@ public class EventManager : MonoBehaviour {
 	
 	public static void OnActionButton ()
 	{
-		if (PlayerManager.state != PlayerManager.PlayerState.active) return; // if player is dead, or busy, cancel action event
+		if (PlayerManager.state != PlayerManager.PlayerState.Play) return; // if player is dead, or busy, cancel action event
 
 		if (onActionButton != null) onActionButton();
 	}

@@ -30,7 +30,7 @@ public class Morgue_Crematory : MonoBehaviour {
 
 	void OnTriggerStay(Collider other)
 	{
-		if (PlayerManager.state != PlayerManager.PlayerState.Idle) return;
+		if (PlayerManager.state != PlayerManager.PlayerState.Play) return;
 
 		if (other == _player.collider) {
 			RaycastHit hit;

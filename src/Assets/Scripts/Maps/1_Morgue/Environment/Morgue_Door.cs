@@ -41,7 +41,7 @@ public class Morgue_Door : MonoBehaviour {
 
 	void OnTriggerStay(Collider other)
 	{
-		if (PlayerManager.state != PlayerManager.PlayerState.Idle) return;
+		if (PlayerManager.state != PlayerManager.PlayerState.Play) return;
 		if (!key.disabled) return;
 
 		if (other == _player.collider) {

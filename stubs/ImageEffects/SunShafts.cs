@@ -1,0 +1,7 @@
+// Stand-in for Unity's SunShafts image effect (Standard Assets), written from this project's callers; no rendering.
+using UnityEngine;
+
+// A camera effect the game switches on and off (enabled).
+public class SunShafts : MonoBehaviour
+{
+}

@@ -1,0 +1,34 @@
+// Stand-in for NGUI's TweenScale, written from this project's callers; not NGUI's code.
+using UnityEngine;
+
+// Tweens transform.localScale.
+public class TweenScale : UITweener
+{
+	public Vector3 from = Vector3.one;
+	public Vector3 to = Vector3.one;
+
+	public Vector3 scale
+	{
+		get { return transform.localScale; }
+		set { transform.localScale = value; }
+	}
+
+	protected override void OnUpdate(float factor, bool isFinished)
+	{
+		scale = from * (1f - factor) + to * factor;
+	}
+
+	// Tweens go's local scale from its current one to `scale` over duration seconds.
+	public static TweenScale Begin(GameObject go, float duration, Vector3 scale)
+	{
+		TweenScale comp = UITweener.Begin<TweenScale>(go, duration);
+		comp.from = comp.scale;
+		comp.to = scale;
+		if (duration <= 0f)
+		{
+			comp.Sample(1f, true);
+			comp.enabled = false;
+		}
+		return comp;
+	}
+}

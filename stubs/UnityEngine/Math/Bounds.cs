@@ -1,0 +1,187 @@
+// Stand-in for Unity's UnityEngine.Bounds (Unity 4 API), written for this project's scripts.
+using System;
+using System.Globalization;
+
+namespace UnityEngine
+{
+	// An axis-aligned bounding box.
+	public struct Bounds
+	{
+		Vector3 m_Center;
+		Vector3 m_Extents;
+
+		public Bounds(Vector3 center, Vector3 size)
+		{
+			m_Center = center;
+			m_Extents = size * 0.5f;
+		}
+
+		public Vector3 center
+		{
+			get { return m_Center; }
+			set { m_Center = value; }
+		}
+
+		public Vector3 size
+		{
+			get { return m_Extents * 2f; }
+			set { m_Extents = value * 0.5f; }
+		}
+
+		public Vector3 extents
+		{
+			get { return m_Extents; }
+			set { m_Extents = value; }
+		}
+
+		public Vector3 min
+		{
+			get { return m_Center - m_Extents; }
+			set { SetMinMax(value, max); }
+		}
+
+		public Vector3 max
+		{
+			get { return m_Center + m_Extents; }
+			set { SetMinMax(min, value); }
+		}
+
+		public void SetMinMax(Vector3 min, Vector3 max)
+		{
+			m_Extents = (max - min) * 0.5f;
+			m_Center = min + m_Extents;
+		}
+
+		public void Encapsulate(Vector3 point)
+		{
+			SetMinMax(Vector3.Min(min, point), Vector3.Max(max, point));
+		}
+
+		public void Encapsulate(Bounds bounds)
+		{
+			Encapsulate(bounds.center - bounds.extents);
+			Encapsulate(bounds.center + bounds.extents);
+		}
+
+		public void Expand(float amount)
+		{
+			amount *= 0.5f;
+			m_Extents += new Vector3(amount, amount, amount);
+		}
+
+		public void Expand(Vector3 amount)
+		{
+			m_Extents += amount * 0.5f;
+		}
+
+		public bool Intersects(Bounds bounds)
+		{
+			Vector3 aMin = min, aMax = max, bMin = bounds.min, bMax = bounds.max;
+			return aMin.x <= bMax.x && aMax.x >= bMin.x
+				&& aMin.y <= bMax.y && aMax.y >= bMin.y
+				&& aMin.z <= bMax.z && aMax.z >= bMin.z;
+		}
+
+		public bool Contains(Vector3 point)
+		{
+			Vector3 lo = min, hi = max;
+			return point.x >= lo.x && point.x <= hi.x
+				&& point.y >= lo.y && point.y <= hi.y
+				&& point.z >= lo.z && point.z <= hi.z;
+		}
+
+		// The point of the box nearest to point (point itself when inside).
+		public Vector3 ClosestPoint(Vector3 point)
+		{
+			Vector3 lo = min, hi = max;
+			return new Vector3(Mathf.Clamp(point.x, lo.x, hi.x), Mathf.Clamp(point.y, lo.y, hi.y), Mathf.Clamp(point.z, lo.z, hi.z));
+		}
+
+		public float SqrDistance(Vector3 point)
+		{
+			return (ClosestPoint(point) - point).sqrMagnitude;
+		}
+
+		public bool IntersectRay(Ray ray)
+		{
+			float distance;
+			return IntersectRay(ray, out distance);
+		}
+
+		// Slab test. distance is measured along the (normalized) ray direction to the entry point,
+		// 0 when the ray starts inside the box. False when the box is behind the ray or missed.
+		public bool IntersectRay(Ray ray, out float distance)
+		{
+			Vector3 o = ray.origin;
+			Vector3 d = ray.direction;
+			Vector3 lo = min, hi = max;
+			double tMin = double.NegativeInfinity;
+			double tMax = double.PositiveInfinity;
+			for (int i = 0; i < 3; i++)
+			{
+				double oi = o[i], di = d[i], loi = lo[i], hii = hi[i];
+				if (Math.Abs(di) < 1E-12)
+				{
+					if (oi < loi || oi > hii)
+					{
+						distance = 0f;
+						return false;
+					}
+					continue;
+				}
+				double t1 = (loi - oi) / di;
+				double t2 = (hii - oi) / di;
+				if (t1 > t2)
+				{
+					double tmp = t1;
+					t1 = t2;
+					t2 = tmp;
+				}
+				if (t1 > tMin)
+					tMin = t1;
+				if (t2 < tMax)
+					tMax = t2;
+				if (tMin > tMax)
+				{
+					distance = 0f;
+					return false;
+				}
+			}
+			if (tMax < 0.0)
+			{
+				distance = 0f;
+				return false;
+			}
+			distance = tMin > 0.0 ? (float)tMin : 0f;
+			return true;
+		}
+
+		public static bool operator ==(Bounds lhs, Bounds rhs)
+		{
+			return lhs.center == rhs.center && lhs.extents == rhs.extents;
+		}
+
+		public static bool operator !=(Bounds lhs, Bounds rhs)
+		{
+			return !(lhs == rhs);
+		}
+
+		public override bool Equals(object other)
+		{
+			if (!(other is Bounds))
+				return false;
+			Bounds b = (Bounds)other;
+			return center.Equals(b.center) && extents.Equals(b.extents);
+		}
+
+		public override int GetHashCode()
+		{
+			return center.GetHashCode() ^ (extents.GetHashCode() << 2);
+		}
+
+		public override string ToString()
+		{
+			return string.Format(CultureInfo.InvariantCulture, "Center: {0}, Extents: {1}", m_Center, m_Extents);
+		}
+	}
+}

@@ -1,0 +1,72 @@
+// Stands in for Unity's UnityEngine.Collision and UnityEngine.ContactPoint (Unity 4 API), written for this project's scripts.
+using System.Collections;
+
+namespace UnityEngine
+{
+	// One contact between two colliders, seen from the receiver: the normal points out of the other collider.
+	public struct ContactPoint
+	{
+		Vector3 _point;
+		Vector3 _normal;
+		Collider _thisCollider;
+		Collider _otherCollider;
+
+		public Vector3 point { get { return _point; } }
+		public Vector3 normal { get { return _normal; } }
+		public Collider thisCollider { get { return _thisCollider; } }
+		public Collider otherCollider { get { return _otherCollider; } }
+
+		internal ContactPoint(Vector3 point, Vector3 normal, Collider thisCollider, Collider otherCollider)
+		{
+			_point = point;
+			_normal = normal;
+			_thisCollider = thisCollider;
+			_otherCollider = otherCollider;
+		}
+	}
+
+	// What OnCollisionEnter receives: the other collider (and its object, transform, rigidbody), the velocity of
+	// the other body relative to the receiver, and the contact points.
+	public class Collision
+	{
+		Collider _collider;
+		Vector3 _relativeVelocity;
+		ContactPoint[] _contacts;
+
+		internal Collision(Collider other, Vector3 relativeVelocity, ContactPoint[] contacts)
+		{
+			_collider = other;
+			_relativeVelocity = relativeVelocity;
+			_contacts = contacts;
+		}
+
+		public Collider collider { get { return _collider; } }
+		// As in Unity: the other rigidbody's object when it has one, else the other collider's object.
+		public GameObject gameObject
+		{
+			get
+			{
+				Rigidbody rb = rigidbody;
+				if (rb != null) return rb.gameObject;
+				return _collider != null ? _collider.gameObject : null;
+			}
+		}
+
+		public Transform transform
+		{
+			get
+			{
+				GameObject go = gameObject;
+				return go != null ? go.transform : null;
+			}
+		}
+		public Rigidbody rigidbody { get { return _collider != null ? _collider.attachedRigidbody : null; } }
+		public Vector3 relativeVelocity { get { return _relativeVelocity; } }
+		public ContactPoint[] contacts { get { return _contacts; } }
+
+		public virtual IEnumerator GetEnumerator()
+		{
+			return _contacts.GetEnumerator();
+		}
+	}
+}

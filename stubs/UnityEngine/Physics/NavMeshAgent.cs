@@ -1,0 +1,236 @@
+// Stands in for Unity's UnityEngine.NavMeshAgent, NavMeshPath, NavMesh and NavMeshHit (Unity 4 API), written for this project's scripts.
+using System;
+
+namespace UnityEngine
+{
+	// The walkable area is everywhere: SamplePosition always succeeds and returns the point itself.
+	public static class NavMesh
+	{
+		public const int AllAreas = -1;
+
+		public static bool SamplePosition(Vector3 sourcePosition, out NavMeshHit hit, float maxDistance, int allowedMask)
+		{
+			hit = new NavMeshHit();
+			hit.position = sourcePosition;
+			hit.normal = new Vector3(0f, 1f, 0f);
+			hit.distance = 0f;
+			hit.mask = allowedMask;
+			hit.hit = true;
+			return true;
+		}
+	}
+
+	public struct NavMeshHit
+	{
+		public Vector3 position { get; set; }
+		public Vector3 normal { get; set; }
+		public float distance { get; set; }
+		public int mask { get; set; }
+		public bool hit { get; set; }
+	}
+
+	public enum NavMeshPathStatus
+	{
+		PathComplete = 0,
+		PathPartial = 1,
+		PathInvalid = 2
+	}
+
+	// A straight path: [agent position when asked, destination], or no corners without a path.
+	public class NavMeshPath
+	{
+		internal Vector3[] cornerList = new Vector3[0];
+
+		public Vector3[] corners
+		{
+			get { return (Vector3[])cornerList.Clone(); }
+		}
+
+		public NavMeshPathStatus status
+		{
+			get { return NavMeshPathStatus.PathComplete; }
+		}
+
+		public void ClearCorners()
+		{
+			cornerList = new Vector3[0];
+		}
+	}
+
+	// Walks in a straight line on the XZ plane (keeping its height) toward the destination at `speed`, every
+	// frame after Update, and stops within `stoppingDistance` (the path stays, velocity becomes zero). Paths are
+	// found at once (pathPending is always false). When updateRotation is on it turns toward the motion at
+	// `angularSpeed` degrees per second. Stop() halts it until Resume() or a new destination.
+	public class NavMeshAgent : Behaviour
+	{
+		Vector3 _destination;
+		bool _hasPath;
+		bool _stopped;
+		Vector3 _velocity;
+		Vector3 _nextPosition;
+		bool _nextPositionSet;
+
+		public float speed { get; set; } = 3.5f;
+		public float angularSpeed { get; set; } = 120f;
+		public float acceleration { get; set; } = 8f;
+		public float stoppingDistance { get; set; }
+		public bool autoBraking { get; set; } = true;
+		public bool updatePosition { get; set; } = true;
+		public bool updateRotation { get; set; } = true;
+		public float radius { get; set; } = 0.5f;
+		public float height { get; set; } = 2f;
+		public float baseOffset { get; set; }
+
+		public Vector3 destination
+		{
+			get { return _hasPath ? _destination : CurrentPosition; }
+			set { SetDestination(value); }
+		}
+
+		public bool SetDestination(Vector3 target)
+		{
+			_destination = target;
+			_hasPath = true;
+			_stopped = false;
+			return true;
+		}
+
+		public bool hasPath
+		{
+			get { return _hasPath; }
+		}
+
+		public bool pathPending
+		{
+			get { return false; }
+		}
+
+		// Distance left on the XZ plane (0 without a path).
+		public float remainingDistance
+		{
+			get { return _hasPath ? FlatDistance(CurrentPosition, _destination) : 0f; }
+		}
+
+		public Vector3 velocity
+		{
+			get { return _velocity; }
+			set { _velocity = value; }
+		}
+
+		public Vector3 desiredVelocity
+		{
+			get
+			{
+				if (!_hasPath || _stopped) return new Vector3(0f, 0f, 0f);
+				Vector3 d = Flat(_destination - CurrentPosition);
+				return FlatDistance(CurrentPosition, _destination) > stoppingDistance ? PhysicsMath.Normalized(d) * speed : new Vector3(0f, 0f, 0f);
+			}
+		}
+
+		public Vector3 nextPosition
+		{
+			get { return CurrentPosition; }
+			set { _nextPosition = value; _nextPositionSet = true; }
+		}
+
+		public NavMeshPath path
+		{
+			get
+			{
+				NavMeshPath p = new NavMeshPath();
+				if (_hasPath) p.cornerList = new Vector3[] { CurrentPosition, _destination };
+				return p;
+			}
+		}
+
+		public void Stop()
+		{
+			Stop(false);
+		}
+
+		public void Stop(bool stopUpdates)
+		{
+			_stopped = true;
+			_velocity = new Vector3(0f, 0f, 0f);
+		}
+
+		public void Resume()
+		{
+			_stopped = false;
+		}
+
+		public void ResetPath()
+		{
+			_hasPath = false;
+			_velocity = new Vector3(0f, 0f, 0f);
+		}
+
+		public bool Warp(Vector3 newPosition)
+		{
+			transform.position = newPosition;
+			_nextPosition = newPosition;
+			_nextPositionSet = true;
+			_hasPath = false;
+			_velocity = new Vector3(0f, 0f, 0f);
+			return true;
+		}
+
+		// Where the agent is: the transform, or its own simulated position while updatePosition is off.
+		Vector3 CurrentPosition
+		{
+			get { return updatePosition || !_nextPositionSet ? transform.position : _nextPosition; }
+		}
+
+		static Vector3 Flat(Vector3 v)
+		{
+			return new Vector3(v.x, 0f, v.z);
+		}
+
+		static float FlatDistance(Vector3 a, Vector3 b)
+		{
+			float dx = b.x - a.x, dz = b.z - a.z;
+			return MathF.Sqrt(dx * dx + dz * dz);
+		}
+
+		internal override void EngineUpdate()
+		{
+			if (!_hasPath || _stopped)
+			{
+				_velocity = new Vector3(0f, 0f, 0f);
+				return;
+			}
+			float dt = Time.deltaTime;
+			Vector3 pos = CurrentPosition;
+			float remaining = FlatDistance(pos, _destination);
+			if (remaining <= stoppingDistance || remaining < 1e-4f || dt <= 0f)
+			{
+				_velocity = new Vector3(0f, 0f, 0f);
+				return;
+			}
+			Vector3 dir = PhysicsMath.Normalized(Flat(_destination - pos));
+			float target = stoppingDistance > 0f ? remaining - stoppingDistance : remaining;
+			float step = MathF.Min(speed * dt, target);
+			if (step < 0f) step = 0f;
+			Vector3 next = pos + dir * step;
+			_velocity = dir * speed;
+			if (updatePosition)
+			{
+				transform.position = next;
+				_nextPositionSet = false;
+			}
+			else
+			{
+				_nextPosition = next;
+				_nextPositionSet = true;
+			}
+			if (updateRotation && step > 0f)
+			{
+				Transform t = transform;
+				Quaternion goal = Quaternion.LookRotation(dir);
+				float angle = PhysicsMath.AngleDegrees(t.rotation, goal);
+				float maxStep = angularSpeed * dt;
+				t.rotation = angle <= maxStep || angle < 1e-3f ? goal : Quaternion.Slerp(t.rotation, goal, maxStep / angle);
+			}
+		}
+	}
+}
