@@ -79,6 +79,7 @@ namespace UnityEngine
 			Log.Clear();
 			Random.seed = 0;
 			Physics.ResetState();
+			PlainReset.ResetState();
 			PlayerPrefs.Reload();
 		}
 

@@ -110,22 +110,21 @@ namespace UnityEngine
 				Length(t.TransformPoint(new Vector3(0f, 0f, 1f)) - o));
 		}
 
-		// World axis-aligned box around a local box (center, size) of a transform: its 8 corners through TransformPoint.
+		// World axis-aligned box around a local box (center, size) of a transform. The transform is affine, so the
+		// box's world corners are c +- ax +- ay +- az with ax, ay, az the images of its half edges.
 		internal static void LocalBoxToWorld(Transform t, Vector3 center, Vector3 size, out Vector3 min, out Vector3 max)
 		{
-			Vector3 h = size * 0.5f;
-			min = new Vector3(float.PositiveInfinity, float.PositiveInfinity, float.PositiveInfinity);
-			max = new Vector3(float.NegativeInfinity, float.NegativeInfinity, float.NegativeInfinity);
-			for (int i = 0; i < 8; i++)
-			{
-				Vector3 corner = new Vector3(
-					center.x + ((i & 1) == 0 ? -h.x : h.x),
-					center.y + ((i & 2) == 0 ? -h.y : h.y),
-					center.z + ((i & 4) == 0 ? -h.z : h.z));
-				Vector3 w = t.TransformPoint(corner);
-				min = Min(min, w);
-				max = Max(max, w);
-			}
+			float hx = size.x * 0.5f, hy = size.y * 0.5f, hz = size.z * 0.5f;
+			Vector3 c = t.TransformPoint(center);
+			Vector3 ax = t.TransformPoint(new Vector3(center.x + hx, center.y, center.z)) - c;
+			Vector3 ay = t.TransformPoint(new Vector3(center.x, center.y + hy, center.z)) - c;
+			Vector3 az = t.TransformPoint(new Vector3(center.x, center.y, center.z + hz)) - c;
+			Vector3 e = new Vector3(
+				MathF.Abs(ax.x) + MathF.Abs(ay.x) + MathF.Abs(az.x),
+				MathF.Abs(ax.y) + MathF.Abs(ay.y) + MathF.Abs(az.y),
+				MathF.Abs(ax.z) + MathF.Abs(ay.z) + MathF.Abs(az.z));
+			min = new Vector3(c.x - e.x, c.y - e.y, c.z - e.z);
+			max = new Vector3(c.x + e.x, c.y + e.y, c.z + e.z);
 		}
 
 		// Ray against an axis-aligned box. A ray that starts strictly inside the box does not hit it (as in Unity);

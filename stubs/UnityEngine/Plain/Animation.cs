@@ -1,5 +1,4 @@
-// Stands in for Unity's legacy UnityEngine.Animation, AnimationState, AnimationClip, TrackedReference,
-// WrapMode and PlayMode (Unity 4 API), written for this project.
+// Stands in for Unity's legacy UnityEngine.Animation, AnimationState, AnimationClip, TrackedReference, WrapMode, PlayMode (Unity 4 API), written for this project.
 using System.Collections;
 using System.Collections.Generic;
 
@@ -60,7 +59,7 @@ namespace UnityEngine
 	{
 		internal Animation owner;
 		internal float targetWeight;
-		internal float fadeSpeed;       // weight per second; 0 = no fade under way
+		internal float fadeSpeed;	// weight per second; 0 = no fade under way
 		internal bool stopWhenFaded;
 		List<Transform> mixingTransforms = new List<Transform>();
 

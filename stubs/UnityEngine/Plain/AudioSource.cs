@@ -8,7 +8,6 @@ namespace UnityEngine
 		bool playing;
 		bool paused;
 		bool awoken;
-		float lastRealtime;
 
 		public AudioClip clip;
 		public float volume = 1f;
@@ -42,7 +41,6 @@ namespace UnityEngine
 			playing = true;
 			paused = false;
 			time = 0f;
-			lastRealtime = Time.realtimeSinceStartup;
 		}
 
 		public void Stop()
@@ -83,9 +81,7 @@ namespace UnityEngine
 					return;
 				}
 			}
-			float now = Time.realtimeSinceStartup;
-			float dt = now - lastRealtime;
-			lastRealtime = now;
+			float dt = Time.unscaledDeltaTime;
 			if (!playing || paused || AudioListener.pause || dt <= 0f)
 				return;
 			time += dt * Mathf.Abs(pitch);

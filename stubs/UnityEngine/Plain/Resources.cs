@@ -21,6 +21,11 @@ namespace UnityEngine
 				registered[path] = asset;
 		}
 
+		internal static void ResetState()
+		{
+			registered.Clear();
+		}
+
 		public static Object Load(string path)
 		{
 			return Load(path, null);

@@ -1,5 +1,4 @@
-// Stands in for Unity's UnityEngine.Social and UnityEngine.SocialPlatforms.GameCenter.GameCenterPlatform
-// (Unity 4 API), written for this project.
+// Stands in for Unity's UnityEngine.Social and UnityEngine.SocialPlatforms.GameCenter.GameCenterPlatform (Unity 4 API), written for this project.
 using System;
 using UnityEngine.SocialPlatforms;
 

@@ -4,11 +4,25 @@ namespace UnityEngine
 	// Fixed answers about the device; the host may set them (e.g. SystemInfo.graphicsPixelFillrate = 6000).
 	public static class SystemInfo
 	{
-		public static string graphicsDeviceVendor { get; set; } = "Stand-in";
-		public static int graphicsDeviceVendorID { get; set; } = 0;
+		public static string graphicsDeviceVendor { get; set; }
+		public static int graphicsDeviceVendorID { get; set; }
 		// Megapixels per second; -1 means unknown, as Unity answers on such devices.
-		public static int graphicsPixelFillrate { get; set; } = -1;
-		public static int graphicsShaderLevel { get; set; } = 30;
-		public static bool supportsImageEffects { get; set; } = true;
+		public static int graphicsPixelFillrate { get; set; }
+		public static int graphicsShaderLevel { get; set; }
+		public static bool supportsImageEffects { get; set; }
+
+		static SystemInfo()
+		{
+			ResetState();
+		}
+
+		internal static void ResetState()
+		{
+			graphicsDeviceVendor = "Stand-in";
+			graphicsDeviceVendorID = 0;
+			graphicsPixelFillrate = -1;
+			graphicsShaderLevel = 30;
+			supportsImageEffects = true;
+		}
 	}
 }

@@ -47,6 +47,12 @@ namespace UnityEngine
 			Start();
 		}
 
+		internal static void ResetState()
+		{
+			lock (cache)
+				cache.Clear();
+		}
+
 		// An asset bundle from the cache when this url and version were downloaded before, else downloaded.
 		public static WWW LoadFromCacheOrDownload(string url, int version)
 		{

@@ -1,0 +1,271 @@
+// The example's level scene: what the Unity editor's scene file would hold, built from the game's real
+// components with the inspector values they need. The tests load the same scene.
+using System.Collections.Generic;
+using UnityEngine;
+
+public static class ExampleLevel
+{
+	public const int Index = 3;
+	public const string Name = "Example_Level";
+
+	public static void Register()
+	{
+		Host.RegisterScene(Index, Name, Build);
+	}
+
+	static GameObject Make(string name, Transform parent, Vector3 position)
+	{
+		GameObject go = new GameObject(name);
+		if (parent != null)
+			go.transform.parent = parent;
+		go.transform.position = position;
+		return go;
+	}
+
+	static Transform Visual(string name, Transform parent, Vector3 position)
+	{
+		GameObject go = Make(name, parent, position);
+		go.AddComponent<MeshRenderer>().material = new Material(Shader.Find("Diffuse"));
+		return go.transform;
+	}
+
+	static T Label<T>(string name, Transform parent) where T : Component
+	{
+		return Make(name, parent, Vector3.zero).AddComponent<T>();
+	}
+
+	static ParticleEmitter Emitter(string name, Transform parent)
+	{
+		return Make(name, parent, parent.position).AddComponent<ParticleEmitter>();
+	}
+
+	public static void Build()
+	{
+		GameObject ground = Make("Ground", null, new Vector3(0f, -0.5f, 0f));
+		ground.AddComponent<BoxCollider>().size = new Vector3(100f, 1f, 100f);
+
+		// managers
+		GameObject managers = Make("Managers", null, Vector3.zero);
+		managers.AddComponent<PlayerManager>();
+		managers.AddComponent<EnemyManager>();
+
+		// HUD
+		Transform hud = Make("HUD", null, Vector3.zero).transform;
+		GameObject fire = Make("FireButton", hud, Vector3.zero);
+		fire.AddComponent<FireButton>();
+		AmmoDisplay ammo = Make("AmmoDisplay", hud, Vector3.zero).AddComponent<AmmoDisplay>();
+		ammo.ammoLabel = Label<UILabel>("AmmoLabel", ammo.transform);
+		InfoText info = Make("InfoText", hud, Vector3.zero).AddComponent<InfoText>();
+		info.textLabel = Label<UILabel>("InfoLabel", info.transform);
+		info.textLabel.gameObject.AddComponent<TweenScale>();
+		GUI_Ingame gui = Make("GUI_Ingame", hud, Vector3.zero).AddComponent<GUI_Ingame>();
+		gui.guiAnchors = new GameObject[] { hud.gameObject };
+		gui.showOnStart = true;
+		HUD_HitIndicator hit = Make("HitIndicator", hud, Vector3.zero).AddComponent<HUD_HitIndicator>();
+		hit.Left = Label<UISprite>("Left", hit.transform);
+		hit.Right = Label<UISprite>("Right", hit.transform);
+		hit.Bottom = Label<UISprite>("Bottom", hit.transform);
+		ActionButton action = Make("ActionButton", hud, Vector3.zero).AddComponent<ActionButton>();
+		action.button = Label<UIButton>("ActionButtonSprite", action.transform);
+		Audio_PlayerVoiceController voice = Make("PlayerVoice", hud, Vector3.zero).AddComponent<Audio_PlayerVoiceController>();
+		voice.audioSource = voice.gameObject.AddComponent<AudioSource>();
+		voice.phrases = new Audio_PlayerPhrase[0];
+
+		// player
+		GameObject player = Make("Player", null, Vector3.zero);
+		player.tag = "Player";
+		player.AddComponent<CharacterController>();
+		player.AddComponent<TP_Controller>();
+		player.AddComponent<TP_Motor>();
+		TP_Animator animator = player.AddComponent<TP_Animator>();
+		animator.MeshTransform = Visual("PlayerMesh", player.transform, Vector3.zero);
+		animator.MeshTransform.gameObject.AddComponent<Animation>();
+		player.AddComponent<AudioListener>();
+		Transform lookAt = Make("LookAt", player.transform, new Vector3(0.5f, 1.6f, 0f)).transform;
+		Transform hand = Make("Hand", player.transform, new Vector3(0.3f, 1.4f, 0.4f)).transform;
+
+		GameObject deathCam = Make("DeathCamera", null, Vector3.zero);
+		deathCam.AddComponent<Camera>();
+		deathCam.AddComponent<AudioListener>();
+		deathCam.AddComponent<ImageEffect_Grayscale>();
+		Player_DeathCamera deathCamera = deathCam.AddComponent<Player_DeathCamera>();
+
+		PlayerHealth health = player.AddComponent<PlayerHealth>();
+		health.maxHealth = 100;
+		health.healthBar = Visual("HealthBar", player.transform, new Vector3(0f, 2.2f, 0f));
+		health.Mesh = animator.MeshTransform;
+		health.boneMeshParent = animator.MeshTransform;
+		health.Ragdoll = Make("PlayerRagdoll", player.transform, Vector3.zero).AddComponent<RagdollController>();
+		health.Ragdoll.modelMesh = Make("RagdollMesh", health.Ragdoll.transform, Vector3.zero).transform;
+		health.Ragdoll.gameObject.SetActive(false);
+		health.deathCamera = deathCamera;
+		health.objectPool = Make("PlayerPool", null, new Vector3(0f, -50f, 0f)).transform;
+		health.PlayerMaterial = animator.MeshTransform.renderer.material;
+		health.SpawnEffectPlane = Visual("SpawnPlane", player.transform, Vector3.zero);
+		health.KillEffectPlane = Visual("KillPlane", player.transform, Vector3.zero);
+
+		// a weapon slot for each class, and the pistol
+		WeaponSelection selection = player.AddComponent<WeaponSelection>();
+		selection.weaponSlots = new List<Player_WeaponSlot>();
+		foreach (PlayerManager.WeaponType type in System.Enum.GetValues(typeof(PlayerManager.WeaponType)))
+		{
+			Player_WeaponSlot slot = Make(type + "Slot", hand, hand.position).AddComponent<Player_WeaponSlot>();
+			slot.WeaponType = type;
+			selection.weaponSlots.Add(slot);
+		}
+		Transform weaponPool = Make("WeaponPool", player.transform, new Vector3(0f, 1f, 0f)).transform;
+		GameObject pistolObject = Make("Pistol", weaponPool, weaponPool.position);
+		WeaponData data = pistolObject.AddComponent<WeaponData>();
+		data.Type = PlayerManager.WeaponType.Pistol;
+		data.Icon = Label<UISprite>("PistolIcon", hud);
+		data.WeaponMesh = Visual("PistolMesh", pistolObject.transform, pistolObject.transform.position);
+		data.HandTransform = hand;
+		data.HSpread = 0.01f;
+		data.VSpread = 0.01f;
+		data.ShootAnimation = "fire1hand";
+		data.Damage = 30;
+		data.Distance = 60f;
+		data.RandomDamageModifier = 5;
+		data.RateOfFire = 0.3f;
+		data.RoundsTotal = 24;
+		data.RoundsMax = 48;
+		data.AddOnStart = true;
+		Pistol pistol = pistolObject.AddComponent<Pistol>();
+		pistol.MuzzleTransform = Make("Muzzle", hand, hand.position + new Vector3(0f, 0f, 0.3f)).transform;
+		pistol.TracerParticles = Emitter("Tracer", pistol.MuzzleTransform);
+		pistol.TracerParticles.localVelocity = new Vector3(0f, 0f, 100f);
+		pistol.CasingParticles = Emitter("Casing", pistol.MuzzleTransform);
+		pistol.HitParticles = new Transform[] { Make("HitSparks", null, Vector3.zero).AddComponent<ParticleSystem>().transform };
+		pistol.MuzzleFlash = Visual("MuzzleFlash", pistol.MuzzleTransform, pistol.MuzzleTransform.position);
+		pistol.MuzzleLight = Make("MuzzleLight", pistol.MuzzleTransform, pistol.MuzzleTransform.position).AddComponent<Light>();
+		pistol.LayersChecked = Physics.DefaultRaycastLayers;
+
+		// the gameplay camera
+		GameObject cameraObject = Make("Main Camera", null, new Vector3(0f, 2f, -4f));
+		cameraObject.tag = "MainCamera";
+		cameraObject.AddComponent<Camera>();
+		cameraObject.AddComponent<TP_Camera>().TargetLookAt = lookAt;
+
+		Targeting targeting = Make("Targeting", player.transform, Vector3.zero).AddComponent<Targeting>();
+		targeting.Crosshair = Label<UISprite>("Crosshair", hud);
+		targeting.WeaponTransform = pistolObject.transform;
+		targeting.MuzzleTransform = pistol.MuzzleTransform;
+
+		// the weapon shop (entered from the HUD) and its pistol item
+		GameObject shop = Make("WeaponShop", null, new Vector3(0f, -100f, 0f));
+		WeaponBuyMenu buyMenu = shop.AddComponent<WeaponBuyMenu>();
+		buyMenu.buyButton = Label<UIButton>("Buy", shop.transform);
+		buyMenu.backButton = Label<UIButton>("Back", shop.transform);
+		buyMenu.ReplaceButon = Label<UIButton>("Replace", shop.transform);
+		buyMenu.CancelButon = Label<UIButton>("Cancel", shop.transform);
+		buyMenu.shopPanel = Make("ShopPanel", shop.transform, shop.transform.position);
+		buyMenu.ReplaceDialogBox = Make("ReplaceDialog", shop.transform, shop.transform.position);
+		buyMenu.buyButtonText = Label<UILabel>("BuyText", shop.transform);
+		buyMenu.ReplaceWeaponIcon = Label<UISprite>("ReplaceIcon", shop.transform);
+		buyMenu.weaponIcons = new UISprite[0];
+		buyMenu.ReplaceText = Label<UILabel>("ReplaceText", shop.transform);
+		buyMenu.CashName = Label<UILabel>("CashName", shop.transform);
+		buyMenu.CashText = Label<UILabel>("CashText", shop.transform);
+		buyMenu.PriceName = Label<UILabel>("PriceName", shop.transform);
+		buyMenu.PriceText = Label<UILabel>("PriceText", shop.transform);
+		buyMenu.WeaponStats = Make("WeaponStats", shop.transform, shop.transform.position).AddComponent<WeaponShopStats>();
+		buyMenu.WeaponStats.DamageMesh = Label<UISlider>("Damage", buyMenu.WeaponStats.transform);
+		buyMenu.WeaponStats.ROFMesh = Label<UISlider>("RateOfFire", buyMenu.WeaponStats.transform);
+		buyMenu.WeaponStats.AccuracyMesh = Label<UISlider>("Accuracy", buyMenu.WeaponStats.transform);
+		WeaponShopSelection shopSelection = shop.AddComponent<WeaponShopSelection>();
+		shopSelection.ShopCamera = Make("ShopCamera", shop.transform, shop.transform.position).AddComponent<Camera>().transform;
+		shopSelection.FadePlane = Visual("ShopFade", shop.transform, shop.transform.position).gameObject;
+		shopSelection.ExitButton = Label<UIButton>("Exit", shop.transform);
+		shopSelection.AvailableMaterial = new Material(Shader.Find("Diffuse"));
+		shopSelection.UnavailableMaterial = new Material(Shader.Find("Diffuse"));
+		ShopItem item = Visual("PistolItem", shop.transform, shop.transform.position).gameObject.AddComponent<ShopItem>();
+		item.Weapon = pistolObject;
+		item.Name = "Pistol";
+		item.EquipedGUI = Visual("Equiped", item.transform, item.transform.position).renderer;
+		item.PermaEquipGUI = Visual("PermaEquiped", item.transform, item.transform.position).renderer;
+		item.UnlockProgress = Visual("UnlockProgress", item.transform, item.transform.position);
+		shopSelection.Weapons = new List<ShopItem> { item };
+		shopSelection.ClassPreviewPositions = new List<Transform>();
+
+		// level statistics
+		LevelStats stats = Make("LevelStats", null, Vector3.zero).AddComponent<LevelStats>();
+		stats.LevelStatsCamera = Make("StatsCamera", stats.transform, Vector3.zero).AddComponent<Camera>();
+		stats.TouchScript = Make("Continue", stats.transform, Vector3.zero).AddComponent<ChangeLevelTouch>();
+		stats.TouchScript.FadePlane = Visual("StatsFade", stats.transform, Vector3.zero);
+		stats.TouchScript.LevelToLoad = Index + 1;
+		stats.BestKDGUI = Make("BestKD", stats.transform, Vector3.zero);
+		stats.BestTimeGUI = Make("BestTime", stats.transform, Vector3.zero);
+		stats.StatLabelObjects = new GameObject[0];
+		stats.KillsText = Label<LevelStats_Kills>("Kills", stats.transform);
+		stats.DeathsText = Label<LevelStats_Deaths>("Deaths", stats.transform);
+		stats.MoneyEarnedText = Label<LevelStats_MoneyEarned>("MoneyEarned", stats.transform);
+		stats.MoneySpentText = Label<LevelStats_MoneySpent>("MoneySpent", stats.transform);
+		stats.LevelTimeText = Label<LevelStats_LevelTime>("LevelTime", stats.transform);
+		stats.BonusText = Label<LevelStats_BonusScore>("Bonus", stats.transform);
+		stats.KillsText.textLabel = stats.KillsText.gameObject.AddComponent<UILabel>();
+		stats.DeathsText.textLabel = stats.DeathsText.gameObject.AddComponent<UILabel>();
+		stats.MoneyEarnedText.textLabel = stats.MoneyEarnedText.gameObject.AddComponent<UILabel>();
+		stats.MoneySpentText.textLabel = stats.MoneySpentText.gameObject.AddComponent<UILabel>();
+		stats.LevelTimeText.textLabel = stats.LevelTimeText.gameObject.AddComponent<UILabel>();
+		stats.BonusText.textLabel = stats.BonusText.gameObject.AddComponent<UILabel>();
+		stats.TapContinueText = Label<UILabel>("TapContinue", stats.transform);
+
+		// a checkpoint at the spawn
+		CheckpointTrigger checkpoint = Make("Checkpoint", null, Vector3.zero).AddComponent<CheckpointTrigger>();
+		BoxCollider checkpointZone = checkpoint.gameObject.AddComponent<BoxCollider>();
+		checkpointZone.isTrigger = true;
+		checkpointZone.size = new Vector3(4f, 4f, 4f);
+		checkpoint.PlayerSpawnpoint = Make("Spawnpoint", checkpoint.transform, Vector3.zero).transform;
+
+		// the level: one objective
+		GameObject levelObject = Make("LevelManager", null, Vector3.zero);
+		Objective objective = Make("Objective", levelObject.transform, Vector3.zero).AddComponent<Objective>();
+		objective.ObjectiveText = "Take out the guard";
+		objective.ObjectiveTransform = new Transform[0];
+		objective.OutlineMaterial = new Material[0];
+		LevelManager level = levelObject.AddComponent<LevelManager>();
+		level.BagSpawners = Make("BagSpawners", levelObject.transform, Vector3.zero).transform;
+		level.Objectives = new Objective[] { objective };
+		level.ActiveEnemyList = new List<AI_Controller>();
+		level.VisibilityLayers = 1;
+
+		// one guard in front of the player
+		GameObject guard = Make("Guard", null, new Vector3(0f, 0f, 8f));
+		guard.tag = "Enemy";
+		guard.transform.rotation = Quaternion.Euler(0f, 180f, 0f);
+		BoxCollider body = guard.AddComponent<BoxCollider>();
+		body.center = new Vector3(0f, 1f, 0f);
+		body.size = new Vector3(1f, 2f, 1f);
+		guard.AddComponent<NavMeshAgent>();
+		guard.AddComponent<AI_Steering>();
+		EnemyHealth enemyHealth = guard.AddComponent<EnemyHealth>();
+		enemyHealth.maxHealth = 100;
+		enemyHealth.PointsForKillingMe = 25;
+		enemyHealth.HitColor = Color.red;
+		enemyHealth.Mesh = Visual("GuardMesh", guard.transform, guard.transform.position);
+		enemyHealth.boneMesh = enemyHealth.Mesh;
+		enemyHealth.ArrowTransform = Visual("Arrow", guard.transform, guard.transform.position + Vector3.up * 2.5f);
+		AI_Animator guardAnimator = guard.AddComponent<AI_Animator>();
+		guardAnimator.MeshTransform = enemyHealth.Mesh;
+		guardAnimator.MeshTransform.gameObject.AddComponent<Animation>();
+		guardAnimator.BottomSpine = enemyHealth.Mesh;
+		AI_Controller_Guard controller = guard.AddComponent<AI_Controller_Guard>();
+		controller.State = AI_Controller.AIState.Idle;
+		controller.CanRespawn = false;
+		controller.VisibilityLayers = 1;
+		controller.TargetingStartPoint = Make("Eyes", guard.transform, guard.transform.position + Vector3.up * 1.6f).transform;
+		GameObject gun = Make("GuardPistol", guard.transform, guard.transform.position + Vector3.up * 1.4f);
+		EnemyPistol enemyPistol = gun.AddComponent<EnemyPistol>();
+		enemyPistol.HandTransform = gun.transform;
+		enemyPistol.WeaponTransform = Make("GunMesh", gun.transform, gun.transform.position).transform;
+		enemyPistol.MuzzleTransform = Make("GunMuzzle", gun.transform, gun.transform.position + guard.transform.forward * 0.3f).transform;
+		enemyPistol.MuzzleFlash = Visual("GunFlash", gun.transform, gun.transform.position);
+		enemyPistol.TracerParticles = Emitter("GunTracer", gun.transform);
+		enemyPistol.CasingParticles = Emitter("GunCasing", gun.transform);
+		enemyPistol.HitParticles = new Transform[0];
+		enemyPistol.LayersChecked = Physics.DefaultRaycastLayers;
+		enemyPistol.Damage = 1;
+		enemyPistol.RandomDamageModifier = 1;
+		controller.WeaponScript = enemyPistol;
+	}
+}
