@@ -57,7 +57,7 @@ public static class ExampleLevel
 		ammo.ammoLabel = Label<UILabel>("AmmoLabel", ammo.transform);
 		InfoText info = Make("InfoText", hud, Vector3.zero).AddComponent<InfoText>();
 		info.textLabel = Label<UILabel>("InfoLabel", info.transform);
-		info.textLabel.gameObject.AddComponent<TweenScale>();
+		info.textLabel.gameObject.AddComponent<TweenScale>().eventReceiver = info.gameObject;
 		GUI_Ingame gui = Make("GUI_Ingame", hud, Vector3.zero).AddComponent<GUI_Ingame>();
 		gui.guiAnchors = new GameObject[] { hud.gameObject };
 		gui.showOnStart = true;
@@ -74,7 +74,9 @@ public static class ExampleLevel
 		// player
 		GameObject player = Make("Player", null, Vector3.zero);
 		player.tag = "Player";
-		player.AddComponent<CharacterController>();
+		CharacterController body = player.AddComponent<CharacterController>();
+		body.center = new Vector3(0f, 1f, 0f);
+		body.height = 2f;
 		player.AddComponent<TP_Controller>();
 		player.AddComponent<TP_Motor>();
 		TP_Animator animator = player.AddComponent<TP_Animator>();
@@ -233,9 +235,9 @@ public static class ExampleLevel
 		GameObject guard = Make("Guard", null, new Vector3(0f, 0f, 8f));
 		guard.tag = "Enemy";
 		guard.transform.rotation = Quaternion.Euler(0f, 180f, 0f);
-		BoxCollider body = guard.AddComponent<BoxCollider>();
-		body.center = new Vector3(0f, 1f, 0f);
-		body.size = new Vector3(1f, 2f, 1f);
+		BoxCollider guardBody = guard.AddComponent<BoxCollider>();
+		guardBody.center = new Vector3(0f, 1f, 0f);
+		guardBody.size = new Vector3(1f, 2f, 1f);
 		guard.AddComponent<NavMeshAgent>();
 		guard.AddComponent<AI_Steering>();
 		EnemyHealth enemyHealth = guard.AddComponent<EnemyHealth>();

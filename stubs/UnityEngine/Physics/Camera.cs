@@ -98,12 +98,12 @@ namespace UnityEngine
 			}
 		}
 
-		public float pixelWidth
+		internal float pixelWidth
 		{
 			get { return _rect.width * Screen.width; }
 		}
 
-		public float pixelHeight
+		internal float pixelHeight
 		{
 			get { return _rect.height * Screen.height; }
 		}
@@ -155,16 +155,11 @@ namespace UnityEngine
 			return ViewportToWorldPoint(ScreenToViewportPoint(position));
 		}
 
-		public Vector3 ScreenToViewportPoint(Vector3 position)
+		internal Vector3 ScreenToViewportPoint(Vector3 position)
 		{
 			Rect r = pixelRect;
 			float w = r.width > 0f ? r.width : 1f, h = r.height > 0f ? r.height : 1f;
 			return new Vector3((position.x - r.x) / w, (position.y - r.y) / h, position.z);
-		}
-
-		public Vector3 ViewportToScreenPoint(Vector3 position)
-		{
-			return ViewportToScreen(position);
 		}
 
 		// A ray from the near plane through the viewport point (along forward for an orthographic camera).

@@ -32,7 +32,6 @@ namespace UnityEngine
 		public float height { get; set; } = 2f;
 		public float slopeLimit { get; set; } = 45f;
 		public float stepOffset { get; set; } = 0.3f;
-		public bool detectCollisions { get; set; } = true;
 
 		public Vector3 velocity
 		{

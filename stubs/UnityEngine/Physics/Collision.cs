@@ -1,6 +1,4 @@
 // Stands in for Unity's UnityEngine.Collision and UnityEngine.ContactPoint (Unity 4 API), written for this project's scripts.
-using System.Collections;
-
 namespace UnityEngine
 {
 	// One contact between two colliders, seen from the receiver: the normal points out of the other collider.
@@ -63,10 +61,5 @@ namespace UnityEngine
 		public Rigidbody rigidbody { get { return _collider != null ? _collider.attachedRigidbody : null; } }
 		public Vector3 relativeVelocity { get { return _relativeVelocity; } }
 		public ContactPoint[] contacts { get { return _contacts; } }
-
-		public virtual IEnumerator GetEnumerator()
-		{
-			return _contacts.GetEnumerator();
-		}
 	}
 }

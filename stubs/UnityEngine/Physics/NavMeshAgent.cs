@@ -6,8 +6,6 @@ namespace UnityEngine
 	// The walkable area is everywhere: SamplePosition always succeeds and returns the point itself.
 	public static class NavMesh
 	{
-		public const int AllAreas = -1;
-
 		public static bool SamplePosition(Vector3 sourcePosition, out NavMeshHit hit, float maxDistance, int allowedMask)
 		{
 			hit = new NavMeshHit();
@@ -50,11 +48,6 @@ namespace UnityEngine
 		{
 			get { return NavMeshPathStatus.PathComplete; }
 		}
-
-		public void ClearCorners()
-		{
-			cornerList = new Vector3[0];
-		}
 	}
 
 	// Walks in a straight line on the XZ plane (keeping its height) toward the destination at `speed`, every
@@ -74,12 +67,8 @@ namespace UnityEngine
 		public float angularSpeed { get; set; } = 120f;
 		public float acceleration { get; set; } = 8f;
 		public float stoppingDistance { get; set; }
-		public bool autoBraking { get; set; } = true;
 		public bool updatePosition { get; set; } = true;
 		public bool updateRotation { get; set; } = true;
-		public float radius { get; set; } = 0.5f;
-		public float height { get; set; } = 2f;
-		public float baseOffset { get; set; }
 
 		public Vector3 destination
 		{
@@ -117,20 +106,10 @@ namespace UnityEngine
 			set { _velocity = value; }
 		}
 
-		public Vector3 desiredVelocity
-		{
-			get
-			{
-				if (!_hasPath || _stopped) return new Vector3(0f, 0f, 0f);
-				Vector3 d = Flat(_destination - CurrentPosition);
-				return FlatDistance(CurrentPosition, _destination) > stoppingDistance ? PhysicsMath.Normalized(d) * speed : new Vector3(0f, 0f, 0f);
-			}
-		}
-
+		// Where the simulated agent is (differs from the transform while updatePosition is off).
 		public Vector3 nextPosition
 		{
 			get { return CurrentPosition; }
-			set { _nextPosition = value; _nextPositionSet = true; }
 		}
 
 		public NavMeshPath path
@@ -157,22 +136,6 @@ namespace UnityEngine
 		public void Resume()
 		{
 			_stopped = false;
-		}
-
-		public void ResetPath()
-		{
-			_hasPath = false;
-			_velocity = new Vector3(0f, 0f, 0f);
-		}
-
-		public bool Warp(Vector3 newPosition)
-		{
-			transform.position = newPosition;
-			_nextPosition = newPosition;
-			_nextPositionSet = true;
-			_hasPath = false;
-			_velocity = new Vector3(0f, 0f, 0f);
-			return true;
 		}
 
 		// Where the agent is: the transform, or its own simulated position while updatePosition is off.

@@ -328,10 +328,7 @@ namespace UnityEngine
 		static bool DetectsContacts(Collider c)
 		{
 			Rigidbody rb = c.attachedRigidbody;
-			if ((object)rb != null && !rb.detectCollisions) return false;
-			CharacterController cc = c as CharacterController;
-			if ((object)cc != null && !cc.detectCollisions) return false;
-			return true;
+			return (object)rb == null || rb.detectCollisions;
 		}
 
 		static bool SameBody(Collider a, Collider b, Rigidbody ra, Rigidbody rb)
@@ -341,8 +338,8 @@ namespace UnityEngine
 		}
 
 		// Trigger pairs: a trigger and another collider whose boxes overlap, one side having a Rigidbody or being a
-		// CharacterController. OnTriggerEnter on the first step, OnTriggerStay while it lasts, OnTriggerExit when it
-		// stops or one side is disabled, deactivated or destroyed (sent to the sides still active).
+		// CharacterController. OnTriggerEnter on the first step, OnTriggerStay while it lasts, OnTriggerExit when the
+		// boxes separate (as in Unity, none when a side is disabled, deactivated or destroyed).
 		static void UpdateTriggers(List<Collider> live)
 		{
 			int n = live.Count;
@@ -384,7 +381,11 @@ namespace UnityEngine
 			HashSet<Pair> previous = triggerContacts;
 			triggerContacts = current;
 
-			foreach (Pair p in exits) SendPair(p, "OnTriggerExit");
+			HashSet<Collider> present = new HashSet<Collider>();
+			for (int i = 0; i < n; i++)
+				if (active[i]) present.Add(live[i]);
+			foreach (Pair p in exits)
+				if (present.Contains(p.A) && present.Contains(p.B)) SendPair(p, "OnTriggerExit");
 			foreach (Pair p in ordered)
 				SendPair(p, previous.Contains(p) ? "OnTriggerStay" : "OnTriggerEnter");
 		}

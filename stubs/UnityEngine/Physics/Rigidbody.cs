@@ -88,18 +88,6 @@ namespace UnityEngine
 			}
 		}
 
-		public Vector3 position
-		{
-			get { return transform.position; }
-			set { transform.position = value; }
-		}
-
-		public Quaternion rotation
-		{
-			get { return transform.rotation; }
-			set { transform.rotation = value; }
-		}
-
 		public void AddForce(Vector3 force)
 		{
 			AddForce(force, ForceMode.Force);
@@ -116,16 +104,6 @@ namespace UnityEngine
 				case ForceMode.Impulse: _velocity += force / _mass; break;
 				case ForceMode.VelocityChange: _velocity += force; break;
 			}
-		}
-
-		public void AddForce(float x, float y, float z)
-		{
-			AddForce(new Vector3(x, y, z), ForceMode.Force);
-		}
-
-		public void AddForce(float x, float y, float z, ForceMode mode)
-		{
-			AddForce(new Vector3(x, y, z), mode);
 		}
 
 		public void AddRelativeForce(Vector3 force)
@@ -154,16 +132,6 @@ namespace UnityEngine
 				case ForceMode.Impulse: _angularVelocity += torque / _mass; break;
 				case ForceMode.VelocityChange: _angularVelocity += torque; break;
 			}
-		}
-
-		public void AddRelativeTorque(Vector3 torque)
-		{
-			AddRelativeTorque(torque, ForceMode.Force);
-		}
-
-		public void AddRelativeTorque(Vector3 torque, ForceMode mode)
-		{
-			AddTorque(PhysicsMath.Rotate(transform.rotation, torque), mode);
 		}
 
 		// A force at a world point: the force itself, plus the torque (point - center) x force.
