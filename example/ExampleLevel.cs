@@ -72,16 +72,15 @@ public static class ExampleLevel
 		voice.phrases = new Audio_PlayerPhrase[0];
 
 		// player
-		GameObject player = Make("Player", null, Vector3.zero);
+		// the player's pivot is the middle of its CharacterController, one metre above the ground
+		GameObject player = Make("Player", null, new Vector3(0f, 1f, 0f));
 		player.tag = "Player";
-		CharacterController body = player.AddComponent<CharacterController>();
-		body.center = new Vector3(0f, 1f, 0f);
-		body.height = 2f;
+		player.AddComponent<CharacterController>().height = 2f;
 		player.AddComponent<TP_Controller>();
 		player.AddComponent<TP_Motor>();
 		TP_Animator animator = player.AddComponent<TP_Animator>();
 		animator.MeshTransform = Visual("PlayerMesh", player.transform, Vector3.zero);
-		animator.MeshTransform.gameObject.AddComponent<Animation>();
+		animator.MeshTransform.gameObject.AddComponent<Animation>().wrapMode = WrapMode.Loop;
 		player.AddComponent<AudioListener>();
 		Transform lookAt = Make("LookAt", player.transform, new Vector3(0.5f, 1.6f, 0f)).transform;
 		Transform hand = Make("Hand", player.transform, new Vector3(0.3f, 1.4f, 0.4f)).transform;
@@ -214,10 +213,11 @@ public static class ExampleLevel
 
 		// a checkpoint at the spawn
 		CheckpointTrigger checkpoint = Make("Checkpoint", null, Vector3.zero).AddComponent<CheckpointTrigger>();
+		checkpoint.gameObject.layer = 2;	// Ignore Raycast
 		BoxCollider checkpointZone = checkpoint.gameObject.AddComponent<BoxCollider>();
 		checkpointZone.isTrigger = true;
 		checkpointZone.size = new Vector3(4f, 4f, 4f);
-		checkpoint.PlayerSpawnpoint = Make("Spawnpoint", checkpoint.transform, Vector3.zero).transform;
+		checkpoint.PlayerSpawnpoint = Make("Spawnpoint", checkpoint.transform, new Vector3(0f, 1f, 0f)).transform;
 
 		// the level: one objective
 		GameObject levelObject = Make("LevelManager", null, Vector3.zero);
@@ -249,7 +249,7 @@ public static class ExampleLevel
 		enemyHealth.ArrowTransform = Visual("Arrow", guard.transform, guard.transform.position + Vector3.up * 2.5f);
 		AI_Animator guardAnimator = guard.AddComponent<AI_Animator>();
 		guardAnimator.MeshTransform = enemyHealth.Mesh;
-		guardAnimator.MeshTransform.gameObject.AddComponent<Animation>();
+		guardAnimator.MeshTransform.gameObject.AddComponent<Animation>().wrapMode = WrapMode.Loop;
 		guardAnimator.BottomSpine = enemyHealth.Mesh;
 		AI_Controller_Guard controller = guard.AddComponent<AI_Controller_Guard>();
 		controller.State = AI_Controller.AIState.Idle;

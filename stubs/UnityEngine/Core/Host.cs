@@ -80,6 +80,7 @@ namespace UnityEngine
 			Random.seed = 0;
 			Physics.ResetState();
 			PlainReset.ResetState();
+			Store.ResetState();
 			PlayerPrefs.Reload();
 		}
 

@@ -7,7 +7,7 @@ namespace UnityEngine
 {
 	// Queries test the enabled colliders of active objects whose layer bit is in the mask. Triggers are hit (as
 	// Unity 4 does by default); the default mask leaves out layer 2 ("Ignore Raycast"). Spheres are exact, every
-	// other shape is its world axis-aligned box. A ray that starts inside a collider does not hit that collider,
+	// other shape is its world axis-aligned box. A ray that starts inside a collider or on its surface does not hit it,
 	// and a ray running along a face does not hit it. Physics.IgnoreCollision does not affect queries (as in Unity).
 	public static class Physics
 	{

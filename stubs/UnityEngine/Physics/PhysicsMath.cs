@@ -127,13 +127,13 @@ namespace UnityEngine
 			max = new Vector3(c.x + e.x, c.y + e.y, c.z + e.z);
 		}
 
-		// Ray against an axis-aligned box. A ray that starts strictly inside the box does not hit it (as in Unity);
+		// Ray against an axis-aligned box. A ray that starts inside the box or on its surface does not hit it (as in Unity);
 		// a ray running parallel to a face in the plane of that face does not hit it either (no grazing hits).
 		internal static bool RayBox(Vector3 min, Vector3 max, Vector3 origin, Vector3 dir, out float distance, out Vector3 normal)
 		{
 			distance = 0f;
 			normal = new Vector3(0f, 0f, 0f);
-			if (origin.x > min.x && origin.x < max.x && origin.y > min.y && origin.y < max.y && origin.z > min.z && origin.z < max.z)
+			if (origin.x >= min.x && origin.x <= max.x && origin.y >= min.y && origin.y <= max.y && origin.z >= min.z && origin.z <= max.z)
 				return false;
 			float tmin = float.NegativeInfinity;
 			float tmax = float.PositiveInfinity;
@@ -170,14 +170,14 @@ namespace UnityEngine
 			return true;
 		}
 
-		// Ray against a sphere; a ray that starts inside does not hit it (as in Unity).
+		// Ray against a sphere; a ray that starts inside or on its surface does not hit it (as in Unity).
 		internal static bool RaySphere(Vector3 center, float radius, Vector3 origin, Vector3 dir, out float distance, out Vector3 normal)
 		{
 			distance = 0f;
 			normal = new Vector3(0f, 0f, 0f);
 			Vector3 m = origin - center;
 			float c = Dot(m, m) - radius * radius;
-			if (c < 0f) return false;
+			if (c <= 0f) return false;
 			float b = Dot(m, dir);
 			if (b > 0f) return false;
 			float disc = b * b - c;
