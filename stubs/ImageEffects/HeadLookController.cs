@@ -7,6 +7,4 @@ public class HeadLookController : MonoBehaviour
 {
 	// World point to look at.
 	public Vector3 target = Vector3.zero;
-	// How much the look is applied, 0..1.
-	public float effect = 1f;
 }

@@ -35,18 +35,4 @@ public class TweenColor : UITweener
 	{
 		color = Color.Lerp(from, to, factor);
 	}
-
-	// Tweens go's color from its current one to `color` over duration seconds.
-	public static TweenColor Begin(GameObject go, float duration, Color color)
-	{
-		TweenColor comp = UITweener.Begin<TweenColor>(go, duration);
-		comp.from = comp.color;
-		comp.to = color;
-		if (duration <= 0f)
-		{
-			comp.Sample(1f, true);
-			comp.enabled = false;
-		}
-		return comp;
-	}
 }

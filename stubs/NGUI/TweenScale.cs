@@ -17,18 +17,4 @@ public class TweenScale : UITweener
 	{
 		scale = from * (1f - factor) + to * factor;
 	}
-
-	// Tweens go's local scale from its current one to `scale` over duration seconds.
-	public static TweenScale Begin(GameObject go, float duration, Vector3 scale)
-	{
-		TweenScale comp = UITweener.Begin<TweenScale>(go, duration);
-		comp.from = comp.scale;
-		comp.to = scale;
-		if (duration <= 0f)
-		{
-			comp.Sample(1f, true);
-			comp.enabled = false;
-		}
-		return comp;
-	}
 }

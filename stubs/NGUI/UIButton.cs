@@ -5,11 +5,6 @@ using UnityEngine;
 // camera does when the collider is hit); UIEventListener and the game's own OnClick() methods receive it.
 public class UIButton : MonoBehaviour
 {
-	public Color defaultColor = Color.white;
-	public Color hover = new Color(225f / 255f, 200f / 255f, 150f / 255f, 1f);
-	public Color pressed = new Color(183f / 255f, 163f / 255f, 123f / 255f, 1f);
-	public Color disabledColor = Color.grey;
-
 	// Used only when the object has no collider.
 	bool mEnabledWithoutCollider = true;
 

@@ -39,12 +39,6 @@ public class UISlider : MonoBehaviour
 		Set(rawValue, true);
 	}
 
-	// Reapplies the current value (foreground and notifications).
-	public void ForceUpdate()
-	{
-		Set(rawValue, true);
-	}
-
 	void Init()
 	{
 		if (mInitDone) return;

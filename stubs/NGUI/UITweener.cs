@@ -1,7 +1,7 @@
 // Stand-in for NGUI's UITweener (base of TweenColor and TweenScale), written from this project's callers; not NGUI's code.
 using UnityEngine;
 
-// While enabled, moves tweenFactor from 0 to 1 over `duration` seconds (or back, after Play(false)), by real
+// While enabled, moves its factor from 0 to 1 over `duration` seconds (or back, after Play(false)), by real
 // time when ignoreTimeScale (the default) or by Time.deltaTime otherwise, and applies it with Sample.
 // Style Once: at the end it calls onFinished, sends callWhenFinished to eventReceiver (with this tweener as
 // argument, DontRequireReceiver) and disables itself, unless one of those calls changed the direction.
@@ -34,7 +34,6 @@ public abstract class UITweener : MonoBehaviour
 	public bool ignoreTimeScale = true;
 	public float delay = 0f;
 	public float duration = 1f;
-	public int tweenGroup = 0;
 	public GameObject eventReceiver;
 	public string callWhenFinished;
 	public OnFinished onFinished;
@@ -45,14 +44,7 @@ public abstract class UITweener : MonoBehaviour
 	float mDelayLeft = 0f;
 	float mLastRealTime = 0f;
 
-	// Position of the tween, 0..1 (before the easing method).
-	public float tweenFactor
-	{
-		get { return mFactor; }
-		set { mFactor = Mathf.Clamp01(value); }
-	}
-
-	// Change of tweenFactor per second, negative when playing backwards.
+	// Change of the factor per second, negative when playing backwards.
 	public float amountPerDelta
 	{
 		get { return (duration > 0f ? 1f / duration : 1000f) * mDirection; }
@@ -164,25 +156,6 @@ public abstract class UITweener : MonoBehaviour
 		mStarted = false;
 		mFactor = mDirection < 0f ? 1f : 0f;
 		Sample(mFactor, false);
-	}
-
-	// Gets or adds T on go and starts it forward from 0 over duration seconds, once, without receivers.
-	public static T Begin<T>(GameObject go, float duration) where T : UITweener
-	{
-		T comp = go.GetComponent<T>();
-		if (comp == null) comp = go.AddComponent<T>();
-		UITweener tw = comp;
-		tw.mStarted = false;
-		tw.duration = duration;
-		tw.mFactor = 0f;
-		tw.mDirection = 1f;
-		tw.style = Style.Once;
-		tw.eventReceiver = null;
-		tw.callWhenFinished = null;
-		tw.onFinished = null;
-		tw.mLastRealTime = Time.realtimeSinceStartup;
-		tw.enabled = true;
-		return comp;
 	}
 
 	protected abstract void OnUpdate(float factor, bool isFinished);

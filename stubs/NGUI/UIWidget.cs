@@ -33,11 +33,5 @@ public abstract class UIWidget : MonoBehaviour
 			}
 			return mMaterial;
 		}
-		set { mMaterial = value; }
-	}
-
-	// Nothing to snap without a renderer: kept for callers.
-	public virtual void MakePixelPerfect()
-	{
 	}
 }

@@ -92,28 +92,6 @@ public class iTween : MonoBehaviour
 	public static void ScaleBy(GameObject target, Hashtable args) { Launch(target, args, "scale", "by"); }
 	public static void ScaleAdd(GameObject target, Hashtable args) { Launch(target, args, "scale", "add"); }
 
-	// Stops every tween on target.
-	public static void Stop(GameObject target)
-	{
-		foreach (iTween tween in target.GetComponents<iTween>()) tween.Dispose();
-	}
-
-	// Stops the tweens of a kind ("move", "rotate", "scale") on target.
-	public static void Stop(GameObject target, string type)
-	{
-		foreach (iTween tween in target.GetComponents<iTween>())
-		{
-			if (string.Equals(tween.type, type, StringComparison.OrdinalIgnoreCase)) tween.Dispose();
-		}
-	}
-
-	// Stops every tween in the scene.
-	public static void Stop()
-	{
-		iTween[] all = (iTween[])UnityEngine.Object.FindObjectsOfType(typeof(iTween));
-		foreach (iTween tween in all) tween.Dispose();
-	}
-
 	// Stops the tweens launched with this "name" on target.
 	public static void StopByName(GameObject target, string name)
 	{

@@ -34,12 +34,6 @@ public class iTweenEvent : MonoBehaviour
 
 	Dictionary<string, object> values = new Dictionary<string, object>();
 
-	public TweenType Type
-	{
-		get { return type; }
-		set { type = value; }
-	}
-
 	// The iTween arguments (keys as iTween's: position, rotation, scale, amount, x, y, z, time, speed,
 	// delay, easetype, looptype, islocal, oncomplete, oncompletetarget, oncompleteparams ...).
 	public Dictionary<string, object> Values

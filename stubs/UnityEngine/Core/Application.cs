@@ -52,11 +52,6 @@ namespace UnityEngine
 			set { levelCountOverride = value; }
 		}
 
-		public static bool isLoadingLevel
-		{
-			get { return false; }
-		}
-
 		public static void LoadLevel(int index)
 		{
 			if (index < 0 || index >= levelCount)
@@ -80,49 +75,9 @@ namespace UnityEngine
 
 		// ---- platform ----
 
-		public static bool isPlaying
-		{
-			get { return true; }
-		}
-
-		public static bool isEditor
-		{
-			get { return false; }
-		}
-
-		public static bool isWebPlayer
-		{
-			get { return false; }
-		}
-
-		public static RuntimePlatform platform
-		{
-			get { return RuntimePlatform.IPhonePlayer; }
-		}
-
 		public static bool runInBackground { get; set; }
 
 		public static int targetFrameRate { get; set; }
-
-		public static string unityVersion
-		{
-			get { return "4.6.0f1"; }
-		}
-
-		public static string persistentDataPath
-		{
-			get { return PlayerPrefs.Folder; }
-		}
-
-		public static string dataPath
-		{
-			get { return PlayerPrefs.Folder; }
-		}
-
-		public static string temporaryCachePath
-		{
-			get { return System.IO.Path.GetTempPath(); }
-		}
 
 		// ---- browser / OS calls (logged) ----
 
@@ -145,16 +100,6 @@ namespace UnityEngine
 		public static void ExternalEval(string script)
 		{
 			Debug.Log("ExternalEval: " + script);
-		}
-
-		public static void OpenURL(string url)
-		{
-			Debug.Log("OpenURL: " + url);
-		}
-
-		public static void Quit()
-		{
-			Debug.Log("Application.Quit");
 		}
 	}
 }

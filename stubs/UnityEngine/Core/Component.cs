@@ -34,7 +34,6 @@ namespace UnityEngine
 		public string tag
 		{
 			get { return gameObjectInternal.tag; }
-			set { gameObjectInternal.tag = value; }
 		}
 
 		public bool CompareTag(string tag)
@@ -58,32 +57,13 @@ namespace UnityEngine
 		public AudioSource audio { get { return GetComponent<AudioSource>(); } }
 		public Animation animation { get { return GetComponent<Animation>(); } }
 		public Camera camera { get { return GetComponent<Camera>(); } }
-		public Light light { get { return GetComponent<Light>(); } }
-		public ParticleEmitter particleEmitter { get { return GetComponent<ParticleEmitter>(); } }
 		public ParticleSystem particleSystem { get { return GetComponent<ParticleSystem>(); } }
-		public GUITexture guiTexture { get { return GetComponent<GUITexture>(); } }
-		public GUIText guiText { get { return GetComponent<GUIText>(); } }
 
 		// ---- component access ----
-
-		public Component GetComponent(Type type)
-		{
-			return gameObjectInternal.GetComponent(type);
-		}
 
 		public T GetComponent<T>()
 		{
 			return gameObjectInternal.GetComponent<T>();
-		}
-
-		public Component GetComponent(string type)
-		{
-			return gameObjectInternal.GetComponent(type);
-		}
-
-		public Component[] GetComponents(Type type)
-		{
-			return gameObjectInternal.GetComponents(type);
 		}
 
 		public T[] GetComponents<T>()
@@ -91,24 +71,9 @@ namespace UnityEngine
 			return gameObjectInternal.GetComponents<T>();
 		}
 
-		public Component GetComponentInChildren(Type type)
-		{
-			return gameObjectInternal.GetComponentInChildren(type);
-		}
-
 		public T GetComponentInChildren<T>()
 		{
 			return gameObjectInternal.GetComponentInChildren<T>();
-		}
-
-		public Component[] GetComponentsInChildren(Type type)
-		{
-			return gameObjectInternal.GetComponentsInChildren(type, false);
-		}
-
-		public Component[] GetComponentsInChildren(Type type, bool includeInactive)
-		{
-			return gameObjectInternal.GetComponentsInChildren(type, includeInactive);
 		}
 
 		public T[] GetComponentsInChildren<T>()
@@ -123,39 +88,9 @@ namespace UnityEngine
 
 		// ---- messages ----
 
-		public void SendMessage(string methodName)
-		{
-			gameObjectInternal.SendMessage(methodName);
-		}
-
-		public void SendMessage(string methodName, object value)
-		{
-			gameObjectInternal.SendMessage(methodName, value);
-		}
-
 		public void SendMessage(string methodName, object value, SendMessageOptions options)
 		{
 			gameObjectInternal.SendMessage(methodName, value, options);
-		}
-
-		public void SendMessage(string methodName, SendMessageOptions options)
-		{
-			gameObjectInternal.SendMessage(methodName, options);
-		}
-
-		public void SendMessageUpwards(string methodName)
-		{
-			gameObjectInternal.SendMessageUpwards(methodName);
-		}
-
-		public void SendMessageUpwards(string methodName, object value)
-		{
-			gameObjectInternal.SendMessageUpwards(methodName, value);
-		}
-
-		public void SendMessageUpwards(string methodName, object value, SendMessageOptions options)
-		{
-			gameObjectInternal.SendMessageUpwards(methodName, value, options);
 		}
 
 		public void SendMessageUpwards(string methodName, SendMessageOptions options)
@@ -168,19 +103,9 @@ namespace UnityEngine
 			gameObjectInternal.BroadcastMessage(methodName);
 		}
 
-		public void BroadcastMessage(string methodName, object parameter)
-		{
-			gameObjectInternal.BroadcastMessage(methodName, parameter);
-		}
-
 		public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options)
 		{
 			gameObjectInternal.BroadcastMessage(methodName, parameter, options);
-		}
-
-		public void BroadcastMessage(string methodName, SendMessageOptions options)
-		{
-			gameObjectInternal.BroadcastMessage(methodName, options);
 		}
 	}
 

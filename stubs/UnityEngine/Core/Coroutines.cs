@@ -225,11 +225,6 @@ namespace UnityEngine
 			ReleaseWaiters(co);
 		}
 
-		internal static void Stop(Coroutine co)
-		{
-			Kill(co);
-		}
-
 		internal static void StopAll(MonoBehaviour owner)
 		{
 			foreach (Coroutine co in running.ToArray())
@@ -251,13 +246,6 @@ namespace UnityEngine
 		{
 			foreach (Coroutine co in running.ToArray())
 				if (co.owner == (object)owner && co.methodName == methodName)
-					Kill(co);
-		}
-
-		internal static void StopByRoutine(MonoBehaviour owner, IEnumerator routine)
-		{
-			foreach (Coroutine co in running.ToArray())
-				if (co.owner == (object)owner && co.root == routine)
 					Kill(co);
 		}
 
@@ -294,11 +282,6 @@ namespace UnityEngine
 			foreach (Coroutine co in running.ToArray())
 				if (!co.finished && co.wait == kind)
 					Advance(co);
-		}
-
-		internal static void StopOwner(MonoBehaviour owner)
-		{
-			StopAll(owner);
 		}
 
 		// ---- Invoke ----

@@ -33,13 +33,6 @@ namespace UnityEngine
 			Host.RegisterComponent(t);
 		}
 
-		public GameObject(string name, params Type[] components) : this(name)
-		{
-			if (components != null)
-				foreach (Type type in components)
-					AddComponent(type);
-		}
-
 		// a bare game object (no transform, not registered) for Instantiate
 		internal GameObject(bool bare)
 		{
@@ -154,28 +147,6 @@ namespace UnityEngine
 			return c == null ? default(T) : (T)c;
 		}
 
-		public Component GetComponent(string type)
-		{
-			foreach (Component c in components)
-			{
-				if (c.IsDestroyed)
-					continue;
-				for (Type t = c.GetType(); t != null && t != typeof(Object); t = t.BaseType)
-					if (t.Name == type)
-						return c;
-			}
-			return null;
-		}
-
-		public Component[] GetComponents(Type type)
-		{
-			List<Component> list = new List<Component>();
-			foreach (Component c in components)
-				if (!c.IsDestroyed && type.IsInstanceOfType(c))
-					list.Add(c);
-			return (Component[])Host.TypedArray(type, list, typeof(Component));
-		}
-
 		public T[] GetComponents<T>()
 		{
 			List<Component> list = new List<Component>();
@@ -212,18 +183,6 @@ namespace UnityEngine
 			return c == null ? default(T) : (T)c;
 		}
 
-		public Component[] GetComponentsInChildren(Type type)
-		{
-			return GetComponentsInChildren(type, false);
-		}
-
-		public Component[] GetComponentsInChildren(Type type, bool includeInactive)
-		{
-			List<Component> list = new List<Component>();
-			CollectInChildren(this, type, includeInactive, list);
-			return (Component[])Host.TypedArray(type, list, typeof(Component));
-		}
-
 		public T[] GetComponentsInChildren<T>()
 		{
 			return GetComponentsInChildren<T>(false);
@@ -251,27 +210,9 @@ namespace UnityEngine
 
 		public Collider collider { get { return GetComponent<Collider>(); } }
 		public Renderer renderer { get { return GetComponent<Renderer>(); } }
-		public Rigidbody rigidbody { get { return GetComponent<Rigidbody>(); } }
 		public AudioSource audio { get { return GetComponent<AudioSource>(); } }
-		public Animation animation { get { return GetComponent<Animation>(); } }
-		public Camera camera { get { return GetComponent<Camera>(); } }
-		public Light light { get { return GetComponent<Light>(); } }
-		public ParticleEmitter particleEmitter { get { return GetComponent<ParticleEmitter>(); } }
-		public ParticleSystem particleSystem { get { return GetComponent<ParticleSystem>(); } }
-		public GUITexture guiTexture { get { return GetComponent<GUITexture>(); } }
-		public GUIText guiText { get { return GetComponent<GUIText>(); } }
 
 		// ---- messages ----
-
-		public void SendMessage(string methodName)
-		{
-			Host.SendMessageTo(this, methodName, null, false, SendMessageOptions.RequireReceiver, 0);
-		}
-
-		public void SendMessage(string methodName, object value)
-		{
-			Host.SendMessageTo(this, methodName, value, true, SendMessageOptions.RequireReceiver, 0);
-		}
 
 		public void SendMessage(string methodName, object value, SendMessageOptions options)
 		{
@@ -281,21 +222,6 @@ namespace UnityEngine
 		public void SendMessage(string methodName, SendMessageOptions options)
 		{
 			Host.SendMessageTo(this, methodName, null, false, options, 0);
-		}
-
-		public void SendMessageUpwards(string methodName)
-		{
-			Host.SendMessageTo(this, methodName, null, false, SendMessageOptions.RequireReceiver, 1);
-		}
-
-		public void SendMessageUpwards(string methodName, object value)
-		{
-			Host.SendMessageTo(this, methodName, value, true, SendMessageOptions.RequireReceiver, 1);
-		}
-
-		public void SendMessageUpwards(string methodName, object value, SendMessageOptions options)
-		{
-			Host.SendMessageTo(this, methodName, value, true, options, 1);
 		}
 
 		public void SendMessageUpwards(string methodName, SendMessageOptions options)
@@ -308,19 +234,9 @@ namespace UnityEngine
 			Host.SendMessageTo(this, methodName, null, false, SendMessageOptions.RequireReceiver, 2);
 		}
 
-		public void BroadcastMessage(string methodName, object parameter)
-		{
-			Host.SendMessageTo(this, methodName, parameter, true, SendMessageOptions.RequireReceiver, 2);
-		}
-
 		public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options)
 		{
 			Host.SendMessageTo(this, methodName, parameter, true, options, 2);
-		}
-
-		public void BroadcastMessage(string methodName, SendMessageOptions options)
-		{
-			Host.SendMessageTo(this, methodName, null, false, options, 2);
 		}
 
 		// ---- finding ----
@@ -365,15 +281,6 @@ namespace UnityEngine
 				if (!go.IsDestroyed && go.tagValue == tag && go.activeInHierarchy)
 					return go;
 			return null;
-		}
-
-		public static GameObject[] FindGameObjectsWithTag(string tag)
-		{
-			List<GameObject> list = new List<GameObject>();
-			foreach (GameObject go in All.ToArray())
-				if (!go.IsDestroyed && go.tagValue == tag && go.activeInHierarchy)
-					list.Add(go);
-			return list.ToArray();
 		}
 	}
 }

@@ -13,19 +13,6 @@ namespace UnityEngine
 		internal bool startCalled;      // Start has run
 		internal bool pendingBuild;     // created inside Host.Build, Awake deferred
 
-		bool useGUILayoutValue = true;
-
-		public bool useGUILayout
-		{
-			get { return useGUILayoutValue; }
-			set { useGUILayoutValue = value; }
-		}
-
-		public static void print(object message)
-		{
-			Debug.Log(message);
-		}
-
 		// Awake when the object is active (once), then OnEnable when enabled
 		internal void EngineActivate()
 		{
@@ -53,11 +40,6 @@ namespace UnityEngine
 		// ---- coroutines ----
 
 		public Coroutine StartCoroutine(IEnumerator routine)
-		{
-			return Scheduler.Start(this, routine, null);
-		}
-
-		public Coroutine StartCoroutine_Auto(IEnumerator routine)
 		{
 			return Scheduler.Start(this, routine, null);
 		}
@@ -99,16 +81,6 @@ namespace UnityEngine
 			Scheduler.StopByName(this, methodName);
 		}
 
-		public void StopCoroutine(IEnumerator routine)
-		{
-			Scheduler.StopByRoutine(this, routine);
-		}
-
-		public void StopCoroutine(Coroutine routine)
-		{
-			Scheduler.Stop(routine);
-		}
-
 		public void StopAllCoroutines()
 		{
 			Scheduler.StopAll(this);
@@ -126,19 +98,9 @@ namespace UnityEngine
 			Scheduler.AddInvoke(this, methodName, time, repeatRate);
 		}
 
-		public void CancelInvoke()
-		{
-			Scheduler.CancelInvoke(this, null);
-		}
-
 		public void CancelInvoke(string methodName)
 		{
 			Scheduler.CancelInvoke(this, methodName);
-		}
-
-		public bool IsInvoking()
-		{
-			return Scheduler.IsInvoking(this, null);
 		}
 
 		public bool IsInvoking(string methodName)

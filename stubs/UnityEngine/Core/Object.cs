@@ -27,11 +27,6 @@ namespace UnityEngine
 			set { objectName = value; }
 		}
 
-		public int GetInstanceID()
-		{
-			return instanceId;
-		}
-
 		public override string ToString()
 		{
 			if (IsDestroyed)
@@ -79,16 +74,6 @@ namespace UnityEngine
 			Host.QueueDestroy(obj, t);
 		}
 
-		public static void DestroyImmediate(Object obj)
-		{
-			Host.DestroyNow(obj, true);
-		}
-
-		public static void DestroyImmediate(Object obj, bool allowDestroyingAssets)
-		{
-			Host.DestroyNow(obj, true);
-		}
-
 		public static void DestroyObject(Object obj)
 		{
 			Destroy(obj, 0f);
@@ -118,23 +103,6 @@ namespace UnityEngine
 			copy.instanceId = nextInstanceId++;
 			copy.IsDestroyed = false;
 			return copy;
-		}
-
-		public static Object Instantiate(Object original)
-		{
-			if (IsNull(original))
-				throw new ArgumentException("The Object you want to instantiate is null.");
-			GameObject go = original as GameObject;
-			if (go == null && original is Component)
-				go = ((Component)original).gameObject;
-			if (go == null)
-			{
-				Object copy = original.CloneRaw();
-				copy.name = original.name + "(Clone)";
-				return copy;
-			}
-			Transform t = go.transform;
-			return Host.InstantiateHierarchy(original, t.position, t.rotation);
 		}
 
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
@@ -183,11 +151,6 @@ namespace UnityEngine
 			for (int i = 0; i < found.Count; i++)
 				result.SetValue(found[i], i);
 			return (Object[])result;
-		}
-
-		public static Object[] FindSceneObjectsOfType(Type type)
-		{
-			return FindObjectsOfType(type);
 		}
 	}
 }

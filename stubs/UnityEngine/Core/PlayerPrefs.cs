@@ -184,26 +184,6 @@ namespace UnityEngine
 			return defaultValue;
 		}
 
-		public static void SetString(string key, string value)
-		{
-			EnsureLoaded();
-			values[key] = value ?? "";
-		}
-
-		public static string GetString(string key)
-		{
-			return GetString(key, "");
-		}
-
-		public static string GetString(string key, string defaultValue)
-		{
-			EnsureLoaded();
-			object v;
-			if (key != null && values.TryGetValue(key, out v) && v is string)
-				return (string)v;
-			return defaultValue;
-		}
-
 		public static bool HasKey(string key)
 		{
 			EnsureLoaded();

@@ -40,11 +40,6 @@ namespace UnityEngine
 			get { return heightValue; }
 		}
 
-		public static float dpi
-		{
-			get { return 132f; }
-		}
-
 		public static bool fullScreen
 		{
 			get { return fullScreenValue; }

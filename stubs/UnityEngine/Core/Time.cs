@@ -17,7 +17,6 @@ namespace UnityEngine
 		internal static bool inFixedStep;
 		static float timeScaleValue = 1f;
 		static float fixedDeltaTimeValue = 0.02f;
-		static float maximumDeltaTimeValue = 1f / 3f;
 
 		internal static void Reset()
 		{
@@ -31,7 +30,6 @@ namespace UnityEngine
 			inFixedStep = false;
 			timeScaleValue = 1f;
 			fixedDeltaTimeValue = 0.02f;
-			maximumDeltaTimeValue = 1f / 3f;
 		}
 
 		internal static void BeginFrame(float dt)
@@ -56,36 +54,14 @@ namespace UnityEngine
 			get { return inFixedStep ? fixedDeltaTimeValue : deltaTimeValue; }
 		}
 
-		public static float smoothDeltaTime
-		{
-			get { return deltaTime; }
-		}
-
 		public static float unscaledDeltaTime
 		{
 			get { return unscaledDeltaTimeValue; }
 		}
 
-		public static float unscaledTime
-		{
-			get { return (float)realtimeValue; }
-		}
-
-		public static float fixedTime
-		{
-			get { return (float)fixedTimeValue; }
-		}
-
 		public static float fixedDeltaTime
 		{
 			get { return fixedDeltaTimeValue; }
-			set { fixedDeltaTimeValue = value; }
-		}
-
-		public static float maximumDeltaTime
-		{
-			get { return maximumDeltaTimeValue; }
-			set { maximumDeltaTimeValue = value; }
 		}
 
 		public static float timeScale
@@ -107,11 +83,6 @@ namespace UnityEngine
 			get { return frameCountValue; }
 		}
 
-		public static int renderedFrameCount
-		{
-			get { return frameCountValue; }
-		}
-
 		public static float realtimeSinceStartup
 		{
 			get { return (float)realtimeValue; }
@@ -121,7 +92,5 @@ namespace UnityEngine
 		{
 			get { return (float)timeSinceLevelLoadValue; }
 		}
-
-		public static int captureFramerate { get; set; }
 	}
 }

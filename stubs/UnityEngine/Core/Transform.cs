@@ -58,11 +58,6 @@ namespace UnityEngine
 			set { SetParent(value, true); }
 		}
 
-		public void SetParent(Transform newParent)
-		{
-			SetParent(newParent, true);
-		}
-
 		public void SetParent(Transform newParent, bool worldPositionStays)
 		{
 			if ((object)newParent != null && newParent.IsDestroyed)
@@ -141,25 +136,6 @@ namespace UnityEngine
 			return current;
 		}
 
-		public Transform FindChild(string name)
-		{
-			return Find(name);
-		}
-
-		public void DetachChildren()
-		{
-			foreach (Transform child in children.ToArray())
-				child.parent = null;
-		}
-
-		public bool IsChildOf(Transform parent)
-		{
-			for (Transform t = this; t != null; t = t.parentInternal)
-				if (t == parent)
-					return true;
-			return false;
-		}
-
 		public IEnumerator GetEnumerator()
 		{
 			return children.ToArray().GetEnumerator();
@@ -219,19 +195,16 @@ namespace UnityEngine
 		public Vector3 forward
 		{
 			get { return rotation * new Vector3(0f, 0f, 1f); }
-			set { rotation = Quaternion.LookRotation(value, new Vector3(0f, 1f, 0f)); }
 		}
 
 		public Vector3 right
 		{
 			get { return rotation * new Vector3(1f, 0f, 0f); }
-			set { rotation = Quaternion.FromToRotation(new Vector3(1f, 0f, 0f), value); }
 		}
 
 		public Vector3 up
 		{
 			get { return rotation * new Vector3(0f, 1f, 0f); }
-			set { rotation = Quaternion.FromToRotation(new Vector3(0f, 1f, 0f), value); }
 		}
 
 		// ---- space conversions ----
@@ -242,20 +215,10 @@ namespace UnityEngine
 			return parentInternal == null ? p : parentInternal.TransformPoint(p);
 		}
 
-		public Vector3 TransformPoint(float x, float y, float z)
-		{
-			return TransformPoint(new Vector3(x, y, z));
-		}
-
 		public Vector3 InverseTransformPoint(Vector3 position)
 		{
 			Vector3 p = parentInternal == null ? position : parentInternal.InverseTransformPoint(position);
 			return Div(Inverse(localRotationValue) * (p - localPositionValue), localScaleValue);
-		}
-
-		public Vector3 InverseTransformPoint(float x, float y, float z)
-		{
-			return InverseTransformPoint(new Vector3(x, y, z));
 		}
 
 		public Vector3 TransformDirection(Vector3 direction)
@@ -263,19 +226,9 @@ namespace UnityEngine
 			return rotation * direction;
 		}
 
-		public Vector3 TransformDirection(float x, float y, float z)
-		{
-			return TransformDirection(new Vector3(x, y, z));
-		}
-
 		public Vector3 InverseTransformDirection(Vector3 direction)
 		{
 			return Inverse(rotation) * direction;
-		}
-
-		public Vector3 InverseTransformDirection(float x, float y, float z)
-		{
-			return InverseTransformDirection(new Vector3(x, y, z));
 		}
 
 		// ---- movement ----
@@ -293,34 +246,6 @@ namespace UnityEngine
 				position = position + TransformDirection(translation);
 		}
 
-		public void Translate(float x, float y, float z)
-		{
-			Translate(new Vector3(x, y, z), Space.Self);
-		}
-
-		public void Translate(float x, float y, float z, Space relativeTo)
-		{
-			Translate(new Vector3(x, y, z), relativeTo);
-		}
-
-		public void Translate(Vector3 translation, Transform relativeTo)
-		{
-			if (relativeTo != null)
-				position = position + relativeTo.TransformDirection(translation);
-			else
-				position = position + translation;
-		}
-
-		public void Translate(float x, float y, float z, Transform relativeTo)
-		{
-			Translate(new Vector3(x, y, z), relativeTo);
-		}
-
-		public void Rotate(Vector3 eulerAngles)
-		{
-			Rotate(eulerAngles, Space.Self);
-		}
-
 		public void Rotate(Vector3 eulerAngles, Space relativeTo)
 		{
 			Quaternion q = Quaternion.Euler(eulerAngles);
@@ -328,41 +253,6 @@ namespace UnityEngine
 				localRotation = localRotationValue * q;
 			else
 				rotation = q * rotation;
-		}
-
-		public void Rotate(float xAngle, float yAngle, float zAngle)
-		{
-			Rotate(new Vector3(xAngle, yAngle, zAngle), Space.Self);
-		}
-
-		public void Rotate(float xAngle, float yAngle, float zAngle, Space relativeTo)
-		{
-			Rotate(new Vector3(xAngle, yAngle, zAngle), relativeTo);
-		}
-
-		public void Rotate(Vector3 axis, float angle)
-		{
-			Rotate(axis, angle, Space.Self);
-		}
-
-		public void Rotate(Vector3 axis, float angle, Space relativeTo)
-		{
-			if (relativeTo == Space.Self)
-				localRotation = localRotationValue * Quaternion.AngleAxis(angle, axis);
-			else
-				rotation = Quaternion.AngleAxis(angle, axis) * rotation;
-		}
-
-		public void RotateAround(Vector3 point, Vector3 axis, float angle)
-		{
-			Quaternion q = Quaternion.AngleAxis(angle, axis);
-			position = point + q * (position - point);
-			rotation = q * rotation;
-		}
-
-		public void RotateAround(Vector3 axis, float angle)
-		{
-			rotation = Quaternion.AngleAxis(angle, axis) * rotation;
 		}
 
 		public void LookAt(Transform target)

@@ -23,46 +23,11 @@ namespace UnityEngine
 			this.w = w;
 		}
 
-		public float this[int index]
-		{
-			get
-			{
-				switch (index)
-				{
-					case 0: return x;
-					case 1: return y;
-					case 2: return z;
-					case 3: return w;
-					default: throw new IndexOutOfRangeException("Invalid Quaternion index!");
-				}
-			}
-			set
-			{
-				switch (index)
-				{
-					case 0: x = value; break;
-					case 1: y = value; break;
-					case 2: z = value; break;
-					case 3: w = value; break;
-					default: throw new IndexOutOfRangeException("Invalid Quaternion index!");
-				}
-			}
-		}
-
 		public static Quaternion identity { get { return new Quaternion(0f, 0f, 0f, 1f); } }
-
-		public void Set(float new_x, float new_y, float new_z, float new_w)
-		{
-			x = new_x;
-			y = new_y;
-			z = new_z;
-			w = new_w;
-		}
 
 		public Vector3 eulerAngles
 		{
 			get { return ToEuler(this); }
-			set { this = Euler(value); }
 		}
 
 		public static Quaternion operator *(Quaternion lhs, Quaternion rhs)
@@ -95,50 +60,9 @@ namespace UnityEngine
 			return result;
 		}
 
-		public static bool operator ==(Quaternion lhs, Quaternion rhs)
-		{
-			return Dot(lhs, rhs) > 0.999999f;
-		}
-
-		public static bool operator !=(Quaternion lhs, Quaternion rhs)
-		{
-			return !(lhs == rhs);
-		}
-
 		public static float Dot(Quaternion a, Quaternion b)
 		{
 			return a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w;
-		}
-
-		// Degrees between two rotations.
-		public static float Angle(Quaternion a, Quaternion b)
-		{
-			float dot = Dot(a, b);
-			return (float)(Math.Acos(Math.Min(Math.Abs(dot), 1f)) * 2.0 * (180.0 / Math.PI));
-		}
-
-		public static Quaternion AngleAxis(float angle, Vector3 axis)
-		{
-			double mag = Math.Sqrt((double)axis.x * axis.x + (double)axis.y * axis.y + (double)axis.z * axis.z);
-			if (mag < 1E-06)
-				return identity;
-			double half = angle * (Math.PI / 180.0) * 0.5;
-			double s = Math.Sin(half) / mag;
-			return new Quaternion((float)(axis.x * s), (float)(axis.y * s), (float)(axis.z * s), (float)Math.Cos(half));
-		}
-
-		public void ToAngleAxis(out float angle, out Vector3 axis)
-		{
-			Quaternion q = Normalized(this);
-			if (q.w < 0f)
-				q = new Quaternion(-q.x, -q.y, -q.z, -q.w);
-			double w = Math.Min(1.0, (double)q.w);
-			angle = (float)(2.0 * Math.Acos(w) * (180.0 / Math.PI));
-			double s = Math.Sqrt(1.0 - w * w);
-			if (s < 1E-06)
-				axis = Vector3.right;
-			else
-				axis = new Vector3((float)(q.x / s), (float)(q.y / s), (float)(q.z / s));
 		}
 
 		public static Quaternion Euler(float x, float y, float z)
@@ -223,16 +147,6 @@ namespace UnityEngine
 			return LookRotation(forward, Vector3.up);
 		}
 
-		public void SetLookRotation(Vector3 view)
-		{
-			this = LookRotation(view);
-		}
-
-		public void SetLookRotation(Vector3 view, Vector3 up)
-		{
-			this = LookRotation(view, up);
-		}
-
 		// Quaternion of the rotation matrix whose columns are the orthonormal axes x, y, z.
 		internal static Quaternion FromBasis(Vector3 xAxis, Vector3 yAxis, Vector3 zAxis)
 		{
@@ -296,20 +210,6 @@ namespace UnityEngine
 			return Normalized(new Quaternion(c.x, c.y, c.z, 1f + dot));
 		}
 
-		public void SetFromToRotation(Vector3 fromDirection, Vector3 toDirection)
-		{
-			this = FromToRotation(fromDirection, toDirection);
-		}
-
-		public static Quaternion Inverse(Quaternion rotation)
-		{
-			float n = Dot(rotation, rotation);
-			if (n < 1E-12f)
-				return rotation;
-			float inv = 1f / n;
-			return new Quaternion(-rotation.x * inv, -rotation.y * inv, -rotation.z * inv, rotation.w * inv);
-		}
-
 		public static Quaternion Slerp(Quaternion from, Quaternion to, float t)
 		{
 			return SlerpUnclamped(from, to, Mathf.Clamp01(t));
@@ -356,15 +256,6 @@ namespace UnityEngine
 				from.z + (to.z * s - from.z) * t,
 				from.w + (to.w * s - from.w) * t);
 			return Normalized(q);
-		}
-
-		public static Quaternion RotateTowards(Quaternion from, Quaternion to, float maxDegreesDelta)
-		{
-			float angle = Angle(from, to);
-			if (angle == 0f)
-				return to;
-			float t = Mathf.Min(1f, maxDegreesDelta / angle);
-			return SlerpUnclamped(from, to, t);
 		}
 
 		static Quaternion Normalized(Quaternion q)

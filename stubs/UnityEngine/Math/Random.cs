@@ -23,12 +23,6 @@ namespace UnityEngine
 			}
 		}
 
-		// Reseeds with a fresh time-based seed (tests set seed afterwards to be repeatable).
-		internal static void ResetState()
-		{
-			seed = Environment.TickCount;
-		}
-
 		// A float in [0, 1], both ends included.
 		public static float value
 		{
@@ -55,19 +49,6 @@ namespace UnityEngine
 			return min;
 		}
 
-		public static Vector3 insideUnitSphere
-		{
-			get
-			{
-				while (true)
-				{
-					Vector3 p = new Vector3(Signed(), Signed(), Signed());
-					if (p.sqrMagnitude <= 1f)
-						return p;
-				}
-			}
-		}
-
 		public static Vector2 insideUnitCircle
 		{
 			get
@@ -79,40 +60,6 @@ namespace UnityEngine
 						return p;
 				}
 			}
-		}
-
-		public static Vector3 onUnitSphere
-		{
-			get
-			{
-				while (true)
-				{
-					Vector3 p = new Vector3(Signed(), Signed(), Signed());
-					float sqr = p.sqrMagnitude;
-					if (sqr <= 1f && sqr > 1E-04f)
-						return p / (float)Math.Sqrt(sqr);
-				}
-			}
-		}
-
-		// A uniformly distributed random rotation.
-		public static Quaternion rotation
-		{
-			get
-			{
-				double u1 = s_Rng.NextDouble(), u2 = s_Rng.NextDouble(), u3 = s_Rng.NextDouble();
-				double a = Math.Sqrt(1.0 - u1), b = Math.Sqrt(u1);
-				return new Quaternion(
-					(float)(a * Math.Sin(2.0 * Math.PI * u2)),
-					(float)(a * Math.Cos(2.0 * Math.PI * u2)),
-					(float)(b * Math.Sin(2.0 * Math.PI * u3)),
-					(float)(b * Math.Cos(2.0 * Math.PI * u3)));
-			}
-		}
-
-		public static Quaternion rotationUniform
-		{
-			get { return rotation; }
 		}
 
 		static float Signed()

@@ -1,17 +1,8 @@
-// Stands in for Unity's UnityEngine.Camera and CameraClearFlags (Unity 4 API), written for this project's scripts.
+// Stands in for Unity's UnityEngine.Camera (Unity 4 API), written for this project's scripts.
 using System;
 
 namespace UnityEngine
 {
-	public enum CameraClearFlags
-	{
-		Skybox = 1,
-		Color = 2,
-		SolidColor = 2,
-		Depth = 3,
-		Nothing = 4
-	}
-
 	// Nothing is drawn; the camera gives the projections of a real one. As in Unity the camera looks down its
 	// transform's +Z, screen and viewport origins are bottom-left, and the z of a projected point is its distance
 	// along the camera's forward axis (negative behind the camera). The transform's position and rotation are
@@ -22,15 +13,11 @@ namespace UnityEngine
 		bool _customAspect;
 		Rect _rect = new Rect(0f, 0f, 1f, 1f);
 
-		public float fieldOfView { get; set; } = 60f;
-		public float nearClipPlane { get; set; } = 0.3f;
-		public float farClipPlane { get; set; } = 1000f;
-		public float depth { get; set; }
-		public int cullingMask { get; set; } = -1;
-		public bool orthographic { get; set; }
-		public float orthographicSize { get; set; } = 5f;
-		public CameraClearFlags clearFlags { get; set; } = CameraClearFlags.Skybox;
-		public Color backgroundColor { get; set; } = new Color(0.192f, 0.302f, 0.475f, 0f);
+		public float fieldOfView { get; } = 60f;
+		public float nearClipPlane { get; } = 0.3f;
+		public float farClipPlane { get; } = 1000f;
+		public bool orthographic { get; }
+		public float orthographicSize { get; } = 5f;
 
 		// The first enabled camera on an active object tagged "MainCamera" (null when there is none).
 		public static Camera main
@@ -65,23 +52,6 @@ namespace UnityEngine
 			}
 		}
 
-		public void ResetAspect()
-		{
-			_customAspect = false;
-		}
-
-		// Viewport rectangle (0..1 of the screen).
-		public Rect rect
-		{
-			get { return _rect; }
-			set
-			{
-				float x0 = Clamp01(value.x), y0 = Clamp01(value.y);
-				float x1 = Clamp01(value.x + value.width), y1 = Clamp01(value.y + value.height);
-				_rect = new Rect(x0, y0, MathF.Max(0f, x1 - x0), MathF.Max(0f, y1 - y0));
-			}
-		}
-
 		// The rectangle in screen pixels.
 		public Rect pixelRect
 		{
@@ -89,12 +59,6 @@ namespace UnityEngine
 			{
 				float w = Screen.width, h = Screen.height;
 				return new Rect(_rect.x * w, _rect.y * h, _rect.width * w, _rect.height * h);
-			}
-			set
-			{
-				float w = Screen.width, h = Screen.height;
-				if (w <= 0f || h <= 0f) return;
-				rect = new Rect(value.x / w, value.y / h, value.width / w, value.height / h);
 			}
 		}
 
@@ -150,11 +114,6 @@ namespace UnityEngine
 			return t.position + PhysicsMath.Rotate(t.rotation, local);
 		}
 
-		public Vector3 ScreenToWorldPoint(Vector3 position)
-		{
-			return ViewportToWorldPoint(ScreenToViewportPoint(position));
-		}
-
 		internal Vector3 ScreenToViewportPoint(Vector3 position)
 		{
 			Rect r = pixelRect;
@@ -189,11 +148,6 @@ namespace UnityEngine
 		{
 			Rect r = pixelRect;
 			return new Vector3(r.x + v.x * r.width, r.y + v.y * r.height, v.z);
-		}
-
-		static float Clamp01(float v)
-		{
-			return v < 0f ? 0f : (v > 1f ? 1f : v);
 		}
 	}
 }

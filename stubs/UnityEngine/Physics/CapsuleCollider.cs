@@ -7,10 +7,10 @@ namespace UnityEngine
 	// the world axis-aligned box around it.
 	public class CapsuleCollider : Collider
 	{
-		public Vector3 center { get; set; } = new Vector3(0f, 0f, 0f);
-		public float radius { get; set; } = 0.5f;
-		public float height { get; set; } = 2f;
-		public int direction { get; set; } = 1;
+		public Vector3 center { get; } = new Vector3(0f, 0f, 0f);
+		public float radius { get; } = 0.5f;
+		public float height { get; } = 2f;
+		public int direction { get; } = 1;
 
 		internal override void GetWorldBox(out Vector3 min, out Vector3 max)
 		{

@@ -7,45 +7,29 @@ namespace UnityEngine
 	public enum CollisionFlags
 	{
 		None = 0,
-		Sides = 1,
-		CollidedSides = 1,
 		Above = 2,
-		CollidedAbove = 2,
-		Below = 4,
-		CollidedBelow = 4
+		Below = 4
 	}
 
 	// An upright capsule (center, radius, height; its world box does not turn with the transform).
 	// Move moves the transform without colliding sideways or upwards; a motion that does not go up stops on
 	// the top of the first solid collider (enabled, not a trigger, not in the controller's own hierarchy, not
 	// ignored through Physics.IgnoreCollision) found by a ray straight down from the controller's center, which
-	// sets CollisionFlags.Below and isGrounded. A surface between the bottom and the center lifts the controller
+	// sets CollisionFlags.Below. A surface between the bottom and the center lifts the controller
 	// onto it (like a step).
 	public class CharacterController : Collider
 	{
 		Vector3 _velocity;
 		CollisionFlags _collisionFlags;
-		float _fallSpeed;
 
-		public Vector3 center { get; set; } = new Vector3(0f, 0f, 0f);
-		public float radius { get; set; } = 0.5f;
+		public Vector3 center { get; } = new Vector3(0f, 0f, 0f);
+		public float radius { get; } = 0.5f;
 		public float height { get; set; } = 2f;
 		public float slopeLimit { get; set; } = 45f;
-		public float stepOffset { get; set; } = 0.3f;
 
 		public Vector3 velocity
 		{
 			get { return _velocity; }
-		}
-
-		public bool isGrounded
-		{
-			get { return (_collisionFlags & CollisionFlags.Below) != 0; }
-		}
-
-		public CollisionFlags collisionFlags
-		{
-			get { return _collisionFlags; }
 		}
 
 		public CollisionFlags Move(Vector3 motion)
@@ -77,18 +61,6 @@ namespace UnityEngine
 			float dt = Time.deltaTime;
 			_velocity = dt > 0f ? (newPos - oldPos) / dt : new Vector3(0f, 0f, 0f);
 			return flags;
-		}
-
-		// Moves at `speed` on the XZ plane (its y is ignored) while gravity pulls the controller down; returns
-		// whether it is grounded afterwards.
-		public bool SimpleMove(Vector3 speed)
-		{
-			float dt = Time.deltaTime;
-			if (isGrounded) _fallSpeed = 0f;
-			_fallSpeed += Physics.gravity.y * dt;
-			Move(new Vector3(speed.x * dt, _fallSpeed * dt, speed.z * dt));
-			if (isGrounded) _fallSpeed = 0f;
-			return isGrounded;
 		}
 
 		internal override void GetWorldBox(out Vector3 min, out Vector3 max)

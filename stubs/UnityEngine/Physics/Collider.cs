@@ -46,20 +46,6 @@ namespace UnityEngine
 			}
 		}
 
-		// Casts a ray against this collider only (layers and triggers do not matter).
-		public bool Raycast(Ray ray, out RaycastHit hitInfo, float distance)
-		{
-			hitInfo = new RaycastHit();
-			if (!IsLive) return false;
-			Vector3 dir = PhysicsMath.Normalized(ray.direction);
-			if (PhysicsMath.Length(dir) < 0.5f) return false;
-			float t;
-			Vector3 n;
-			if (!RayShape(ray.origin, dir, 0f, out t, out n) || t > distance) return false;
-			hitInfo = RaycastHit.Make(this, ray.origin + dir * t, n, t);
-			return true;
-		}
-
 		// The point of the bounding box closest to `position` (the position itself when inside).
 		public Vector3 ClosestPointOnBounds(Vector3 position)
 		{
@@ -82,7 +68,7 @@ namespace UnityEngine
 			PhysicsMath.LocalBoxToWorld(transform, new Vector3(0f, 0f, 0f), new Vector3(1f, 1f, 1f), out min, out max);
 		}
 
-		// Ray (unit direction) against the shape grown by `inflate` (used by SphereCast). Boxes, capsules and
+		// Ray (unit direction) against the shape grown by `inflate`. Boxes, capsules and
 		// meshes are their world boxes; SphereCollider overrides this with an exact sphere.
 		internal virtual bool RayShape(Vector3 origin, Vector3 dir, float inflate, out float distance, out Vector3 normal)
 		{

@@ -11,8 +11,6 @@ namespace UnityEngine
 
 		public Vector3 point { get { return _point; } }
 		public Vector3 normal { get { return _normal; } }
-		public Collider thisCollider { get { return _thisCollider; } }
-		public Collider otherCollider { get { return _otherCollider; } }
 
 		internal ContactPoint(Vector3 point, Vector3 normal, Collider thisCollider, Collider otherCollider)
 		{
@@ -39,27 +37,7 @@ namespace UnityEngine
 		}
 
 		public Collider collider { get { return _collider; } }
-		// As in Unity: the other rigidbody's object when it has one, else the other collider's object.
-		public GameObject gameObject
-		{
-			get
-			{
-				Rigidbody rb = rigidbody;
-				if (rb != null) return rb.gameObject;
-				return _collider != null ? _collider.gameObject : null;
-			}
-		}
 
-		public Transform transform
-		{
-			get
-			{
-				GameObject go = gameObject;
-				return go != null ? go.transform : null;
-			}
-		}
-		public Rigidbody rigidbody { get { return _collider != null ? _collider.attachedRigidbody : null; } }
-		public Vector3 relativeVelocity { get { return _relativeVelocity; } }
 		public ContactPoint[] contacts { get { return _contacts; } }
 	}
 }

@@ -4,6 +4,5 @@ namespace UnityEngine
 	// There are no meshes here: a mesh collider is a unit box (centered on its transform) scaled by the transform.
 	public class MeshCollider : Collider
 	{
-		public bool convex { get; set; }
 	}
 }

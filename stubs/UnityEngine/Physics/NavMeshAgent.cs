@@ -27,13 +27,6 @@ namespace UnityEngine
 		public bool hit { get; set; }
 	}
 
-	public enum NavMeshPathStatus
-	{
-		PathComplete = 0,
-		PathPartial = 1,
-		PathInvalid = 2
-	}
-
 	// A straight path: [agent position when asked, destination], or no corners without a path.
 	public class NavMeshPath
 	{
@@ -43,17 +36,12 @@ namespace UnityEngine
 		{
 			get { return (Vector3[])cornerList.Clone(); }
 		}
-
-		public NavMeshPathStatus status
-		{
-			get { return NavMeshPathStatus.PathComplete; }
-		}
 	}
 
 	// Walks in a straight line on the XZ plane (keeping its height) toward the destination at `speed`, every
 	// frame after Update, and stops within `stoppingDistance` (the path stays, velocity becomes zero). Paths are
-	// found at once (pathPending is always false). When updateRotation is on it turns toward the motion at
-	// `angularSpeed` degrees per second. Stop() halts it until Resume() or a new destination.
+	// found at once. When updateRotation is on it turns toward the motion at
+	// `angularSpeed` degrees per second. Stop() halts it until a new destination.
 	public class NavMeshAgent : Behaviour
 	{
 		Vector3 _destination;
@@ -64,17 +52,10 @@ namespace UnityEngine
 		bool _nextPositionSet;
 
 		public float speed { get; set; } = 3.5f;
-		public float angularSpeed { get; set; } = 120f;
-		public float acceleration { get; set; } = 8f;
-		public float stoppingDistance { get; set; }
-		public bool updatePosition { get; set; } = true;
-		public bool updateRotation { get; set; } = true;
-
-		public Vector3 destination
-		{
-			get { return _hasPath ? _destination : CurrentPosition; }
-			set { SetDestination(value); }
-		}
+		public float angularSpeed { get; } = 120f;
+		public float stoppingDistance { get; }
+		public bool updatePosition { get; } = true;
+		public bool updateRotation { get; } = true;
 
 		public bool SetDestination(Vector3 target)
 		{
@@ -89,11 +70,6 @@ namespace UnityEngine
 			get { return _hasPath; }
 		}
 
-		public bool pathPending
-		{
-			get { return false; }
-		}
-
 		// Distance left on the XZ plane (0 without a path).
 		public float remainingDistance
 		{
@@ -104,12 +80,6 @@ namespace UnityEngine
 		{
 			get { return _velocity; }
 			set { _velocity = value; }
-		}
-
-		// Where the simulated agent is (differs from the transform while updatePosition is off).
-		public Vector3 nextPosition
-		{
-			get { return CurrentPosition; }
 		}
 
 		public NavMeshPath path
@@ -131,11 +101,6 @@ namespace UnityEngine
 		{
 			_stopped = true;
 			_velocity = new Vector3(0f, 0f, 0f);
-		}
-
-		public void Resume()
-		{
-			_stopped = false;
 		}
 
 		// Where the agent is: the transform, or its own simulated position while updatePosition is off.

@@ -11,52 +11,22 @@ namespace UnityEngine
 	// and a ray running along a face does not hit it. Physics.IgnoreCollision does not affect queries (as in Unity).
 	public static class Physics
 	{
-		public const int IgnoreRaycastLayer = 4;
 		public const int DefaultRaycastLayers = -5;
 		public const int AllLayers = -1;
 
 		static readonly Vector3 DefaultGravity = new Vector3(0f, -9.81f, 0f);
 		static Vector3 _gravity = DefaultGravity;
 
-		public static Vector3 gravity
-		{
-			get { return _gravity; }
-			set { _gravity = value; }
-		}
-
 		// ---- Raycast ----
-
-		public static bool Raycast(Vector3 origin, Vector3 direction, float distance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
-		{
-			RaycastHit hit;
-			return Cast(origin, direction, 0f, distance, layerMask, out hit);
-		}
 
 		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float distance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
 		{
 			return Cast(origin, direction, 0f, distance, layerMask, out hitInfo);
 		}
 
-		public static bool Raycast(Ray ray, float distance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
-		{
-			RaycastHit hit;
-			return Cast(ray.origin, ray.direction, 0f, distance, layerMask, out hit);
-		}
-
 		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float distance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
 		{
 			return Cast(ray.origin, ray.direction, 0f, distance, layerMask, out hitInfo);
-		}
-
-		// Every hit along the ray, nearest first.
-		public static RaycastHit[] RaycastAll(Ray ray, float distance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
-		{
-			return CastAll(ray.origin, ray.direction, 0f, distance, layerMask);
-		}
-
-		public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float distance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
-		{
-			return CastAll(origin, direction, 0f, distance, layerMask);
 		}
 
 		// ---- Linecast ----
@@ -71,24 +41,6 @@ namespace UnityEngine
 		{
 			Vector3 d = end - start;
 			return Cast(start, d, 0f, PhysicsMath.Length(d), layerMask, out hitInfo);
-		}
-
-		// ---- SphereCast (shapes grown by the radius; the hit point is on the collider) ----
-
-		public static bool SphereCast(Vector3 origin, float radius, Vector3 direction, out RaycastHit hitInfo, float distance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
-		{
-			return Cast(origin, direction, radius, distance, layerMask, out hitInfo);
-		}
-
-		public static bool SphereCast(Ray ray, float radius, float distance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
-		{
-			RaycastHit hit;
-			return Cast(ray.origin, ray.direction, radius, distance, layerMask, out hit);
-		}
-
-		public static bool SphereCast(Ray ray, float radius, out RaycastHit hitInfo, float distance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
-		{
-			return Cast(ray.origin, ray.direction, radius, distance, layerMask, out hitInfo);
 		}
 
 		// ---- Overlap ----
@@ -223,11 +175,6 @@ namespace UnityEngine
 			List<RaycastHit> hits = CastCore(origin, direction, radius, distance, layerMask, false);
 			hitInfo = hits.Count > 0 ? hits[0] : new RaycastHit();
 			return hits.Count > 0;
-		}
-
-		static RaycastHit[] CastAll(Vector3 origin, Vector3 direction, float radius, float distance, int layerMask)
-		{
-			return CastCore(origin, direction, radius, distance, layerMask, true).ToArray();
 		}
 
 		static bool InHierarchyOf(Transform t, Transform root)

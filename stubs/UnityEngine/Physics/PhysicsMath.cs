@@ -63,11 +63,6 @@ namespace UnityEngine
 			return a.x * b.x + a.y * b.y + a.z * b.z;
 		}
 
-		internal static Vector3 Cross(Vector3 a, Vector3 b)
-		{
-			return new Vector3(a.y * b.z - a.z * b.y, a.z * b.x - a.x * b.z, a.x * b.y - a.y * b.x);
-		}
-
 		internal static float Length(Vector3 v)
 		{
 			return MathF.Sqrt(v.x * v.x + v.y * v.y + v.z * v.z);
@@ -78,11 +73,6 @@ namespace UnityEngine
 			float m = Length(v);
 			if (m < Epsilon) return new Vector3(0f, 0f, 0f);
 			return new Vector3(v.x / m, v.y / m, v.z / m);
-		}
-
-		internal static Vector3 Scale(Vector3 a, Vector3 b)
-		{
-			return new Vector3(a.x * b.x, a.y * b.y, a.z * b.z);
 		}
 
 		internal static Vector3 Min(Vector3 a, Vector3 b)

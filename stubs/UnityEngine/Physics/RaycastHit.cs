@@ -9,9 +9,9 @@ namespace UnityEngine
 		float _distance;
 		Collider _collider;
 
-		public Vector3 point { get { return _point; } set { _point = value; } }
-		public Vector3 normal { get { return _normal; } set { _normal = value; } }
-		public float distance { get { return _distance; } set { _distance = value; } }
+		public Vector3 point { get { return _point; } }
+		public Vector3 normal { get { return _normal; } }
+		public float distance { get { return _distance; } }
 		public Collider collider { get { return _collider; } }
 		public Transform transform { get { return _collider != null ? _collider.transform : null; } }
 		public Rigidbody rigidbody { get { return _collider != null ? _collider.attachedRigidbody : null; } }

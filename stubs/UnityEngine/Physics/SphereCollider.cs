@@ -6,8 +6,8 @@ namespace UnityEngine
 	// A sphere (center in local space, radius scaled by the largest world scale axis), tested exactly.
 	public class SphereCollider : Collider
 	{
-		public Vector3 center { get; set; } = new Vector3(0f, 0f, 0f);
-		public float radius { get; set; } = 0.5f;
+		public Vector3 center { get; } = new Vector3(0f, 0f, 0f);
+		public float radius { get; } = 0.5f;
 
 		internal Vector3 WorldCenter
 		{

@@ -8,9 +8,7 @@ namespace UnityEngine
 	{
 		Default = 0,
 		Once = 1,
-		Clamp = 1,
 		Loop = 2,
-		PingPong = 4,
 		ClampForever = 8
 	}
 
@@ -54,7 +52,7 @@ namespace UnityEngine
 	}
 
 	// One clip's playing state on an Animation: time runs at speed while enabled, and the weight
-	// fades towards its target during a CrossFade/Blend.
+	// fades towards its target during a CrossFade.
 	public class AnimationState : TrackedReference
 	{
 		internal Animation owner;
@@ -94,18 +92,6 @@ namespace UnityEngine
 			get { return clip != null ? clip.length : 1f; }
 		}
 
-		public float normalizedTime
-		{
-			get { return length > 0f ? time / length : 0f; }
-			set { time = value * length; }
-		}
-
-		public float normalizedSpeed
-		{
-			get { return length > 0f ? speed / length : 0f; }
-			set { speed = value * length; }
-		}
-
 		public void AddMixingTransform(Transform mix)
 		{
 			AddMixingTransform(mix, true);
@@ -115,11 +101,6 @@ namespace UnityEngine
 		{
 			if (!mixingTransforms.Contains(mix))
 				mixingTransforms.Add(mix);
-		}
-
-		public void RemoveMixingTransform(Transform mix)
-		{
-			mixingTransforms.Remove(mix);
 		}
 
 		// Stand-in extra for the host: the transforms AddMixingTransform limited this state to.
@@ -160,7 +141,6 @@ namespace UnityEngine
 		public AnimationClip clip;
 		public bool playAutomatically = true;
 		public WrapMode wrapMode = WrapMode.Default;
-		public bool animatePhysics;
 
 		public AnimationState this[string name]
 		{
@@ -174,16 +154,6 @@ namespace UnityEngine
 					states.Add(s);
 				}
 				return s;
-			}
-		}
-
-		public bool isPlaying
-		{
-			get
-			{
-				foreach (AnimationState s in states)
-					if (s.enabled) return true;
-				return false;
 			}
 		}
 
@@ -210,17 +180,6 @@ namespace UnityEngine
 			if (s != null)
 				states.Remove(s);
 			states.Add(new AnimationState(this, newName, clip));
-		}
-
-		public AnimationClip GetClip(string name)
-		{
-			AnimationState s = Find(name);
-			return s != null ? s.clip : null;
-		}
-
-		public int GetClipCount()
-		{
-			return states.Count;
 		}
 
 		public bool Play()
@@ -264,11 +223,6 @@ namespace UnityEngine
 			CrossFade(animation, 0.3f, PlayMode.StopSameLayer);
 		}
 
-		public void CrossFade(string animation, float fadeLength)
-		{
-			CrossFade(animation, fadeLength, PlayMode.StopSameLayer);
-		}
-
 		// Fades the state in over fadeLength seconds and fades out (then stops) the others of its
 		// layer (or all of them).
 		public void CrossFade(string animation, float fadeLength, PlayMode mode)
@@ -287,30 +241,6 @@ namespace UnityEngine
 			FadeTo(target, 1f, fadeLength, false);
 		}
 
-		public void Blend(string animation)
-		{
-			Blend(animation, 1f, 0.3f);
-		}
-
-		public void Blend(string animation, float targetWeight)
-		{
-			Blend(animation, targetWeight, 0.3f);
-		}
-
-		// Fades the state towards targetWeight without touching the others.
-		public void Blend(string animation, float targetWeight, float fadeLength)
-		{
-			AnimationState target = this[animation];
-			if (target == null) return;
-			awoken = true;
-			if (!target.enabled)
-			{
-				target.enabled = true;
-				target.weight = 0f;
-			}
-			FadeTo(target, targetWeight, fadeLength, false);
-		}
-
 		static void FadeTo(AnimationState s, float weight, float fadeLength, bool stopWhenFaded)
 		{
 			s.targetWeight = weight;
@@ -327,35 +257,10 @@ namespace UnityEngine
 			}
 		}
 
-		// Stopping also rewinds, as in Unity.
-		public void Stop()
-		{
-			awoken = true;
-			foreach (AnimationState s in states)
-				s.StopNow();
-		}
-
-		public void Stop(string name)
-		{
-			AnimationState s = Find(name);
-			if (s != null) s.StopNow();
-		}
-
-		public void Rewind()
-		{
-			foreach (AnimationState s in states)
-				s.time = 0f;
-		}
-
 		public void Rewind(string name)
 		{
 			AnimationState s = Find(name);
 			if (s != null) s.time = 0f;
-		}
-
-		// Nothing to pose here.
-		public void Sample()
-		{
 		}
 
 		public IEnumerator GetEnumerator()

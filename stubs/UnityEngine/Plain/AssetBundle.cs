@@ -24,21 +24,6 @@ namespace UnityEngine
 			get { return data; }
 		}
 
-		public Object mainAsset
-		{
-			get { return null; }
-		}
-
-		public bool Contains(string name)
-		{
-			return false;
-		}
-
-		public Object Load(string name)
-		{
-			return null;
-		}
-
 		public Object[] LoadAll()
 		{
 			return new Object[0];

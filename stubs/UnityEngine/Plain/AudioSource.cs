@@ -15,8 +15,6 @@ namespace UnityEngine
 		public bool mute;
 		public bool loop;
 		public bool playOnAwake = true;
-		public float minDistance = 1f;
-		public float maxDistance = 500f;
 
 		// Playing position in seconds.
 		public float time;
@@ -55,12 +53,6 @@ namespace UnityEngine
 		{
 			if (playing)
 				paused = true;
-		}
-
-		// Fire-and-forget sound: only counted (it does not change what the source is playing).
-		public void PlayOneShot(AudioClip clip)
-		{
-			PlayOneShot(clip, 1f);
 		}
 
 		public void PlayOneShot(AudioClip clip, float volumeScale)

@@ -4,15 +4,8 @@ namespace UnityEngine
 	// A font asset: only its name (and the material it would draw with) is kept.
 	public class Font : Object
 	{
-		public Material material;
-
 		public Font()
 		{
-		}
-
-		public Font(string name)
-		{
-			this.name = name;
 		}
 	}
 }

@@ -48,11 +48,8 @@ namespace UnityEngine
 
 	public class GUIText : GUIElement
 	{
-		public string text = "";
 		public Material material;
 		public Font font;
-		public int fontSize;
 		public Vector2 pixelOffset;
-		public Color color = Color.white;
 	}
 }

@@ -6,6 +6,5 @@ namespace UnityEngine
 	{
 		public float intensity = 1f;
 		public Color color = Color.white;
-		public float range = 10f;
 	}
 }

@@ -51,12 +51,6 @@ namespace UnityEngine
 			set { SetColor("_Color", value); }
 		}
 
-		public Texture mainTexture
-		{
-			get { return GetTexture("_MainTex"); }
-			set { SetTexture("_MainTex", value); }
-		}
-
 		public void SetColor(string propertyName, Color color)
 		{
 			colors[propertyName] = color;
@@ -82,12 +76,6 @@ namespace UnityEngine
 		public void SetTexture(string propertyName, Texture texture)
 		{
 			textures[propertyName] = texture;
-		}
-
-		public Texture GetTexture(string propertyName)
-		{
-			Texture t;
-			return textures.TryGetValue(propertyName, out t) ? t : null;
 		}
 
 		// True for a property the material has been given (the host sets a material's properties

@@ -20,25 +20,10 @@ namespace UnityEngine
 		public float minEnergy = 3f;
 		public float maxEnergy = 3f;
 		public float minSize = 0.1f;
-		public float maxSize = 0.1f;
 		public Vector3 localVelocity = Vector3.zero;
-		public Vector3 worldVelocity = Vector3.zero;
-		public bool useWorldSpace = true;
 
 		// Stand-in extra for the host: every particle emitted since the emitter was made.
 		public int emittedCount { get; private set; }
-
-		public bool enabled
-		{
-			get { return _enabled; }
-			set { _enabled = value; }
-		}
-
-		// Particles alive now.
-		public int particleCount
-		{
-			get { return lives.Count; }
-		}
 
 		// Emits a burst of minEmission..maxEmission particles.
 		public void Emit()
@@ -55,11 +40,6 @@ namespace UnityEngine
 		public void Emit(Vector3 pos, Vector3 velocity, float size, float energy, Color color)
 		{
 			Add(energy);
-		}
-
-		public void ClearParticles()
-		{
-			lives.Clear();
 		}
 
 		void Add(float energy)

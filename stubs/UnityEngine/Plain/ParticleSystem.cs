@@ -25,26 +25,6 @@ namespace UnityEngine
 		// Stand-in extra for the host: every particle emitted since the system was made.
 		public int emittedCount { get; private set; }
 
-		public int particleCount
-		{
-			get { return lives.Count; }
-		}
-
-		public bool isPlaying
-		{
-			get { return playing && !paused; }
-		}
-
-		public bool isPaused
-		{
-			get { return paused; }
-		}
-
-		public bool isStopped
-		{
-			get { return !playing && !paused; }
-		}
-
 		public void Play()
 		{
 			Play(true);
@@ -91,19 +71,6 @@ namespace UnityEngine
 			if (withChildren)
 				foreach (ParticleSystem child in Children())
 					child.Pause(false);
-		}
-
-		public void Clear()
-		{
-			Clear(true);
-		}
-
-		public void Clear(bool withChildren)
-		{
-			lives.Clear();
-			if (withChildren)
-				foreach (ParticleSystem child in Children())
-					child.Clear(false);
 		}
 
 		// Emits count particles at once, playing or not.

@@ -12,13 +12,6 @@ namespace UnityEngine
 			set { _enabled = value; }
 		}
 
-		// The asset the renderer draws with; shared with every renderer that uses it.
-		public Material sharedMaterial
-		{
-			get { return _shared; }
-			set { _shared = value; }
-		}
-
 		// As in Unity, reading material gives this renderer its own copy of the shared material
 		// (named "<name> (Instance)") unless the material already is a copy made for this renderer;
 		// a renderer without any material gets a default one.
@@ -40,18 +33,6 @@ namespace UnityEngine
 				return copy;
 			}
 			set { _shared = value; }
-		}
-
-		public Material[] materials
-		{
-			get { return new Material[] { material }; }
-			set { _shared = value != null && value.Length > 0 ? value[0] : null; }
-		}
-
-		// World bounds: a unit cube around the transform, scaled by it.
-		public Bounds bounds
-		{
-			get { return new Bounds(transform.position, transform.lossyScale); }
 		}
 	}
 

@@ -47,11 +47,6 @@ namespace UnityEngine
 
 		class LocalUser : ILocalUser
 		{
-			public string userName { get { return ""; } }
-			public string id { get { return "0"; } }
-			public bool isFriend { get { return false; } }
-			public bool authenticated { get { return false; } }
-
 			public void Authenticate(Action<bool> callback)
 			{
 				if (callback != null) callback(false);
@@ -60,31 +55,14 @@ namespace UnityEngine
 
 		class Score : IScore
 		{
-			public string leaderboardID { get; set; }
-			public long value { get; set; }
-			public string userID { get { return "0"; } }
-			public DateTime date { get { return DateTime.Now; } }
-			public string formattedValue { get { return value.ToString(); } }
-			public int rank { get { return 0; } }
-
-			public void ReportScore(Action<bool> callback)
-			{
-				if (callback != null) callback(false);
-			}
 		}
 
 		class Achievement : IAchievement
 		{
 			public string id { get; set; }
-			public double percentCompleted { get; set; }
+			public double percentCompleted { get; }
 			public bool completed { get { return percentCompleted >= 100.0; } }
-			public bool hidden { get { return false; } }
 			public DateTime lastReportedDate { get { return DateTime.MinValue; } }
-
-			public void ReportProgress(Action<bool> callback)
-			{
-				if (callback != null) callback(false);
-			}
 		}
 
 		class Leaderboard : ILeaderboard
@@ -92,8 +70,6 @@ namespace UnityEngine
 			public string id { get; set; }
 			public IScore[] scores { get; private set; }
 			public IScore localUserScore { get; private set; }
-			public string title { get { return id; } }
-			public bool loading { get { return false; } }
 
 			public Leaderboard()
 			{

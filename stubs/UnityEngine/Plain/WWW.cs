@@ -25,12 +25,6 @@ namespace UnityEngine
 		string cacheKey;
 		AssetBundle bundle;
 
-		public WWW(string url)
-		{
-			_url = url;
-			Start();
-		}
-
 		WWW(string url, string cacheKey)
 		{
 			_url = url;
@@ -118,11 +112,6 @@ namespace UnityEngine
 				Finish(task.Result, null);
 		}
 
-		public string url
-		{
-			get { return _url; }
-		}
-
 		public bool isDone
 		{
 			get { Poll(); return done; }
@@ -137,16 +126,6 @@ namespace UnityEngine
 		public string error
 		{
 			get { Poll(); return _error; }
-		}
-
-		public byte[] bytes
-		{
-			get { Poll(); return done && _error == null ? _bytes : new byte[0]; }
-		}
-
-		public string text
-		{
-			get { byte[] b = bytes; return Encoding.UTF8.GetString(b); }
 		}
 
 		// The downloaded bytes as a bundle (the same bundle on every read); null while downloading or on error.
