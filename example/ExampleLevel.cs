@@ -29,7 +29,7 @@ public static class ExampleLevel
 		return go.transform;
 	}
 
-	static T Label<T>(string name, Transform parent) where T : Component
+	static T Child<T>(string name, Transform parent) where T : Component
 	{
 		return Make(name, parent, Vector3.zero).AddComponent<T>();
 	}
@@ -54,19 +54,19 @@ public static class ExampleLevel
 		GameObject fire = Make("FireButton", hud, Vector3.zero);
 		fire.AddComponent<FireButton>();
 		AmmoDisplay ammo = Make("AmmoDisplay", hud, Vector3.zero).AddComponent<AmmoDisplay>();
-		ammo.ammoLabel = Label<UILabel>("AmmoLabel", ammo.transform);
+		ammo.ammoLabel = Child<UILabel>("AmmoLabel", ammo.transform);
 		InfoText info = Make("InfoText", hud, Vector3.zero).AddComponent<InfoText>();
-		info.textLabel = Label<UILabel>("InfoLabel", info.transform);
+		info.textLabel = Child<UILabel>("InfoLabel", info.transform);
 		info.textLabel.gameObject.AddComponent<TweenScale>().eventReceiver = info.gameObject;
 		GUI_Ingame gui = Make("GUI_Ingame", hud, Vector3.zero).AddComponent<GUI_Ingame>();
 		gui.guiAnchors = new GameObject[] { hud.gameObject };
 		gui.showOnStart = true;
 		HUD_HitIndicator hit = Make("HitIndicator", hud, Vector3.zero).AddComponent<HUD_HitIndicator>();
-		hit.Left = Label<UISprite>("Left", hit.transform);
-		hit.Right = Label<UISprite>("Right", hit.transform);
-		hit.Bottom = Label<UISprite>("Bottom", hit.transform);
+		hit.Left = Child<UISprite>("Left", hit.transform);
+		hit.Right = Child<UISprite>("Right", hit.transform);
+		hit.Bottom = Child<UISprite>("Bottom", hit.transform);
 		ActionButton action = Make("ActionButton", hud, Vector3.zero).AddComponent<ActionButton>();
-		action.button = Label<UIButton>("ActionButtonSprite", action.transform);
+		action.button = Child<UIButton>("ActionButtonSprite", action.transform);
 		Audio_PlayerVoiceController voice = Make("PlayerVoice", hud, Vector3.zero).AddComponent<Audio_PlayerVoiceController>();
 		voice.audioSource = voice.gameObject.AddComponent<AudioSource>();
 		voice.phrases = new Audio_PlayerPhrase[0];
@@ -118,7 +118,7 @@ public static class ExampleLevel
 		GameObject pistolObject = Make("Pistol", weaponPool, weaponPool.position);
 		WeaponData data = pistolObject.AddComponent<WeaponData>();
 		data.Type = PlayerManager.WeaponType.Pistol;
-		data.Icon = Label<UISprite>("PistolIcon", hud);
+		data.Icon = Child<UISprite>("PistolIcon", hud);
 		data.WeaponMesh = Visual("PistolMesh", pistolObject.transform, pistolObject.transform.position);
 		data.HandTransform = hand;
 		data.HSpread = 0.01f;
@@ -148,35 +148,35 @@ public static class ExampleLevel
 		cameraObject.AddComponent<TP_Camera>().TargetLookAt = lookAt;
 
 		Targeting targeting = Make("Targeting", player.transform, Vector3.zero).AddComponent<Targeting>();
-		targeting.Crosshair = Label<UISprite>("Crosshair", hud);
+		targeting.Crosshair = Child<UISprite>("Crosshair", hud);
 		targeting.WeaponTransform = pistolObject.transform;
 		targeting.MuzzleTransform = pistol.MuzzleTransform;
 
 		// the weapon shop (entered from the HUD) and its pistol item
 		GameObject shop = Make("WeaponShop", null, new Vector3(0f, -100f, 0f));
 		WeaponBuyMenu buyMenu = shop.AddComponent<WeaponBuyMenu>();
-		buyMenu.buyButton = Label<UIButton>("Buy", shop.transform);
-		buyMenu.backButton = Label<UIButton>("Back", shop.transform);
-		buyMenu.ReplaceButon = Label<UIButton>("Replace", shop.transform);
-		buyMenu.CancelButon = Label<UIButton>("Cancel", shop.transform);
+		buyMenu.buyButton = Child<UIButton>("Buy", shop.transform);
+		buyMenu.backButton = Child<UIButton>("Back", shop.transform);
+		buyMenu.ReplaceButon = Child<UIButton>("Replace", shop.transform);
+		buyMenu.CancelButon = Child<UIButton>("Cancel", shop.transform);
 		buyMenu.shopPanel = Make("ShopPanel", shop.transform, shop.transform.position);
 		buyMenu.ReplaceDialogBox = Make("ReplaceDialog", shop.transform, shop.transform.position);
-		buyMenu.buyButtonText = Label<UILabel>("BuyText", shop.transform);
-		buyMenu.ReplaceWeaponIcon = Label<UISprite>("ReplaceIcon", shop.transform);
+		buyMenu.buyButtonText = Child<UILabel>("BuyText", shop.transform);
+		buyMenu.ReplaceWeaponIcon = Child<UISprite>("ReplaceIcon", shop.transform);
 		buyMenu.weaponIcons = new UISprite[0];
-		buyMenu.ReplaceText = Label<UILabel>("ReplaceText", shop.transform);
-		buyMenu.CashName = Label<UILabel>("CashName", shop.transform);
-		buyMenu.CashText = Label<UILabel>("CashText", shop.transform);
-		buyMenu.PriceName = Label<UILabel>("PriceName", shop.transform);
-		buyMenu.PriceText = Label<UILabel>("PriceText", shop.transform);
+		buyMenu.ReplaceText = Child<UILabel>("ReplaceText", shop.transform);
+		buyMenu.CashName = Child<UILabel>("CashName", shop.transform);
+		buyMenu.CashText = Child<UILabel>("CashText", shop.transform);
+		buyMenu.PriceName = Child<UILabel>("PriceName", shop.transform);
+		buyMenu.PriceText = Child<UILabel>("PriceText", shop.transform);
 		buyMenu.WeaponStats = Make("WeaponStats", shop.transform, shop.transform.position).AddComponent<WeaponShopStats>();
-		buyMenu.WeaponStats.DamageMesh = Label<UISlider>("Damage", buyMenu.WeaponStats.transform);
-		buyMenu.WeaponStats.ROFMesh = Label<UISlider>("RateOfFire", buyMenu.WeaponStats.transform);
-		buyMenu.WeaponStats.AccuracyMesh = Label<UISlider>("Accuracy", buyMenu.WeaponStats.transform);
+		buyMenu.WeaponStats.DamageMesh = Child<UISlider>("Damage", buyMenu.WeaponStats.transform);
+		buyMenu.WeaponStats.ROFMesh = Child<UISlider>("RateOfFire", buyMenu.WeaponStats.transform);
+		buyMenu.WeaponStats.AccuracyMesh = Child<UISlider>("Accuracy", buyMenu.WeaponStats.transform);
 		WeaponShopSelection shopSelection = shop.AddComponent<WeaponShopSelection>();
 		shopSelection.ShopCamera = Make("ShopCamera", shop.transform, shop.transform.position).AddComponent<Camera>().transform;
 		shopSelection.FadePlane = Visual("ShopFade", shop.transform, shop.transform.position).gameObject;
-		shopSelection.ExitButton = Label<UIButton>("Exit", shop.transform);
+		shopSelection.ExitButton = Child<UIButton>("Exit", shop.transform);
 		shopSelection.AvailableMaterial = new Material(Shader.Find("Diffuse"));
 		shopSelection.UnavailableMaterial = new Material(Shader.Find("Diffuse"));
 		ShopItem item = Visual("PistolItem", shop.transform, shop.transform.position).gameObject.AddComponent<ShopItem>();
@@ -197,19 +197,19 @@ public static class ExampleLevel
 		stats.BestKDGUI = Make("BestKD", stats.transform, Vector3.zero);
 		stats.BestTimeGUI = Make("BestTime", stats.transform, Vector3.zero);
 		stats.StatLabelObjects = new GameObject[0];
-		stats.KillsText = Label<LevelStats_Kills>("Kills", stats.transform);
-		stats.DeathsText = Label<LevelStats_Deaths>("Deaths", stats.transform);
-		stats.MoneyEarnedText = Label<LevelStats_MoneyEarned>("MoneyEarned", stats.transform);
-		stats.MoneySpentText = Label<LevelStats_MoneySpent>("MoneySpent", stats.transform);
-		stats.LevelTimeText = Label<LevelStats_LevelTime>("LevelTime", stats.transform);
-		stats.BonusText = Label<LevelStats_BonusScore>("Bonus", stats.transform);
+		stats.KillsText = Child<LevelStats_Kills>("Kills", stats.transform);
+		stats.DeathsText = Child<LevelStats_Deaths>("Deaths", stats.transform);
+		stats.MoneyEarnedText = Child<LevelStats_MoneyEarned>("MoneyEarned", stats.transform);
+		stats.MoneySpentText = Child<LevelStats_MoneySpent>("MoneySpent", stats.transform);
+		stats.LevelTimeText = Child<LevelStats_LevelTime>("LevelTime", stats.transform);
+		stats.BonusText = Child<LevelStats_BonusScore>("Bonus", stats.transform);
 		stats.KillsText.textLabel = stats.KillsText.gameObject.AddComponent<UILabel>();
 		stats.DeathsText.textLabel = stats.DeathsText.gameObject.AddComponent<UILabel>();
 		stats.MoneyEarnedText.textLabel = stats.MoneyEarnedText.gameObject.AddComponent<UILabel>();
 		stats.MoneySpentText.textLabel = stats.MoneySpentText.gameObject.AddComponent<UILabel>();
 		stats.LevelTimeText.textLabel = stats.LevelTimeText.gameObject.AddComponent<UILabel>();
 		stats.BonusText.textLabel = stats.BonusText.gameObject.AddComponent<UILabel>();
-		stats.TapContinueText = Label<UILabel>("TapContinue", stats.transform);
+		stats.TapContinueText = Child<UILabel>("TapContinue", stats.transform);
 
 		// a checkpoint at the spawn
 		CheckpointTrigger checkpoint = Make("Checkpoint", null, Vector3.zero).AddComponent<CheckpointTrigger>();
