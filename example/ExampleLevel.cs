@@ -13,7 +13,7 @@ public static class ExampleLevel
 		Host.RegisterScene(Index, Name, Build);
 	}
 
-	static GameObject Make(string name, Transform parent, Vector3 position)
+	public static GameObject Make(string name, Transform parent, Vector3 position)
 	{
 		GameObject go = new GameObject(name);
 		if (parent != null)
@@ -22,24 +22,32 @@ public static class ExampleLevel
 		return go;
 	}
 
-	static Transform Visual(string name, Transform parent, Vector3 position)
+	public static Transform Visual(string name, Transform parent, Vector3 position)
 	{
 		GameObject go = Make(name, parent, position);
 		go.AddComponent<MeshRenderer>().material = new Material(Shader.Find("Diffuse"));
 		return go.transform;
 	}
 
-	static T Child<T>(string name, Transform parent) where T : Component
+	public static T Child<T>(string name, Transform parent) where T : Component
 	{
 		return Make(name, parent, Vector3.zero).AddComponent<T>();
 	}
 
-	static ParticleEmitter Emitter(string name, Transform parent)
+	public static ParticleEmitter Emitter(string name, Transform parent)
 	{
 		return Make(name, parent, parent.position).AddComponent<ParticleEmitter>();
 	}
 
 	public static void Build()
+	{
+		Rig("Take out the guard");
+		Guard(new Vector3(0f, 0f, 8f));
+	}
+
+	// the common level rig: ground, managers, HUD, player with the pistol, camera, shop, stats, a checkpoint at the
+	// spawn and the LevelManager with one objective for each text
+	public static LevelManager Rig(params string[] objectiveTexts)
 	{
 		GameObject ground = Make("Ground", null, new Vector3(0f, -0.5f, 0f));
 		ground.AddComponent<BoxCollider>().size = new Vector3(100f, 1f, 100f);
@@ -219,20 +227,28 @@ public static class ExampleLevel
 		checkpointZone.size = new Vector3(4f, 4f, 4f);
 		checkpoint.PlayerSpawnpoint = Make("Spawnpoint", checkpoint.transform, new Vector3(0f, 1f, 0f)).transform;
 
-		// the level: one objective
+		// the level and its objectives
 		GameObject levelObject = Make("LevelManager", null, Vector3.zero);
-		Objective objective = Make("Objective", levelObject.transform, Vector3.zero).AddComponent<Objective>();
-		objective.ObjectiveText = "Take out the guard";
-		objective.ObjectiveTransform = new Transform[0];
-		objective.OutlineMaterial = new Material[0];
 		LevelManager level = levelObject.AddComponent<LevelManager>();
+		level.Objectives = new Objective[objectiveTexts.Length];
+		for (int i = 0; i < objectiveTexts.Length; i++)
+		{
+			Objective objective = Make("Objective" + i, levelObject.transform, Vector3.zero).AddComponent<Objective>();
+			objective.ObjectiveText = objectiveTexts[i];
+			objective.ObjectiveTransform = new Transform[0];
+			objective.OutlineMaterial = new Material[0];
+			level.Objectives[i] = objective;
+		}
 		level.BagSpawners = Make("BagSpawners", levelObject.transform, Vector3.zero).transform;
-		level.Objectives = new Objective[] { objective };
 		level.ActiveEnemyList = new List<AI_Controller>();
 		level.VisibilityLayers = 1;
+		return level;
+	}
 
-		// one guard in front of the player
-		GameObject guard = Make("Guard", null, new Vector3(0f, 0f, 8f));
+	// a guard standing at position, facing -z, with its pistol
+	public static AI_Controller_Guard Guard(Vector3 position)
+	{
+		GameObject guard = Make("Guard", null, position);
 		guard.tag = "Enemy";
 		guard.transform.rotation = Quaternion.Euler(0f, 180f, 0f);
 		BoxCollider guardBody = guard.AddComponent<BoxCollider>();
@@ -269,5 +285,6 @@ public static class ExampleLevel
 		enemyPistol.Damage = 1;
 		enemyPistol.RandomDamageModifier = 1;
 		controller.WeaponScript = enemyPistol;
+		return controller;
 	}
 }

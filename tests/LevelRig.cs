@@ -22,9 +22,15 @@ public abstract class LevelRig : IDisposable
 	// loads the example level as the main menu's Play does: the player state is Play
 	protected void LoadExampleLevel()
 	{
-		ExampleLevel.Register();
+		LoadLevel(ExampleLevel.Index, ExampleLevel.Name, ExampleLevel.Build);
+	}
+
+	// registers a scene builder as level `index` and loads it as the main menu's Play does (state Play)
+	protected void LoadLevel(int index, string name, Action build)
+	{
+		Host.RegisterScene(index, name, build);
 		PlayerManager.state = PlayerManager.PlayerState.Play;
-		Application.LoadLevel(ExampleLevel.Index);
+		Application.LoadLevel(index);
 		Host.Run(1f);
 	}
 
