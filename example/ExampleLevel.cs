@@ -66,7 +66,7 @@ public static class ExampleLevel
 		InfoText info = Make("InfoText", hud, Vector3.zero).AddComponent<InfoText>();
 		info.textLabel = Child<UILabel>("InfoLabel", info.transform);
 		info.textLabel.gameObject.AddComponent<TweenScale>().eventReceiver = info.gameObject;
-		GUI_Ingame gui = Make("GUI_Ingame", hud, Vector3.zero).AddComponent<GUI_Ingame>();
+		GUI_Ingame gui = Make("GUI_Ingame", null, Vector3.zero).AddComponent<GUI_Ingame>();
 		gui.guiAnchors = new GameObject[] { hud.gameObject };
 		gui.showOnStart = true;
 		HUD_HitIndicator hit = Make("HitIndicator", hud, Vector3.zero).AddComponent<HUD_HitIndicator>();
