@@ -221,7 +221,7 @@ public class FinalSceneTests : LevelRig
 		Assert.True(player.ragdoll.gameObject.activeSelf);
 		Assert.False(player.modelMesh.gameObject.activeSelf);
 		Assert.True(player.ragdoll.audio.isPlaying);
-		Assert.True(player.ragdoll.modelMesh.Find("Spine").position.y < 1.3f, "" + player.ragdoll.modelMesh.Find("Spine").position);
+		Assert.True(player.ragdoll.modelMesh.Find("Spine").position.y < 1.3f);
 
 		Host.Run(4f);
 		Assert.True(swat.animator.IsPlaying("cheer"));
