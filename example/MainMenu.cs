@@ -65,16 +65,27 @@ public static class MainMenu
 		newGame.backButton = Button("BackButton", newGamePage.transform);
 		newGame.backToPlayButton = main.gameObject;
 
-		MainMenu_SelectableLevel level = ExampleLevel.Visual("ExampleLevelIcon", null, new Vector3(20f, 1f, -4f)).gameObject.AddComponent<MainMenu_SelectableLevel>();
+		newGame.Levels = new MainMenu_SelectableLevel[0];
+		Level(newGame, ExampleLevel.Index, "ExampleLevel", new Vector3(20f, 1f, -4f));
+		return controller;
+	}
+
+	// a level of the level select: its icon (with collider and lock) at position, previewed from 2 m before it
+	public static MainMenu_SelectableLevel Level(MainMenu_NewGame newGame, int levelID, string name, Vector3 position)
+	{
+		MainMenu_SelectableLevel level = ExampleLevel.Visual(name + "Icon", null, position).gameObject.AddComponent<MainMenu_SelectableLevel>();
 		level.gameObject.AddComponent<BoxCollider>().size = new Vector3(2f, 1f, 0.2f);
-		level.LevelID = ExampleLevel.Index;
-		level.PreviewPoint = ExampleLevel.Make("ExampleLevelPreview", level.transform, new Vector3(20f, 1.5f, -6f)).transform;
+		level.LevelID = levelID;
+		level.PreviewPoint = ExampleLevel.Make(name + "Preview", level.transform, position + new Vector3(0f, 0.5f, -2f)).transform;
 		level.LockedMaterial = new Material(Shader.Find("Diffuse"));
 		level.ContinueMaterial = new Material(Shader.Find("Diffuse"));
-		level.Lock = ExampleLevel.Visual("ExampleLevelLock", level.transform, level.transform.position).gameObject;
+		level.Lock = ExampleLevel.Visual(name + "Lock", level.transform, position).gameObject;
 		level.Lock.SetActive(false);
-		newGame.Levels = new MainMenu_SelectableLevel[] { level };
-		return controller;
+		MainMenu_SelectableLevel[] levels = new MainMenu_SelectableLevel[newGame.Levels.Length + 1];
+		newGame.Levels.CopyTo(levels, 0);
+		levels[levels.Length - 1] = level;
+		newGame.Levels = levels;
+		return level;
 	}
 
 	// a menu button (with its collider, as NGUI needs) under parent
