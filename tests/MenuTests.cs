@@ -170,4 +170,165 @@ public class MenuTests : MenuRig
 		Assert.Equal(1, downloader.CurrentLevelNum);
 		Assert.Single(Host.Log, l => l.StartsWith("Error: Couldn't open file"));
 	}
+
+	// J3: each setting of the menu writes its key and value, raises its event, and its listener acts; the level
+	// then plays with them
+	[Fact]
+	public void MenuSettingsAreSavedAndActedOn()
+	{
+		SystemInfo.graphicsPixelFillrate = 6000;
+		OpenSettings();
+		Assert.True(GameObject.Find("SettingsPanel").activeSelf);
+		Assert.Equal(1, PlayerPrefs.GetInt("Settings_VisualFX"));
+
+		Click("SoundCheckbox");
+		Assert.Equal(0f, PlayerPrefs.GetFloat("Settings_AudioVolume"));
+		Assert.Equal(0f, GameManager.AudioEffectsVolume);
+		Assert.True(Find<AudioSource>("ClickSound").mute);
+		Click("MusicCheckbox");
+		Assert.Equal(0f, PlayerPrefs.GetFloat("Settings_MusicVolume"));
+		Assert.True(Find<AudioSource>("MainClip").mute);
+		Assert.Equal(0f, Find<AudioSource>("PauseClip").volume);
+		Click("SoundCheckbox");
+		Assert.False(Find<AudioSource>("ClickSound").mute);
+		Click("InvertYCheckbox");
+		Click("SensitivityPlus");
+		Assert.Equal("Sensitivity: 6", Find<UILabel>("SensitivityLabel").text);
+		Click("FullscreenCheckbox");
+		Assert.False(Screen.fullScreen);
+
+		LoadLevel(ExampleLevel.Index, ExampleLevel.Name, () =>
+		{
+			ExampleLevel.Build();
+			Player_ScreenFX fx = GameObject.Find("Main Camera").AddComponent<Player_ScreenFX>();
+			fx.blurEffect = fx.gameObject.AddComponent<MotionBlur>();
+			fx.ssaoEffect = fx.gameObject.AddComponent<SSAOEffect>();
+			fx.aaEffect = fx.gameObject.AddComponent<AntialiasingAsPostEffect>();
+			fx.sunEffects = fx.gameObject.AddComponent<SunShafts>();
+			fx.bloomEffect = fx.gameObject.AddComponent<BloomAndFlares>();
+		});
+		Assert.True(Find<SunShafts>("Main Camera").enabled);
+		Assert.Equal(0.6f, GameManager.JoystickSensitivity, 3);
+		Assert.True(GameManager.InvertJoystickAxis);
+		float pitch = TP_Camera.Instance.transform.eulerAngles.x;
+		Input.SetAxis("Mouse Y", 1f);
+		Host.Step();
+		Assert.True(TP_Camera.Instance.transform.eulerAngles.x > pitch);
+	}
+
+	[Fact]
+	public void SensitivityStaysWithinATenthAndOne()
+	{
+		OpenSettings();
+		for (int i = 0; i < 8; i++)
+			Click("SensitivityPlus");
+		Assert.Equal("Sensitivity: 10", Find<UILabel>("SensitivityLabel").text);
+		Assert.Equal(1f, PlayerPrefs.GetFloat("Settings_Sensitivity"), 3);
+		for (int i = 0; i < 12; i++)
+			Click("SensitivityMinus");
+		Assert.Equal("Sensitivity: 1", Find<UILabel>("SensitivityLabel").text);
+		Assert.Equal(0.1f, PlayerPrefs.GetFloat("Settings_Sensitivity"), 3);
+	}
+
+	[Fact]
+	public void PauseMenuSettingsAreSavedAndTheCameraTurnsWithTheSensitivity()
+	{
+		LoadLevel(ExampleLevel.Index, ExampleLevel.Name, () =>
+		{
+			ExampleLevel.Build();
+			MusicPlayer music = ExampleLevel.Make("Music", null, Vector3.zero).AddComponent<MusicPlayer>();
+			music.MainClip = ExampleLevel.Child<AudioSource>("MainClip", music.transform);
+			music.PauseClip = ExampleLevel.Child<AudioSource>("PauseClip", music.transform);
+			music.gameObject.AddComponent<MusicVolumeController>();
+			ExampleLevel.Child<AudioSource>("ShotSound", music.transform).gameObject.AddComponent<AudioEffect>();
+			PauseMenu_Settings pause = ExampleLevel.Make("PauseSettings", null, Vector3.zero).AddComponent<PauseMenu_Settings>();
+			pause.soundButton = Checkbox("PauseSound", pause.transform);
+			pause.musicButton = Checkbox("PauseMusic", pause.transform);
+			pause.fullscreenButton = Checkbox("PauseFullscreen", pause.transform);
+			pause.sensPlusButton = MainMenu.Button("PausePlus", pause.transform);
+			pause.sensMinusButton = MainMenu.Button("PauseMinus", pause.transform);
+			pause.sensitivityLabel = ExampleLevel.Child<UILabel>("PauseSensitivity", pause.transform);
+		});
+		PlayerManager.state = PlayerManager.PlayerState.Pause;
+		Click("PauseSound");
+		Assert.Equal(0f, PlayerPrefs.GetFloat("Settings_AudioVolume"));
+		Assert.True(Find<AudioSource>("ShotSound").mute);
+		Click("PauseMusic");
+		Assert.Equal(0f, PlayerPrefs.GetFloat("Settings_MusicVolume"));
+		Assert.Equal(0f, Find<AudioSource>("PauseClip").volume);
+		Click("PausePlus");
+		Assert.Equal("Sensitivity: 6", Find<UILabel>("PauseSensitivity").text);
+		Assert.Equal(0.6f, PlayerPrefs.GetFloat("Settings_Sensitivity"), 3);
+
+		PlayerManager.state = PlayerManager.PlayerState.Play;
+		float yaw = TP_Camera.Instance.Yaw;
+		Input.SetAxis("Mouse X", 1f);
+		Host.Step();
+		Assert.Equal(TP_Camera.Instance.MouseSensitivity * 0.6f, Mathf.Repeat(TP_Camera.Instance.Yaw - yaw, 360f), 2);
+	}
+
+	// J4: the delete-stats dialog: cancel keeps the progress, confirm resets it, relocks the levels and Continue
+	[Fact]
+	public void DeletingTheStatsResetsProgressAfterConfirmOnly()
+	{
+		PlayerPrefs.SetInt("Player Score", 500);
+		PlayerPrefs.SetInt("Last Unlocked Level", 5);
+		PlayerPrefs.SetInt("Last played level ID", 4);
+		PlayerPrefs.SetInt("Tutorial done", 1);
+		PlayerPrefs.SetInt("Pistol", 1);
+		PlayerPrefs.SetInt("PistolKills", 30);
+		PlayerPrefs.SetInt("PistolIsAvailable", 1);
+		PlayerPrefs.SetInt("PistolAmmoTotal", 40);
+		PlayerPrefs.SetInt("Pistol class unlocked", 1);
+		PlayerPrefs.SetInt("Guard unlocked", 1);
+		OpenSettings(() =>
+		{
+			MainMenu.Level(GameObject.Find("NewGame").GetComponent<MainMenu_NewGame>(), 4, "NextLevel", new Vector3(23f, 1f, -4f));
+			MainMenu.Button("ContinueButton", Page("MainPage")).gameObject.AddComponent<MainMenu_Continue>();
+		});
+		MainMenu_SelectableLevel next = MainMenu_NewGame.Instance.Levels[1];
+		Assert.False(next.Locked);
+		Click("DeleteStatsButton");
+		Assert.False(GameObject.Find("SettingsPanel"));
+		Click("CancelDelete");
+		Assert.Equal(500, PlayerPrefs.GetInt("Player Score"));
+		Assert.True(GameObject.Find("SettingsPanel"));
+		Assert.False(GameObject.Find("DeleteDialog"));
+
+		Click("DeleteStatsButton");
+		Click("ConfirmDelete");
+		Assert.Equal(0, PlayerPrefs.GetInt("Player Score"));
+		Assert.Equal(2, PlayerPrefs.GetInt("Last Unlocked Level"));
+		Assert.False(PlayerPrefs.HasKey("Tutorial done"));
+		Assert.False(PlayerPrefs.HasKey("Pistol"));
+		Assert.Equal(0, PlayerPrefs.GetInt("PistolKills"));
+		Assert.Equal(0, PlayerPrefs.GetInt("PistolIsAvailable"));
+		Assert.Equal(0, PlayerPrefs.GetInt("PistolAmmoTotal"));
+		Assert.Equal(0, PlayerPrefs.GetInt("Pistol class unlocked"));
+		Assert.False(PlayerPrefs.HasKey("Guard unlocked"));
+		Assert.True(next.Locked);
+		Assert.False(next.collider.enabled);
+		Assert.False(MainMenu_Continue.Instance.collider.enabled);
+		Assert.Contains("Player data deleted!", Host.Log);
+	}
+
+	[Fact]
+	public void TheDeleteSaveButtonClearsEverything()
+	{
+		PlayerPrefs.SetFloat("Settings_AudioVolume", 0f);
+		PlayerPrefs.SetInt("Player Score", 500);
+		LoadLevel(ExampleLevel.Index, ExampleLevel.Name, () =>
+		{
+			ExampleLevel.Build();
+			GameObject button = ExampleLevel.Make("DeleteSave", null, new Vector3(0.9f, 0.9f, 0f));
+			button.AddComponent<GUITexture>().pixelInset = new Rect(-32f, -32f, 64f, 64f);
+			button.AddComponent<DeleteSaveButton>();
+		});
+		Input.SetTouches(new Touch(0, new Vector2(0.9f * Screen.width, 0.9f * Screen.height), TouchPhase.Began));
+		Host.Step();
+		Assert.False(PlayerPrefs.HasKey("Settings_AudioVolume"));
+		Assert.False(PlayerPrefs.HasKey("Player Score"));
+		Assert.Equal(1, PlayerManager.Instance.lastUnlockedLevel);
+		Assert.Contains("Player data deleted!", Host.Log);
+	}
 }
