@@ -176,9 +176,10 @@ public class MenuTests : MenuRig
 	[Fact]
 	public void MenuSettingsAreSavedAndActedOn()
 	{
-		SystemInfo.graphicsPixelFillrate = 6000;
 		OpenSettings();
 		Assert.True(GameObject.Find("SettingsPanel").activeSelf);
+		Assert.False(PlayerPrefs.HasKey("Settings_VisualFX"));
+		Click("VisualFXCheckbox");
 		Assert.Equal(1, PlayerPrefs.GetInt("Settings_VisualFX"));
 
 		Click("SoundCheckbox");

@@ -72,4 +72,79 @@ public class SaveTests : LevelRig
 		Assert.Equal(0, LevelManager.Instance.CurrentObjectiveID);
 		Assert.Equal(0, PlayerPrefs.GetInt("level3kills"));
 	}
+
+	// J6: the level's end shows the stats counting up, adds the bonus, unlocks and reports; a tap goes on
+	[Fact]
+	public void TheStatsScreenCountsUpAddsTheBonusAndATapLoadsTheNextLevel()
+	{
+		Host.RegisterScene(ExampleLevel.Index + 1, "Next", null);
+		LoadExampleLevel();
+		Input.SetButton("Fire1", true);
+		Host.Run(3f);
+		Input.SetButton("Fire1", false);
+		Host.Step();
+		Assert.Equal(25, PlayerManager.Instance.CurrentScore);
+
+		LevelStats stats = LevelStats.Instance;
+		stats.ShowStats();
+		Assert.Equal(PlayerManager.PlayerState.Cutscene, PlayerManager.state);
+		Assert.Equal(925, PlayerManager.Instance.CurrentScore);
+		Assert.Equal(925, PlayerPrefs.GetInt("Player Score"));
+		Assert.Equal(ExampleLevel.Index + 1, PlayerPrefs.GetInt("Last Unlocked Level"));
+		Assert.Contains("ExternalCall: kongregate.stats.submit(Total Kills, 1)", Host.Log);
+		Assert.Contains("ExternalCall: kongregate.stats.submit(Kills, 1)", Host.Log);
+		Assert.True(stats.BestTimeGUI.activeSelf);
+		Assert.False(stats.BestKDGUI.activeSelf);
+		Host.Run(1f);
+		Assert.Equal("1", stats.KillsText.textLabel.text);
+		Assert.Equal("0", stats.DeathsText.textLabel.text);
+		Assert.False(stats.TapContinueText.enabled);
+
+		Host.Run(1.5f);
+		Assert.Equal("00:00:05", stats.LevelTimeText.textLabel.text);	// 4.03 s played, counted up to the whole second
+		Assert.True(stats.TapContinueText.enabled);
+		Host.Run(1.5f);
+		Assert.Equal("900 $", stats.BonusText.textLabel.text);
+		Input.SetTouches(new Touch(0, new Vector2(500f, 400f), TouchPhase.Ended));
+		Host.Step();
+		Input.SetTouches();
+		Host.Run(1f);
+		Assert.Equal(ExampleLevel.Index + 1, Application.loadedLevel);
+		Assert.Equal(-1, PlayerPrefs.GetInt("Checkpoint ID"));
+	}
+
+	[Fact]
+	public void ALevelChangeTriggerAndALevelIconLoadTheirLevelsAfterSaving()
+	{
+		Host.RegisterScene(ExampleLevel.Index + 1, "Next", null);
+		Host.RegisterScene(1, "Intro", null);
+		LoadLevel(ExampleLevel.Index, ExampleLevel.Name, () =>
+		{
+			ExampleLevel.Rig("Leave");
+			Zone("Exit", new Vector3(0f, 1f, 5f)).AddComponent<ChangeLevelTrigger>();
+		});
+		PlayerManager.Instance.AddScore(40);
+		Input.SetAxis("Vertical", 1f);
+		Host.Run(1.5f);
+		Assert.Equal(ExampleLevel.Index + 1, Application.loadedLevel);
+		Assert.Equal(40, PlayerPrefs.GetInt("Player Score"));
+		Assert.Equal(ExampleLevel.Index + 1, PlayerPrefs.GetInt("Last played level ID"));
+		Assert.Equal(-1, PlayerPrefs.GetInt("Checkpoint ID"));
+
+		Input.SetAxis("Vertical", 0f);
+		LoadLevel(ExampleLevel.Index, ExampleLevel.Name, () =>
+		{
+			ExampleLevel.Rig("Pick a level");
+			GameObject icon = ExampleLevel.Make("IntroIcon", null, new Vector3(0.5f, 0.5f, 0f));
+			icon.AddComponent<LevelIcon>().LevelID = 1;
+			icon.AddComponent<GUITexture>().pixelInset = new Rect(-50f, -50f, 100f, 100f);
+			icon.AddComponent<ActionButtonMessage>().target = icon;
+		});
+		PlayerManager.Instance.AddScore(15);
+		Input.SetTouches(new Touch(0, new Vector2(Screen.width / 2f, Screen.height / 2f), TouchPhase.Ended));
+		Host.Step();
+		Assert.Equal(1, Application.loadedLevel);
+		Assert.Equal(55, PlayerPrefs.GetInt("Player Score"));
+		Assert.Equal(-1, PlayerPrefs.GetInt("Checkpoint ID"));
+	}
 }
