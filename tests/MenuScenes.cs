@@ -4,8 +4,18 @@ using Xunit;
 
 // Loads the example's main menu (scene 0, example/MainMenu.cs) with what a test adds to it, and plays the
 // menu as a player does: NGUI clicks and clicks or taps on the level icons.
-public abstract class MenuRig : LevelRig
+public abstract class MenuRig : LevelRig, IDisposable
 {
+	// the settings live on in GameManager's statics: back to their defaults for the next test
+	void IDisposable.Dispose()
+	{
+		GameManager.AudioEffectsVolume = 1f;
+		GameManager.MusicVolume = 1f;
+		GameManager.JoystickSensitivity = 0.5f;
+		GameManager.InvertJoystickAxis = false;
+		Dispose();
+	}
+
 	protected void LoadMenu(Action extra = null)
 	{
 		Host.RegisterScene(MainMenu.Index, MainMenu.Name, () => { MainMenu.Menu(); if (extra != null) extra(); });
@@ -69,6 +79,8 @@ public abstract class MenuRig : LevelRig
 		settings.guiAnchor = ExampleLevel.Make("SettingsPanel", ui, Vector3.zero);
 		Transform panel = settings.guiAnchor.transform;
 		settings.deleteStatsButton = MainMenu.Button("DeleteStatsButton", panel).gameObject;
+		settings.deleteStatsButton.AddComponent<UIButtonSound>();
+		settings.deleteStatsButton.AddComponent<AudioEffect_Button>();
 		settings.deleteStats = ExampleLevel.Make("DeleteStats", null, Vector3.zero).AddComponent<MainMenu_DeleteStats>();
 		settings.deleteStats.settings = settings;
 		settings.deleteStats.guiAnchor = ExampleLevel.Make("DeleteDialog", ui, Vector3.zero);

@@ -68,6 +68,7 @@ public class MenuTests : MenuRig
 		Assert.True(newGame.playButton.gameObject.activeSelf);
 
 		Click("PlayButton");
+		Assert.True(MainMenu_Controller.Instance.FadePlane.renderer.enabled);
 		Assert.Equal(-1, PlayerPrefs.GetInt("Checkpoint ID"));
 		Host.Run(1f);
 		Assert.Equal(ExampleLevel.Index, Application.loadedLevel);
@@ -87,6 +88,14 @@ public class MenuTests : MenuRig
 		PlayExampleLevelFromMenu();
 		Assert.Equal(ExampleLevel.Index, Application.loadedLevel);
 		Assert.Contains("active checkpoint ID: 2", Host.Log);
+
+		LoadMenu(() => ExampleLevel.Make("Tutorial", null, Vector3.zero).AddComponent<MainMenu_TutorialButton>().button =
+			MainMenu.Button("TutorialButton", Page("MainPage")).gameObject);
+		Click("TutorialButton");
+		Assert.False(GameObject.Find("MainPage"));
+		Assert.Equal(-1, PlayerPrefs.GetInt("Checkpoint ID"));
+		Host.Run(1f);
+		Assert.Equal(1, Application.loadedLevel);
 	}
 
 	[Fact]
@@ -186,6 +195,7 @@ public class MenuTests : MenuRig
 		Assert.Equal(0f, PlayerPrefs.GetFloat("Settings_AudioVolume"));
 		Assert.Equal(0f, GameManager.AudioEffectsVolume);
 		Assert.True(Find<AudioSource>("ClickSound").mute);
+		Assert.Equal(0f, Find<UIButtonSound>("DeleteStatsButton").volume);
 		Click("MusicCheckbox");
 		Assert.Equal(0f, PlayerPrefs.GetFloat("Settings_MusicVolume"));
 		Assert.True(Find<AudioSource>("MainClip").mute);
@@ -249,6 +259,10 @@ public class MenuTests : MenuRig
 			pause.sensPlusButton = MainMenu.Button("PausePlus", pause.transform);
 			pause.sensMinusButton = MainMenu.Button("PauseMinus", pause.transform);
 			pause.sensitivityLabel = ExampleLevel.Child<UILabel>("PauseSensitivity", pause.transform);
+			pause.invertYCheckBox = ExampleLevel.Make("PauseInvertY", null, new Vector3(0.5f, 0.5f, 0f)).AddComponent<PauseMenu_Settings_CheckBox>();
+			pause.invertYCheckBox.gameObject.AddComponent<GUITexture>().pixelInset = new Rect(-20f, -20f, 40f, 40f);
+			pause.invertYCheckBox.CheckedGUI = ExampleLevel.Child<GUITexture>("PauseInvertYCheck", pause.transform);
+			pause.invertYCheckBox.MouseEnabled = true;
 		});
 		PlayerManager.state = PlayerManager.PlayerState.Pause;
 		Click("PauseSound");
@@ -260,6 +274,14 @@ public class MenuTests : MenuRig
 		Click("PausePlus");
 		Assert.Equal("Sensitivity: 6", Find<UILabel>("PauseSensitivity").text);
 		Assert.Equal(0.6f, PlayerPrefs.GetFloat("Settings_Sensitivity"), 3);
+		Input.SetMousePosition(new Vector3(Screen.width / 2f, Screen.height / 2f, 0f));
+		Input.SetMouseButton(0, true);
+		Host.Step();
+		Input.SetMouseButton(0, false);
+		Host.Step();
+		Assert.Equal(1, PlayerPrefs.GetInt("Settings_InvertY"));
+		Assert.True(GameManager.InvertJoystickAxis);
+		Assert.True(Find<GUITexture>("PauseInvertYCheck").enabled);
 
 		PlayerManager.state = PlayerManager.PlayerState.Play;
 		float yaw = TP_Camera.Instance.Yaw;

@@ -15,6 +15,7 @@ public class PauseMenu_Settings : MonoBehaviour
 	
 	public UIButton sensPlusButton;
 	public UIButton sensMinusButton;
+	public PauseMenu_Settings_CheckBox invertYCheckBox;
 	
 	bool _musicOn = false;
 	bool _soundOn = false;
@@ -38,6 +39,12 @@ public class PauseMenu_Settings : MonoBehaviour
 		
 		UIEventListener.Get(sensPlusButton.gameObject).onClick += OnPlusButton;
         UIEventListener.Get(sensMinusButton.gameObject).onClick += OnMinusButton;
+		if(invertYCheckBox != null)
+		{
+			invertYCheckBox.settingsCheckBoxHandler += OnInvertYClick;
+			if(PlayerPrefs.HasKey("Settings_InvertY"))
+				invertYCheckBox.CheckOn = PlayerPrefs.GetInt("Settings_InvertY") == 1;
+		}
 		
 		GetAudioVolume();
 		GetMusicVolume();
@@ -233,6 +240,14 @@ public class PauseMenu_Settings : MonoBehaviour
 	void OnFullscreenClick(GameObject go)
 	{
 		SetFullscreen();
+	}
+	
+	// the invert-Y box reports its clicks through its settingsCheckBoxHandler
+	void OnInvertYClick(GameObject go)
+	{
+		GameManager.InvertJoystickAxis = invertYCheckBox.CheckOn;
+		PlayerPrefs.SetInt("Settings_InvertY", invertYCheckBox.CheckOn ? 1 : 0);
+		PlayerPrefs.Save();
 	}
 	
 	void OnPlusButton(GameObject go)
