@@ -99,7 +99,7 @@ public class MenuTests : MenuRig
 	}
 
 	[Fact]
-	public void LevelsAboveTheLastUnlockedShowLockedAndATapPreviewsAnUnlockedOne()
+	public void LevelsAboveTheLastUnlockedAreLockedATapPreviewsAnUnlockedOneAndBackReturns()
 	{
 		PlayerPrefs.SetInt("Last Unlocked Level", 3);
 		LoadMenu(() => MainMenu.Level(GameObject.Find("NewGame").GetComponent<MainMenu_NewGame>(), 4, "NextLevel", new Vector3(23f, 1f, -4f)));
@@ -120,6 +120,11 @@ public class MenuTests : MenuRig
 		ClickAt(GameObject.Find("ExampleLevelIcon").transform, true);
 		Host.Run(1.5f);
 		Assert.True(MainMenu_NewGame.Instance.playButton.gameObject.activeSelf);
+		Click("BackButton");
+		Host.Run(1.5f);
+		Assert.True(Vector3.Distance(levelSelect, MainMenu_Camera.Instance.transform.position) < 0.3f);
+		Assert.True(MainMenu_NewGame.Instance.selectLevelSprite.enabled);
+		Assert.True(GameObject.Find("BackToMenuButton").activeInHierarchy);
 	}
 
 	[Fact]
