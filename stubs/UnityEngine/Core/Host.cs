@@ -103,6 +103,7 @@ namespace UnityEngine
 				Time.BeginFrame(dt);
 				Input.BeginFrame();
 
+				Store.DeliverAnswers();
 				StartPhase();
 
 				float fixedDt = Time.fixedDeltaTime;

@@ -125,7 +125,7 @@ public class WeaponShopSelection : MonoBehaviour
         if (cameraState != CameraState.ClassView)
         {
             // Set target state for transition to EquipWeapon.
-            transitionTargetState = EnterState_EquipWeapon;
+            transitionTargetState = SelectedWeapon.WeaponData.IsAvailable || SelectedWeapon.unlockable == null ? (StateHandler)EnterState_EquipWeapon : EnterState_UnlockWeapon;
 
             // Exit out of this state, transition to new class.
             ExitState_SelectWeapon(EnterState_Transition);

@@ -65,10 +65,47 @@ public class WeaponShop_IAPController : MonoBehaviour
 
     void OnEnable()
     {
+        Store.purchaseSuccessful += OnPurchaseSuccessful;
+        Store.purchaseCancelled += OnPurchaseCancelled;
+        Store.restoreFinished += OnRestoreFinished;
     }
 
     void OnDisable()
     {
+        Store.purchaseSuccessful -= OnPurchaseSuccessful;
+        Store.purchaseCancelled -= OnPurchaseCancelled;
+        Store.restoreFinished -= OnRestoreFinished;
+    }
+
+    void OnPurchaseSuccessful(string productID)
+    {
+        HidePurchaseInProgress();
+
+        foreach (IStoreItem item in _storeItems)
+            if (item.GetProductID() == productID)
+                item.UnlockProduct();
+    }
+
+    void OnPurchaseCancelled(string productID)
+    {
+        HidePurchaseInProgress();
+
+        foreach (IStoreItem item in _storeItems)
+            if (item.GetProductID() == productID)
+                item.CancelPurchase();
+    }
+
+    void OnRestoreFinished(string[] productIDs)
+    {
+        foreach (IStoreItem item in _currentItems)
+        {
+            if (System.Array.IndexOf(productIDs, item.GetProductID()) >= 0)
+                item.UnlockProduct();
+            item.inRestore = false;
+        }
+        _currentItems.Clear();
+
+        HideRestoreInProgress();
     }
 
 	// Use this for initialization

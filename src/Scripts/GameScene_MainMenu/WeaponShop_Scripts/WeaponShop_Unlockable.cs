@@ -27,6 +27,8 @@ public class WeaponShop_Unlockable : MonoBehaviour, IStoreItem
 
     public void OnBuy()
     {
+        WeaponShop_IAPController.Instance.ShowPurchaseInProgress();
+        Store.Purchase(productID);
     }
 
     public string GetProductID()

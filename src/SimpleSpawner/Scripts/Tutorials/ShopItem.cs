@@ -82,7 +82,7 @@ public class ShopItem : MonoBehaviour
 	
 	public bool GetUnlockWeapon ()
 	{
-		if (PlayerPrefs.GetInt (transform.name + "_unlocked") == 1) {
+		if (PlayerPrefs.GetInt (Name + "_unlocked") == 1) {
 			return true;
 		}
 		return false;
@@ -90,20 +90,24 @@ public class ShopItem : MonoBehaviour
 	
 	public void SetPermaEquipable () 
 	{
+		weaponData.AddOnStart = true;
+		SetPermaEquiped ();
 	}
 	
 	public void SetPermaEquiped () 
 	{
+		PlayerPrefs.SetInt (weaponData.transform.name + "PermaEquiped", 1);
+		PlayerPrefs.Save ();
 	}
 
 	public bool GetPermaEquipable ()
 	{
-		return false;
+		return GetPermaEquiped ();
 	}
 	
 	public bool GetPermaEquiped ()
 	{
-		return false;
+		return PlayerPrefs.GetInt (weaponData.transform.name + "PermaEquiped") == 1;
 	}
 	
 	private IEnumerator SubtractScore () 

@@ -31,6 +31,9 @@ public class MainMenu_Shop_Restore : MonoBehaviour {
 	
 	void OnClick()
 	{
+		OnRestorePurchases();
+		WeaponShop_IAPController.Instance.ShowRestoreInProgress();
+		Store.RestoreCompletedTransactions();
 	}
 	
 	void OnRestorePurchases()

@@ -69,6 +69,9 @@ public class WeaponBuyMenu : MonoBehaviour
 		UIEventListener.Get(backButton.gameObject).onClick += OnBack;
 		UIEventListener.Get(ReplaceButon.gameObject).onClick += OnReplaceOk;
 		UIEventListener.Get(CancelButon.gameObject).onClick += OnReplaceCancel;
+		
+		origionalTextColor = CashText.material.color;
+		redTextColor = Color.red;
 	}
 
 	void Update() {
