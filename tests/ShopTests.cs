@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
@@ -68,7 +69,7 @@ public class ShopTests : LevelRig
 		Assert.Equal(0.8f, menu.WeaponStats.ROFMesh.sliderValue, 3);
 
 		Click("Buy");
-		WeaponData uzi = Find<WeaponData>("Uzi");
+		WeaponData uzi = Find<ShopItem>("UziItem").WeaponData;
 		Assert.Equal(300, PlayerManager.Instance.CurrentScore);
 		Assert.Equal(200, PlayerManager.Instance.MoneySpentInLevel);
 		Assert.Same(uzi, GameObject.Find("SMGSlot").GetComponent<Player_WeaponSlot>().ChildData);
@@ -85,5 +86,127 @@ public class ShopTests : LevelRig
 		Assert.False(shop.ShopCamera.camera.enabled);
 		Assert.False(WeaponShopButton.Instance.InShop);
 		Assert.True(hud.activeSelf);
+	}
+
+	// opens the shop from the HUD, swipes `swipes` classes on and taps the item
+	static void ShopFor(string item, int swipes)
+	{
+		Click("WeaponShopButton");
+		Host.Run(1f);
+		for (int i = 0; i < swipes; i++)
+		{
+			Swipe(new Vector3(600f, 400f, 0f), new Vector3(500f, 400f, 0f));
+			Host.Run(1.5f);
+		}
+		Tap(item);
+	}
+
+	[Fact]
+	public void BuyingWithTooLittleScoreIsRefusedWithARedFlash()
+	{
+		PlayerPrefs.SetInt("Player Score", 100);
+		PlayerPrefs.SetInt("SMG class unlocked", 1);
+		LoadShopLevel();
+		ShopFor("UziItem", 1);
+		UILabel cash = WeaponBuyMenu.Instance.CashText;
+		Color shown = cash.material.color;
+
+		Click("Buy");
+		Assert.Equal(Color.red, cash.material.color);
+		Host.Run(0.5f);
+		Assert.Equal(shown, cash.material.color);
+		Assert.Equal(100, PlayerManager.Instance.CurrentScore);
+		Assert.DoesNotContain(Find<ShopItem>("UziItem").WeaponData, PlayerManager.Instance.EquipedWeaponList);
+	}
+
+	[Fact]
+	public void BuyingIntoATakenSlotAsksToReplaceFirst()
+	{
+		PlayerPrefs.SetInt("Player Score", 500);
+		PlayerPrefs.SetInt("SMG class unlocked", 1);
+		LoadShopLevel();
+		ShopFor("UziItem", 1);
+		Click("Buy");
+		Click("Back");
+		Host.Run(1.5f);
+		Tap("Mp5Item");
+		WeaponData uzi = Find<ShopItem>("UziItem").WeaponData;
+		WeaponData mp5 = Find<ShopItem>("Mp5Item").WeaponData;
+		Player_WeaponSlot slot = Find<Player_WeaponSlot>("SMGSlot");
+
+		Click("Buy");
+		Assert.True(WeaponBuyMenu.Instance.ReplaceActive);
+		Click("Cancel");
+		Assert.False(WeaponBuyMenu.Instance.ReplaceDialogBox.activeSelf);
+		Assert.Same(uzi, slot.ChildData);
+		Assert.Equal(300, PlayerManager.Instance.CurrentScore);
+
+		Click("Buy");
+		Click("Replace");
+		Assert.Same(mp5, slot.ChildData);
+		Assert.DoesNotContain(uzi, PlayerManager.Instance.EquipedWeaponList);
+		Assert.Equal(150, PlayerManager.Instance.CurrentScore);
+		Assert.Equal(350, PlayerManager.Instance.MoneySpentInLevel);
+	}
+
+	// the texts InfoText shows while the game runs for `seconds`
+	static List<string> Notifications(float seconds)
+	{
+		List<string> shown = new List<string>();
+		for (float t = 0f; t < seconds; t += 1f / 30f)
+		{
+			Host.Step();
+			string text = InfoText.Instance.textLabel.text;
+			if (shown.Count == 0 || shown[shown.Count - 1] != text)
+				shown.Add(text);
+		}
+		return shown;
+	}
+
+	// J14: killing the guard with the pistol unlocks the revolver (one pistol kill); the checkpoint then saves it
+	[Fact]
+	public void APistolKillUnlocksTheRevolver()
+	{
+		LoadShopLevel();
+		Host.Run(5f);
+		ShopItem revolver = Find<ShopItem>("RevolverItem");
+		Input.SetButton("Fire1", true);
+		List<string> shown = Notifications(4f);
+		Input.SetButton("Fire1", false);
+		Assert.Equal(1, PlayerManager.Instance.pistolKills);
+		Assert.True(revolver.WeaponData.IsAvailable);
+		Assert.Contains("New Pistol unlocked", shown);
+
+		// out of the spawn's checkpoint and back in
+		Input.SetAxis("Vertical", -1f);
+		Host.Run(1.5f);
+		Input.SetAxis("Vertical", 1f);
+		Host.Run(1.5f);
+		Assert.Equal(1, PlayerPrefs.GetInt("RevolverIsAvailable"));
+	}
+
+	[Fact]
+	public void KillsWithALockedClassCountNothing()
+	{
+		LoadShopLevel(PlayerManager.WeaponType.SMG);
+		Input.SetButton("Fire1", true);
+		Host.Run(4f);
+		Assert.Equal(1, PlayerManager.Instance.KillsInLevel);
+		Assert.Equal(0, PlayerManager.Instance.pistolKills);
+		Assert.False(Find<ShopItem>("RevolverItem").WeaponData.IsAvailable);
+	}
+
+	[Fact]
+	public void UnlockEverythingMakesEveryWeaponAvailable()
+	{
+		LoadShopLevel(PlayerManager.WeaponType.Pistol, true);
+		foreach (ShopItem item in WeaponShopSelection.Instance.Weapons)
+		{
+			Assert.True(item.WeaponData.IsAvailable);
+			Assert.Equal(1, PlayerPrefs.GetInt(item.WeaponData.name + "IsAvailable"));
+			Assert.Equal(1600, PlayerPrefs.GetInt(item.WeaponData.Type + "Kills"));
+		}
+		Assert.Equal(1600, PlayerManager.Instance.heavyKills);
+		Assert.Equal(1, PlayerPrefs.GetInt("Swat shield unlocked"));
 	}
 }
