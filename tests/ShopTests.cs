@@ -17,7 +17,6 @@ public class ShopTests : LevelRig
 		UIButton ui = go.GetComponent<UIButton>();
 		Assert.True(ui == null || ui.isEnabled, button + " is disabled");
 		go.SendMessage("OnClick", SendMessageOptions.RequireReceiver);
-		Host.Step();
 	}
 
 	// a press and release of the mouse, moving from `from` to `to` while held
@@ -208,5 +207,79 @@ public class ShopTests : LevelRig
 		}
 		Assert.Equal(1600, PlayerManager.Instance.heavyKills);
 		Assert.Equal(1, PlayerPrefs.GetInt("Swat shield unlocked"));
+	}
+
+	// J15: a locked weapon with a store product opens the unlock menu; Unlock asks the store, which answers unpaid on
+	// the next frame: the purchase is cancelled, nothing is unlocked and the unlock menu is back
+	[Fact]
+	public void UnlockingThePumpInTheStoreIsCancelledWhileUnpaid()
+	{
+		LoadShopLevel();
+		ShopFor("PumpItem", 2);
+		WeaponShop_UnlockMenu menu = WeaponShop_UnlockMenu.Instance;
+		WeaponShop_IAPController iap = WeaponShop_IAPController.Instance;
+		Assert.True(menu.menuAnchor.activeSelf);
+		Assert.Equal("0 / 50", menu.unlockKillsLabel.text);
+
+		Click("Unlock");
+		Assert.True(iap.purchaseProgressAnchor.activeSelf);
+		Assert.False(Find<UIButton>("RestoreButton").isEnabled);
+		Host.Step();
+		Assert.False(iap.purchaseProgressAnchor.activeSelf);
+		Assert.True(Find<UIButton>("RestoreButton").isEnabled);
+		Assert.True(menu.menuAnchor.activeSelf);
+		Assert.True(menu.unlockButton.isEnabled);
+		Assert.False(Find<ShopItem>("PumpItem").WeaponData.IsAvailable);
+		Assert.Equal(0, PlayerPrefs.GetInt("Pump_unlocked"));
+	}
+
+	[Fact]
+	public void APaidUnlockEquipsThePumpAndOutlastsAReload()
+	{
+		Store.MarkPaid(ShopScenes.PumpProduct);
+		LoadShopLevel();
+		ShopFor("PumpItem", 2);
+		Click("Unlock");
+		Host.Step();
+		WeaponData pump = Find<ShopItem>("PumpItem").WeaponData;
+		Assert.True(pump.IsAvailable);
+		Assert.Same(pump, Find<Player_WeaponSlot>("ShotgunSlot").ChildData);
+		Assert.Equal(60, pump.RoundsTotal);
+		Assert.Equal(1, PlayerPrefs.GetInt("Pump_unlocked"));
+		Host.Run(1.5f);
+		Assert.False(WeaponShop_UnlockMenu.Instance.menuAnchor.activeSelf);
+
+		LoadShopLevel();
+		Assert.True(Find<ShopItem>("PumpItem").WeaponData.IsAvailable);
+	}
+
+	// the main menu's restore button: nothing comes back while unpaid; once paid, the pump is unlocked and the
+	// minigun perma-equipped, which the next load equips with full ammo
+	[Fact]
+	public void RestoreUnlocksWhatWasPaid()
+	{
+		LoadShopLevel();
+		WeaponShop_IAPController iap = WeaponShop_IAPController.Instance;
+		Click("RestoreButton");
+		Assert.True(iap.restoreProgressAnchor.activeSelf);
+		Host.Step();
+		Assert.False(iap.restoreProgressAnchor.activeSelf);
+		Assert.False(Find<ShopItem>("PumpItem").WeaponData.IsAvailable);
+
+		Store.MarkPaid(ShopScenes.PumpProduct);
+		Store.MarkPaid(ShopScenes.MinigunProduct);
+		Click("RestoreButton");
+		Host.Step();
+		Assert.False(iap.restoreProgressAnchor.activeSelf);
+		Assert.True(Find<ShopItem>("PumpItem").WeaponData.IsAvailable);
+		Assert.Equal(1, PlayerPrefs.GetInt("Pump_unlocked"));
+		Assert.Equal(1, PlayerPrefs.GetInt("MinigunPermaEquiped"));
+		Assert.False(WeaponShop_UnlockMenu.Instance.menuAnchor.activeSelf);
+
+		LoadShopLevel();
+		WeaponData minigun = Find<ShopItem>("MinigunItem").WeaponData;
+		Assert.Same(minigun, Find<Player_WeaponSlot>("HeavySlot").ChildData);
+		Assert.Equal(60, minigun.RoundsTotal);
+		Assert.True(Find<ShopItem>("PumpItem").WeaponData.IsAvailable);
 	}
 }
