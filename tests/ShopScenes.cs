@@ -11,8 +11,8 @@ public static class ShopScenes
 	public const string PumpProduct = "shop.pump.unlock";
 	public const string MinigunProduct = "shop.minigun.perma";
 
-	// classUnlock: the class the shop unlocks on start; unlockEverything: the cheat component placed in the scene
-	public static void Build(PlayerManager.WeaponType classUnlock, bool unlockEverything)
+	// classUnlock: the class the shop unlocks on start; extra (may be null) places more pieces last
+	public static void Build(PlayerManager.WeaponType classUnlock, System.Action extra)
 	{
 		// weapons and items first, so that ShopItem.Awake runs before LevelManager.Awake loads the saved state
 		ShopItem revolver = Item("Revolver", PlayerManager.WeaponType.Pistol, 50, 1, 2f);
@@ -39,6 +39,10 @@ public static class ShopScenes
 			item.Weapon.GetComponent<WeaponData>().HandTransform = hand;
 			shop.Weapons.Add(item);
 		}
+		// the rig's pistol item, tappable like the others
+		ShopItem pistol = GameObject.Find("PistolItem").GetComponent<ShopItem>();
+		pistol.gameObject.AddComponent<BoxCollider>();
+		pistol.PreviewPosition = ExampleLevel.Make("PistolPreview", pistol.transform, pistol.transform.position + new Vector3(0f, 0f, -2f)).transform;
 		// class views, in swipe order: pistols, SMGs, shotguns, heavy
 		foreach (float x in new float[] { 0f, 10f, 20f, 30f })
 			shop.ClassPreviewPositions.Add(ExampleLevel.Make("ClassView" + x, shopObject.transform, new Vector3(x, -100f, -5f)).transform);
@@ -75,8 +79,18 @@ public static class ShopScenes
 		// the main menu's restore button
 		ExampleLevel.Make("RestoreButton", null, Vector3.zero).AddComponent<UIButton>().gameObject.AddComponent<MainMenu_Shop_Restore>();
 
-		if (unlockEverything)
-			ExampleLevel.Make("UnlockEverything", null, Vector3.zero).AddComponent<UnlockEverything>();
+		if (extra != null)
+			extra();
+	}
+
+	// the tutorial's first shop visit: items and Exit wait until this button is clicked
+	public static void TutorialShopButton()
+	{
+		GameObject button = ExampleLevel.Make("TutorialShopButton", GameObject.Find("WeaponShop").transform, Vector3.zero);
+		button.AddComponent<UIButton>();
+		Tutorial_ShopButton tutorial = button.AddComponent<Tutorial_ShopButton>();
+		tutorial.InstructionBG = ExampleLevel.Child<UISprite>("InstructionBG", button.transform);
+		tutorial.InstructionText = ExampleLevel.Child<UILabel>("InstructionText", button.transform);
 	}
 
 	// a weapon of the player's (in the weapon pool once the rig exists) and its item in the shop at x, in front of its class view

@@ -4,9 +4,9 @@ using Xunit;
 
 public class ShopTests : LevelRig
 {
-	void LoadShopLevel(PlayerManager.WeaponType classUnlock = PlayerManager.WeaponType.Pistol, bool unlockEverything = false)
+	void LoadShopLevel(PlayerManager.WeaponType classUnlock = PlayerManager.WeaponType.Pistol, System.Action extra = null)
 	{
-		LoadLevel(ShopScenes.Index, ShopScenes.Name, () => ShopScenes.Build(classUnlock, unlockEverything));
+		LoadLevel(ShopScenes.Index, ShopScenes.Name, () => ShopScenes.Build(classUnlock, extra));
 	}
 
 	// NGUI's camera sends OnClick to a button under the pointer that is shown and enabled
@@ -148,6 +148,24 @@ public class ShopTests : LevelRig
 		Assert.Equal(350, PlayerManager.Instance.MoneySpentInLevel);
 	}
 
+	[Fact]
+	public void TheTutorialHoldsTheItemsUntilItsButtonIsClicked()
+	{
+		PlayerPrefs.SetInt("SMG class unlocked", 1);
+		LoadShopLevel(PlayerManager.WeaponType.Pistol, ShopScenes.TutorialShopButton);
+		ShopFor("UziItem", 1);
+		Tutorial_ShopButton tutorial = Find<Tutorial_ShopButton>("TutorialShopButton");
+		Assert.True(tutorial.InstructionText.enabled);
+		Assert.False(WeaponShopSelection.Instance.ExitButton.isEnabled);
+		Assert.False(WeaponBuyMenu.Instance.MenuActive);
+
+		Click("TutorialShopButton");
+		Assert.False(tutorial.InstructionText.enabled);
+		Assert.True(WeaponShopSelection.Instance.ExitButton.isEnabled);
+		Tap("UziItem");
+		Assert.True(WeaponBuyMenu.Instance.MenuActive);
+	}
+
 	// the texts InfoText shows while the game runs for `seconds`
 	static List<string> Notifications(float seconds)
 	{
@@ -198,7 +216,7 @@ public class ShopTests : LevelRig
 	[Fact]
 	public void UnlockEverythingMakesEveryWeaponAvailable()
 	{
-		LoadShopLevel(PlayerManager.WeaponType.Pistol, true);
+		LoadShopLevel(PlayerManager.WeaponType.Pistol, () => ExampleLevel.Make("UnlockEverything", null, Vector3.zero).AddComponent<UnlockEverything>());
 		foreach (ShopItem item in WeaponShopSelection.Instance.Weapons)
 		{
 			Assert.True(item.WeaponData.IsAvailable);
