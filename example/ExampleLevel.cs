@@ -63,7 +63,7 @@ public static class ExampleLevel
 		fire.AddComponent<FireButton>();
 		AmmoDisplay ammo = Make("AmmoDisplay", hud, Vector3.zero).AddComponent<AmmoDisplay>();
 		ammo.ammoLabel = Child<UILabel>("AmmoLabel", ammo.transform);
-		InfoText info = Make("InfoText", hud, Vector3.zero).AddComponent<InfoText>();
+		InfoText info = Make("InfoText", null, Vector3.zero).AddComponent<InfoText>();
 		info.textLabel = Child<UILabel>("InfoLabel", info.transform);
 		info.textLabel.gameObject.AddComponent<TweenScale>().eventReceiver = info.gameObject;
 		GUI_Ingame gui = Make("GUI_Ingame", null, Vector3.zero).AddComponent<GUI_Ingame>();
@@ -106,6 +106,7 @@ public static class ExampleLevel
 		health.boneMeshParent = animator.MeshTransform;
 		health.Ragdoll = Make("PlayerRagdoll", player.transform, Vector3.zero).AddComponent<RagdollController>();
 		health.Ragdoll.modelMesh = Make("RagdollMesh", health.Ragdoll.transform, Vector3.zero).transform;
+		health.Ragdoll.modelRenderer = health.Ragdoll.modelMesh.gameObject.AddComponent<SkinnedMeshRenderer>();
 		health.Ragdoll.gameObject.SetActive(false);
 		health.deathCamera = deathCamera;
 		health.objectPool = Make("PlayerPool", null, new Vector3(0f, -50f, 0f)).transform;

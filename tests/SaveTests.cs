@@ -53,7 +53,7 @@ public class SaveTests : LevelRig
 		PlayerManager.Instance.AddScore(500);
 		LoadLevel(ExampleLevel.Index, ExampleLevel.Name, Corridor);
 		Assert.Equal(70, PlayerManager.Instance.CurrentScore);
-		Assert.Equal(rounds, Find<WeaponData>("Pistol").RoundsTotal);
+		Assert.Equal(Find<WeaponData>("Pistol").RoundsMax, Find<WeaponData>("Pistol").RoundsTotal);	// perma-equipped: refilled
 		Assert.Equal(1, LevelManager.Instance.CurrentObjectiveID);
 		Assert.True(Find<Tutorial_HelpScreenTrigger>("HelpTrigger").Triggered);
 		Assert.True(Vector3.Distance(new Vector3(0f, 1f, 11f), PlayerHealth.Instance.transform.position) < 0.1f);
