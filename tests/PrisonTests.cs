@@ -1,0 +1,144 @@
+using System;
+using UnityEngine;
+using Xunit;
+
+// J21-J24: the tutorial and the three prison levels played from their start to their end (scenes in PrisonScenes)
+public class PrisonTests : LevelRig
+{
+	// as the main menu's New Game leaves it: no checkpoint
+	void Fresh(int index, Action build)
+	{
+		PlayerPrefs.SetInt("Checkpoint ID", -1);
+		LoadLevel(index, "Level" + index, build);
+	}
+
+	// the player runs (6 m/s) forward, or right, for `metres`
+	static void Walk(float metres, string axis = "Vertical")
+	{
+		Input.SetAxis(axis, Math.Sign(metres));
+		Host.Run(Math.Abs(metres) / 6f);
+		Input.SetAxis(axis, 0f);
+		Host.Run(0.2f);
+	}
+
+	static void Key(KeyCode key)
+	{
+		Input.SetKey(key, true);
+		Host.Step();
+		Input.SetKey(key, false);
+		Host.Step();
+	}
+
+	// J21: a help screen pauses the game until a key closes it after its delay; the end saves and loads Prison 1
+	[Fact]
+	public void TutorialHelpScreenThenEndLoadsPrison1()
+	{
+		Host.RegisterScene(PrisonScenes.Prison1, "Prison1", PrisonScenes.BuildPrison1);
+		Fresh(PrisonScenes.Tutorial, PrisonScenes.BuildTutorial);
+		GameObject hud = GameObject.Find("HUD");
+		GameObject screen = Find<Tutorial_HelpScreenTrigger>("HelpTrigger").HelpScreen;
+		Assert.False(screen.activeSelf);
+
+		Walk(8f);
+		Assert.True(screen.activeSelf);
+		Assert.Equal(PlayerManager.PlayerState.Cutscene, PlayerManager.state);
+		Assert.Equal(0f, Time.timeScale);
+		Assert.False(hud.activeSelf);
+		Key(KeyCode.Space);
+		Assert.True(screen.activeSelf);
+
+		Host.Run(5f);
+		Key(KeyCode.Space);
+		Assert.False(screen.activeSelf);
+		Assert.Equal(PlayerManager.PlayerState.Play, PlayerManager.state);
+		Assert.Equal(1f, Time.timeScale);
+		Assert.True(hud.activeSelf);
+
+		Walk(14f);
+		Assert.Equal(PlayerManager.PlayerState.Cutscene, PlayerManager.state);
+		Host.Run(5f);
+		Assert.Equal(1, PlayerPrefs.GetInt("Tutorial done"));
+		Assert.Equal(PrisonScenes.Prison1, PlayerPrefs.GetInt("Last Unlocked Level"));
+		Assert.Equal(PrisonScenes.Prison1, Application.loadedLevel);
+		Assert.Contains("Tutorial done set", Host.Log);
+		Assert.True(Find<Camera>("CutsceneCam1").enabled);
+	}
+
+	// J22: the opening cutscene, then the elevator called, its timer run out, the doors open, and the stats screen
+	[Fact]
+	public void Prison1FromCutsceneThroughElevatorToStats()
+	{
+		Fresh(PrisonScenes.Prison1, PrisonScenes.BuildPrison1);
+		Assert.Equal(PlayerManager.PlayerState.Cutscene, PlayerManager.state);
+		Assert.True(Find<Camera>("CutsceneCam1").enabled);
+		Assert.False(TP_Camera.Instance.camera.enabled);
+		Rigidbody cellDoor = Find<Rigidbody>("CellDoor");
+
+		Host.Run(16f);
+		Assert.Equal(PlayerManager.PlayerState.Play, PlayerManager.state);
+		Assert.True(TP_Camera.Instance.camera.enabled);
+		Assert.Null(GameObject.Find("CellGuard"));
+		Assert.Null(GameObject.Find("DroppedPistol"));
+		Assert.False(cellDoor.isKinematic);
+		Assert.True(Find<WeaponData>("Pistol").RoundsTotal < 24);
+
+		ElevatorActivator elevator = Find<ElevatorActivator>("ElevatorCall");
+		Walk(10f);
+		Assert.True(ActionButton.Instance.button.isEnabled);
+		Key(KeyCode.E);
+		Host.Run(0.5f);
+		Assert.Equal("Wait for elevator to arrive", PlayerManager.Instance.activeObjective.ObjectiveText);
+		Assert.True(GUI_ProgresBar.Instance.guiAnchor.activeSelf);
+		Assert.True(elevator.SectorTrigger.collider.enabled);
+		Assert.InRange(GUI_ProgresBar.Instance.progress.sliderValue, 0.8f, 0.99f);
+
+		Host.Run(10f);
+		Assert.Equal(1, LevelManager.Instance.CurrentObjectiveID);
+		Assert.False(GUI_ProgresBar.Instance.guiAnchor.activeSelf);
+		Assert.Equal(1, PlayerPrefs.GetInt("Elevator arrived"));
+		Host.Run(2f);
+		Assert.Equal(elevator.Door1Target.position, elevator.Door1.transform.position);
+		Assert.Equal(elevator.PrisonDoorTarget.position, elevator.PrisonDoor.position);
+
+		Walk(9f);
+		Host.Run(4f);
+		Assert.True(LevelStats.Instance.LevelStatsCamera.enabled);
+		Assert.Equal(PlayerManager.PlayerState.Cutscene, PlayerManager.state);
+		Assert.Equal(PrisonScenes.Prison2, PlayerPrefs.GetInt("Last Unlocked Level"));
+	}
+
+	// J23: the opening cutscene opens the elevator doors; the kitchen fire put out with the action button; the stats screen
+	[Fact]
+	public void Prison2FromCutsceneThroughKitchenFireToStats()
+	{
+		Fresh(PrisonScenes.Prison2, PrisonScenes.BuildPrison2);
+		Prison2StartCutscene start = Find<Prison2StartCutscene>("StartCutscene");
+		Assert.True(start.CutsceneCamera.enabled);
+		Assert.False(GUI_Ingame.Instance.guiAnchors[0].activeSelf);
+		Host.Run(7f);
+		Assert.Equal(PlayerManager.PlayerState.Play, PlayerManager.state);
+		Assert.False(start.CutsceneCamera.enabled);
+		Assert.Equal(start.Door1Target.position, start.Door1.transform.position);
+
+		DisableKitchenFire fire = Find<DisableKitchenFire>("KitchenFire");
+		Walk(12f);
+		Assert.True(ActionButton.Instance.button.isEnabled);
+		Key(KeyCode.E);
+		Host.Run(3f);
+		Assert.Equal(PlayerManager.PlayerState.Cutscene, PlayerManager.state);
+		Assert.True(fire.CutsceneCamera.enabled);
+		Assert.True(fire.Water.emit);
+		Host.Run(6f);
+		Assert.Equal(PlayerManager.PlayerState.Play, PlayerManager.state);
+		Assert.Equal(1, LevelManager.Instance.CurrentObjectiveID);
+		Assert.True(fire.SectorToActivate.activeSelf);
+		Assert.False(fire.SectorToDeactivate.activeSelf);
+		Assert.False(fire.ParticleRoot.activeSelf);
+		Assert.Equal(new Vector3(0f, 0f, 90f), fire.Target.eulerAngles);
+
+		Walk(18f);
+		Host.Run(3f);
+		Assert.True(LevelStats.Instance.LevelStatsCamera.enabled);
+		Assert.Equal(PrisonScenes.Prison3, PlayerPrefs.GetInt("Last Unlocked Level"));
+	}
+}
