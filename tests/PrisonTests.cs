@@ -141,4 +141,46 @@ public class PrisonTests : LevelRig
 		Assert.True(LevelStats.Instance.LevelStatsCamera.enabled);
 		Assert.Equal(PrisonScenes.Prison3, PlayerPrefs.GetInt("Last Unlocked Level"));
 	}
+
+	// J24: the elevator asks for the generators, each pulled in turn activates it, and the second press rides it up
+	[Fact]
+	public void Prison3GeneratorsThenElevatorRideToStats()
+	{
+		Fresh(PrisonScenes.Prison3, PrisonScenes.BuildPrison3);
+		ElevatorTrigger elevator = Find<ElevatorTrigger>("Elevator");
+		Walk(6f);
+		Assert.True(ActionButton.Instance.button.isEnabled);
+		Key(KeyCode.E);
+		Host.Run(1f);
+		Assert.Equal(PlayerManager.PlayerState.Cutscene, PlayerManager.state);
+		Host.Run(14f);
+		Assert.Equal(PlayerManager.PlayerState.Play, PlayerManager.state);
+		Assert.Equal("Activated generators 0/2", PlayerManager.Instance.activeObjective.ObjectiveText);
+		Assert.True(elevator.Generators[1].ObjectiveRing.enabled);
+		Assert.Equal(new Vector3(10f, 3f, 6f), GameObject.Find("GeneratorRoomDoor").transform.position);
+
+		Walk(-20f, "Horizontal");
+		Assert.True(ActionButton.Instance.button.isEnabled);
+		Key(KeyCode.E);
+		Assert.Equal("Activated generators 1/2", PlayerManager.Instance.activeObjective.ObjectiveText);
+		Assert.False(elevator.Generators[0].ObjectiveRing.enabled);
+		Walk(40f, "Horizontal");
+		Key(KeyCode.E);
+		Assert.Equal(0, elevator.enabledCount);
+		Assert.Equal(PlayerManager.PlayerState.Cutscene, PlayerManager.state);
+		Host.Run(9f);
+		Assert.Equal(PlayerManager.PlayerState.Play, PlayerManager.state);
+		Assert.Equal(1, PlayerPrefs.GetInt("Elevator activated"));
+		Assert.Equal(2, LevelManager.Instance.CurrentObjectiveID);
+		Assert.Equal("Use the elevator", PlayerManager.Instance.activeObjective.ObjectiveText);
+
+		Walk(-20f, "Horizontal");
+		Assert.True(ActionButton.Instance.button.isEnabled);
+		Key(KeyCode.E);
+		Host.Run(4f);
+		Assert.True(LevelStats.Instance.LevelStatsCamera.enabled);
+		Assert.True(TP_Controller.Instance.transform.position.y > 1.1f);
+		Assert.Equal(3, LevelManager.Instance.CurrentObjectiveID);
+		foreach (string l in Host.Log) Console.WriteLine("LOG " + l);
+	}
 }
