@@ -110,6 +110,7 @@ public static class PrisonScenes
 		shopTutorial.InstructionBG = ExampleLevel.Child<UISprite>("InstructionBG", guide.transform);
 		shopTutorial.InstructionText = ExampleLevel.Child<UILabel>("InstructionText", guide.transform);
 		GameObject.Find("PistolItem").AddComponent<BoxCollider>();
+		GameObject.Find("PistolItem").GetComponent<ShopItem>().PreviewPosition = Point("PistolPreview", shop.position + new Vector3(0f, 0f, -1.5f));
 		MusicPlayer music = ExampleLevel.Make("Music", null, Vector3.zero).AddComponent<MusicPlayer>();
 		music.MainClip = music.gameObject.AddComponent<AudioSource>();
 		music.PauseClip = music.gameObject.AddComponent<AudioSource>();

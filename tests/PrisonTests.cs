@@ -181,6 +181,63 @@ public class PrisonTests : LevelRig
 		Assert.True(LevelStats.Instance.LevelStatsCamera.enabled);
 		Assert.True(TP_Controller.Instance.transform.position.y > 1.1f);
 		Assert.Equal(3, LevelManager.Instance.CurrentObjectiveID);
-		foreach (string l in Host.Log) Console.WriteLine("LOG " + l);
+	}
+
+	// J21: a help screen read before the checkpoint stays closed when the level is continued from it
+	[Fact]
+	public void TutorialHelpScreenIsNotShownAgainAfterACheckpoint()
+	{
+		Fresh(PrisonScenes.Tutorial, PrisonScenes.BuildTutorial);
+		Walk(8f);
+		Host.Run(5f);
+		Key(KeyCode.Space);
+		Assert.Equal(0, PlayerManager.Instance.activeCheckpointID);
+
+		Application.LoadLevel(PrisonScenes.Tutorial);
+		Host.Run(1f);
+		Walk(8f);
+		Assert.False(Find<Tutorial_HelpScreenTrigger>("HelpTrigger").HelpScreen.activeSelf);
+		Assert.Equal(PlayerManager.PlayerState.Play, PlayerManager.state);
+		Assert.True(TP_Controller.Instance.transform.position.z > 7f);
+	}
+
+	// J21: in the shop the tutorial's instruction locks the weapons and the exit until it is clicked away
+	[Fact]
+	public void ShopTutorialLetsTheWeaponsBePickedOnceRead()
+	{
+		LoadLevel(PrisonScenes.Tutorial, "Tutorial", PrisonScenes.BuildTutorial);
+		Tutorial_ShopButton guide = Find<Tutorial_ShopButton>("ShopTutorial");
+		ShopItem pistol = Find<ShopItem>("PistolItem");
+		Tap(GameObject.Find("ShopButton"));
+		Host.Run(1f);
+		Assert.Equal(PlayerManager.PlayerState.Shop, PlayerManager.state);
+		Assert.True(guide.InstructionText.enabled);
+		Assert.False(pistol.collider.enabled);
+		Assert.False(WeaponShopSelection.Instance.ExitButton.isEnabled);
+		Input.SetMousePosition(new Vector3(512f, 384f, 0f));
+		Click();
+		Assert.Null(WeaponShopSelection.Instance.SelectedWeapon);
+
+		Tap(guide.gameObject);
+		Host.Step();
+		Assert.False(guide.InstructionText.enabled);
+		Assert.True(WeaponShopSelection.Instance.ExitButton.isEnabled);
+		Click();
+		Assert.Same(pistol, WeaponShopSelection.Instance.SelectedWeapon);
+	}
+
+	// NGUI's camera reaches a button only through its enabled collider
+	static void Tap(GameObject button)
+	{
+		if (button.collider == null || button.collider.enabled)
+			button.SendMessage("OnClick", SendMessageOptions.RequireReceiver);
+	}
+
+	static void Click()
+	{
+		Input.SetMouseButton(0, true);
+		Host.Step();
+		Input.SetMouseButton(0, false);
+		Host.Step();
 	}
 }
