@@ -15,6 +15,8 @@ public static class PrisonScenes
 		GameObject.Find("GUI_Ingame").transform.parent = null;
 		GameObject.Find("InfoText").transform.parent = null;
 		GameObject.Find("Continue").GetComponent<ChangeLevelTouch>().LevelToLoad = next;
+		RagdollController ragdoll = GameObject.Find("Player").GetComponent<PlayerHealth>().Ragdoll;
+		ragdoll.modelRenderer = ragdoll.modelMesh.gameObject.AddComponent<SkinnedMeshRenderer>();
 		GUI_ProgresBar bar = ExampleLevel.Make("ProgressBar", null, Vector3.zero).AddComponent<GUI_ProgresBar>();
 		bar.guiAnchor = ExampleLevel.Make("ProgressAnchor", bar.transform, Vector3.zero);
 		bar.fons = ExampleLevel.Child<UILabel>("ProgressText", bar.guiAnchor.transform);

@@ -240,4 +240,114 @@ public class PrisonTests : LevelRig
 		Input.SetMouseButton(0, false);
 		Host.Step();
 	}
+
+	// J22: continued from a checkpoint the cell scene is over at once, and an arrived elevator stands open
+	[Fact]
+	public void Prison1FromACheckpointSkipsTheCutsceneAndKeepsTheElevator()
+	{
+		PlayerPrefs.SetInt("Checkpoint ID", 0);
+		PlayerPrefs.SetInt("Elevator triggered", 1);
+		PlayerPrefs.SetInt("Elevator arrived", 1);
+		LoadLevel(PrisonScenes.Prison1, "Prison1", PrisonScenes.BuildPrison1);
+		Assert.Equal(PlayerManager.PlayerState.Play, PlayerManager.state);
+		Assert.True(TP_Camera.Instance.camera.enabled);
+		Assert.False(Find<Camera>("CutsceneCam1").enabled);
+		Assert.Null(GameObject.Find("CellGuard"));
+		Assert.Null(GameObject.Find("DroppedPistol"));
+		Assert.False(Find<Rigidbody>("CellDoor").isKinematic);
+		Host.Run(2f);
+		ElevatorActivator elevator = Find<ElevatorActivator>("ElevatorCall");
+		Assert.Equal(elevator.Door2Target.position, elevator.Door2.transform.position);
+		Assert.Equal(elevator.PrisonDoorTarget.position, elevator.PrisonDoor.position);
+	}
+
+	// J22: dying while the elevator comes stops it; it has to be called again
+	[Fact]
+	public void Prison1DeathStopsTheElevatorUntilItIsCalledAgain()
+	{
+		LoadLevel(PrisonScenes.Prison1, "Prison1", PrisonScenes.BuildPrison1);
+		ElevatorActivator elevator = Find<ElevatorActivator>("ElevatorCall");
+		Walk(10f);
+		Key(KeyCode.E);
+		Host.Run(3f);
+		PlayerHealth.Instance.AdjustCurrentHealth(-500);
+		Host.Run(0.5f);
+		Assert.False(GUI_ProgresBar.Instance.guiAnchor.activeSelf);
+		Assert.Equal("Call elevator", PlayerManager.Instance.activeObjective.ObjectiveText);
+		Assert.False(elevator.SectorTrigger.collider.enabled);
+		Assert.Equal(Quaternion.identity, elevator.Handle.transform.rotation);
+
+		Host.Run(12f);
+		Assert.Equal(0, LevelManager.Instance.CurrentObjectiveID);
+		Assert.False(PlayerPrefs.HasKey("Elevator arrived"));
+		Walk(10f);
+		Key(KeyCode.E);
+		Host.Run(0.5f);
+		Assert.True(GUI_ProgresBar.Instance.guiAnchor.activeSelf);
+		Host.Run(10f);
+		Assert.Equal(1, LevelManager.Instance.CurrentObjectiveID);
+	}
+
+	// J23: continued from the checkpoint beyond the kitchen: the doors open without the cutscene and the fire stays out
+	[Fact]
+	public void Prison2KitchenFireIsRestoredFromTheCheckpointBeyondIt()
+	{
+		LoadLevel(PrisonScenes.Prison2, "Prison2", PrisonScenes.BuildPrison2);
+		Assert.Equal(PlayerManager.PlayerState.Play, PlayerManager.state);
+		Assert.False(Find<Prison2StartCutscene>("StartCutscene").CutsceneCamera.enabled);
+		Walk(12f);
+		Key(KeyCode.E);
+		Host.Run(9f);
+		Walk(8f);
+		Assert.Equal(1, PlayerManager.Instance.activeCheckpointID);
+
+		Application.LoadLevel(PrisonScenes.Prison2);
+		Host.Run(2.5f);
+		DisableKitchenFire fire = Find<DisableKitchenFire>("KitchenFire");
+		Assert.Equal(20f, TP_Controller.Instance.transform.position.z);
+		Assert.Equal(1, LevelManager.Instance.CurrentObjectiveID);
+		Assert.False(fire.ParticleRoot.activeSelf);
+		Assert.True(fire.SectorToActivate.activeSelf);
+		Assert.False(fire.SectorToDeactivate.activeSelf);
+		Assert.False(fire.flickerLight.gameObject.activeSelf);
+		Prison2StartCutscene start = Find<Prison2StartCutscene>("StartCutscene");
+		Assert.Equal(start.Door1Target.position, start.Door1.transform.position);
+	}
+
+	// J24: a generator pulled once counts once
+	[Fact]
+	public void Prison3AGeneratorCountsOnce()
+	{
+		LoadLevel(PrisonScenes.Prison3, "Prison3", PrisonScenes.BuildPrison3);
+		Walk(6f);
+		Key(KeyCode.E);
+		Host.Run(15f);
+		Walk(-20f, "Horizontal");
+		Key(KeyCode.E);
+		Walk(5f, "Horizontal");
+		Walk(-5f, "Horizontal");
+		Key(KeyCode.E);
+		Assert.Equal("Activated generators 1/2", PlayerManager.Instance.activeObjective.ObjectiveText);
+		Assert.Equal(1, Find<ElevatorTrigger>("Elevator").enabledCount);
+	}
+
+	// J24: ten seconds in the Winner corner give 5000 once; leaving earlier gives nothing
+	[Fact]
+	public void Prison3WinnerCornerPaysOnceAfterTenSeconds()
+	{
+		LoadLevel(PrisonScenes.Prison3, "Prison3", PrisonScenes.BuildPrison3);
+		Walk(-10f);
+		Host.Run(9f);
+		Walk(5f);
+		Assert.Equal(0, PlayerManager.Instance.CurrentScore);
+		Walk(-5f);
+		Host.Run(10f);
+		Assert.Equal(5000, PlayerManager.Instance.CurrentScore);
+		Assert.Equal(1, PlayerPrefs.GetInt("Winner Achievment"));
+		Assert.Contains("ExternalCall: kongregate.stats.submit(Winner LOL, 100)", Host.Log);
+		Walk(5f);
+		Walk(-5f);
+		Host.Run(11f);
+		Assert.Equal(5000, PlayerManager.Instance.CurrentScore);
+	}
 }

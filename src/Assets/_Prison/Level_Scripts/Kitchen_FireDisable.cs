@@ -63,6 +63,9 @@ public class DisableKitchenFire : MonoBehaviour
 			Water.gameObject.SetActive(false);
 			Smoke.gameObject.SetActive(false);
 			ParticleRoot.SetActive(false);
+			SectorToActivate.SetActive(true);
+			SectorToDeactivate.SetActive(false);
+			flickerLight.gameObject.SetActive(false);
 		}
 	}
 	
