@@ -183,14 +183,18 @@ public class PrisonTests : LevelRig
 		Assert.Equal(3, LevelManager.Instance.CurrentObjectiveID);
 	}
 
-	// J21: a help screen read before the checkpoint stays closed when the level is continued from it
+	// J21: a click closes the help screen only after its delay; read before the checkpoint, it stays closed when the level is continued from it
 	[Fact]
 	public void TutorialHelpScreenIsNotShownAgainAfterACheckpoint()
 	{
 		Fresh(PrisonScenes.Tutorial, PrisonScenes.BuildTutorial);
 		Walk(8f);
+		GameObject screen = Find<Tutorial_HelpScreenTrigger>("HelpTrigger").HelpScreen;
+		Tap(screen);
+		Assert.True(screen.activeSelf);
 		Host.Run(5f);
-		Key(KeyCode.Space);
+		Tap(screen);
+		Assert.False(screen.activeSelf);
 		Assert.Equal(0, PlayerManager.Instance.activeCheckpointID);
 
 		Application.LoadLevel(PrisonScenes.Tutorial);
