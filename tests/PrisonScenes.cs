@@ -7,8 +7,8 @@ public static class PrisonScenes
 {
 	public const int Tutorial = 2, Prison1 = 3, Prison2 = 4, Prison3 = 5;
 
-	// the rig, its stats screen leading to `next`, and a progress bar; the HUD switcher and the notifications
-	// stay outside the anchor that HideGUI turns off, so they can bring it back
+	// the rig, its stats screen leading to `next`, a progress bar and the ragdoll's renderer; the HUD switcher and
+	// the notifications stay outside the anchor that HideGUI turns off, so they can bring it back
 	static LevelManager Level(int next, params string[] objectives)
 	{
 		LevelManager level = ExampleLevel.Rig(objectives);
@@ -125,7 +125,7 @@ public static class PrisonScenes
 		end.prison1LevelID = Prison1 - 1;
 	}
 
-	// Prison 1: the cell scene at the spawn, the elevator call at z 10, the end inside the elevator at z 18
+	// Prison 1: the cell scene at the spawn, the elevator call at z 10, the end inside the elevator at z 19
 	public static void BuildPrison1()
 	{
 		Level(Prison2, "Call the elevator", "Get into the elevator");
