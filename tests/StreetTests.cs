@@ -1,0 +1,84 @@
+using UnityEngine;
+using Xunit;
+
+public class StreetTests : LevelRig
+{
+	// holds the move stick forward (or back) until the player reaches z or a cutscene takes the player over
+	static void WalkTo(float z)
+	{
+		Transform player = TP_Controller.Instance.transform;
+		float way = Mathf.Sign(z - player.position.z);
+		Input.SetAxis("Vertical", way);
+		for (int i = 0; i < 900 && PlayerManager.state == PlayerManager.PlayerState.Play && (z - player.position.z) * way > 0f; i++)
+			Host.Step();
+		Input.SetAxis("Vertical", 0f);
+		Host.Step();
+	}
+
+	// the action button (key E)
+	static void Press()
+	{
+		Input.SetKey(KeyCode.E, true);
+		Host.Step();
+		Input.SetKey(KeyCode.E, false);
+		Host.Step();
+	}
+
+	static void Shoot(float seconds)
+	{
+		Input.SetButton("Fire1", true);
+		Host.Run(seconds);
+		Input.SetButton("Fire1", false);
+		Host.Step();
+	}
+
+	static string ObjectiveText
+	{
+		get { return PlayerManager.Instance.activeObjective.ObjectiveText; }
+	}
+
+	// J25: the cart trigger's tank cutscene, three tanks counted, the cart through the door, the pipeline, the end
+	[Fact]
+	public void Street1PlaysFromTheCartToTheStatsScreen()
+	{
+		LoadLevel(10, "Street_1", StreetScenes.Street1);
+		Transform door = Find<Transform>("Door");
+		GameObject cart = GameObject.Find("Cart");
+
+		WalkTo(8f);
+		Host.Run(3f);
+		Assert.True(Find<Camera>("TankCamera").enabled);
+		Host.Run(5f);
+		Assert.Equal("Collect propane tanks 0/3", ObjectiveText);
+		for (int i = 0; i < 3; i++)
+		{
+			WalkTo(20f + 12f * i);
+			Assert.True(ActionButton.Instance.button.isEnabled);
+			Press();
+		}
+		Assert.Equal("Start the cart", ObjectiveText);
+
+		WalkTo(8f);
+		Press();
+		Host.Run(18f);
+		Assert.False(cart.activeSelf);
+		Assert.True(door.position.y < 0f);
+		Assert.Equal("Get to the bus stop", ObjectiveText);
+		Assert.Equal(PlayerManager.PlayerState.Play, PlayerManager.state);
+
+		WalkTo(50f);
+		Host.Run(3f);
+		Assert.True(Find<Camera>("PipelineCamera").enabled);
+		Host.Run(7f);
+		Shoot(2f);
+		Host.Run(2f);
+		Assert.True(Find<Camera>("PipelineEndCamera").enabled);
+		Host.Run(6f);
+		Assert.True(GameObject.Find("PipelineDown").activeSelf);
+		Assert.Null(GameObject.Find("Pipeline"));
+
+		WalkTo(74f);
+		Host.Run(3f);
+		Assert.True(LevelStats.Instance.LevelStatsCamera.enabled);
+	}
+}
