@@ -159,4 +159,79 @@ public static class StreetScenes
 		end.FadeEffectPlane = Plane("EndFade");
 		end.MoveTarget = Make("BusStop", null, new Vector3(0f, 1f, 80f)).transform;
 	}
+
+	// Street 2: the barrel ahead of the spawn with the wheel 10 m to the left of z 14 and the gates to the right, the
+	// warehouse trigger at z 24, its generators at z 32 and 46, the water tower trigger at z 58, the phone at z 72
+	public static void Street2()
+	{
+		Rig("Blow up the barrel", "Get into the warehouse", "Pull both generators", "Destroy the water tower", "Call a taxi", "Wait for the taxi");
+		ProgressBar();
+		Street2RollBarell barrel = Solid("RollBarrel", null, 0.5f, 6f).gameObject.AddComponent<Street2RollBarell>();
+		barrel.BarrelMesh = barrel.gameObject;
+		barrel.BurnParticles = ExampleLevel.Emitter("RollBarrelFire", barrel.transform);
+		barrel.BurnParticles2 = ExampleLevel.Emitter("RollBarrelFire2", barrel.transform);
+		barrel.SmokeParticles = ExampleLevel.Emitter("RollBarrelSmoke", barrel.transform);
+		barrel.Explosion = Prefab("RollBarrelExplosion").transform;
+		barrel.MaxHealth = 50;
+		Street2Roll wheel = Solid("Wheel", null, -10f, 14f).gameObject.AddComponent<Street2Roll>();
+		Rigidbody wheelBody = wheel.gameObject.AddComponent<Rigidbody>();
+		wheelBody.isKinematic = true;
+		wheelBody.useGravity = false;
+		wheel.FinishedWheel = Make("FinishedWheel", null, new Vector3(30f, 1f, 14f));
+		Street2GateTrigger gate = Zone("GateTrigger", new Vector3(10f, 1f, 14f)).AddComponent<Street2GateTrigger>();
+		gate.Gates = new Rigidbody[] { Solid("Gate", null, 13f, 14f).gameObject.AddComponent<Rigidbody>() };
+		gate.Gates[0].isKinematic = true;
+		gate.HitParticles = ExampleLevel.Emitter("GateDust", gate.transform);
+		gate.SectorToActivate = Make("WarehouseSector", null, new Vector3(0f, 0f, 30f));
+
+		Street2WarehouseGate warehouse = Zone("WarehouseTrigger", 24f).AddComponent<Street2WarehouseGate>();
+		warehouse.GeneratorActivationTime = 10f;
+		warehouse.fonsText = "Pull the generators";
+		warehouse.StartCutsceneCamera = Cam("WarehouseCamera");
+		Move(Move(warehouse.StartCutsceneCamera.gameObject, "move1"), "move2");
+		Tween(warehouse.StartCutsceneCamera.gameObject, "rotate1", iTweenEvent.TweenType.RotateTo, new Vector3(20f, 90f, 0f));
+		Tween(warehouse.StartCutsceneCamera.gameObject, "rotate2", iTweenEvent.TweenType.RotateTo, new Vector3(20f, 0f, 0f));
+		warehouse.StartFadePlane = Plane("WarehouseFade");
+		warehouse.OpenCutsceneCamera = Cam("WarehouseOpenCamera");
+		warehouse.OpenFadePlane = Plane("WarehouseOpenFade");
+		warehouse.Gates = new GameObject[] { Move(Make("WarehouseGate", null, new Vector3(10f, 1f, 40f)), "open") };
+		warehouse.Generators = new Street2WarehouseGateGenerator[2];
+		for (int i = 0; i < 2; i++)
+		{
+			Street2WarehouseGateGenerator generator = Zone("Generator" + i, 32f + 14f * i).AddComponent<Street2WarehouseGateGenerator>();
+			generator.GeneratorTransform = Solid("GeneratorBody" + i, generator.transform, 0.5f, 36f + 14f * i);
+			generator.Handle = Make("Handle" + i, generator.transform, generator.GeneratorTransform.position).transform;
+			Tween(generator.Handle.gameObject, "rotate", iTweenEvent.TweenType.RotateTo, new Vector3(45f, 0f, 0f));
+			Tween(generator.Handle.gameObject, "reset", iTweenEvent.TweenType.RotateTo, Vector3.zero);
+			generator.ElectroFence = Move(Make("ElectroFence" + i, null, new Vector3(-5f, 1f, 32f + 14f * i)), "open");
+			warehouse.Generators[i] = generator;
+		}
+
+		Street2WaterTower tower = Solid("WaterTower", null, 0.5f, 61f).gameObject.AddComponent<Street2WaterTower>();
+		tower.MaxHealth = 100;
+		tower.fonsText = "Destroy the water tower";
+		tower.CutsceneCamera = Cam("WaterTowerCamera");
+		tower.FadePlane = Plane("WaterTowerFade");
+		tower.TowerMesh = ExampleLevel.Visual("TowerMesh", tower.transform, tower.transform.position).gameObject;
+		tower.DestroyedTower = Make("DestroyedTower", tower.transform, tower.transform.position);
+		tower.KillTrigger = Zone("FireKillTrigger", new Vector3(0.5f, 1f, 63f));
+		tower.OutlineMaterial = new Material(Shader.Find("Outline"));
+		tower.FlameParticles = new ParticleEmitter[] { ExampleLevel.Emitter("TowerFire", tower.transform) };
+		tower.DestroyParticles = ExampleLevel.Emitter("TowerDebris", tower.transform);
+		tower.WaterParticles = ExampleLevel.Emitter("TowerWater", tower.transform);
+		tower.flickerLight = Make("FireLight", null, new Vector3(0f, 3f, 61f)).AddComponent<Level_LightFlicker>();
+		tower.flickerLight.light = tower.flickerLight.gameObject.AddComponent<Light>();
+		Zone("WaterTowerTrigger", 58f).AddComponent<Street2WaterTowerTrigger>();
+
+		Street2Phone phone = Zone("PhoneBooth", 72f).AddComponent<Street2Phone>();
+		phone.Target = Solid("Phone", null, 0.5f, 75f);
+		phone.objectiveRing = Make("PhoneRing", null, new Vector3(0f, 0f, 72f));
+		phone.PlayerStartPos = Make("TaxiStand", null, new Vector3(0f, 1f, 80f)).transform;
+		phone.Taxi = Tween(Make("Taxi", null, new Vector3(20f, 1f, 90f)), "move", iTweenEvent.TweenType.MoveTo, new Vector3(3f, 1f, 85f));
+		phone.TaxiParticles = new ParticleEmitter[] { ExampleLevel.Emitter("TaxiSmoke", phone.Taxi.transform) };
+		phone.CutsceneCamera = Cam("TaxiCamera");
+		phone.FadeEffectPlane = Plane("TaxiFade");
+		phone.fonsText = "Wait for the taxi";
+		phone.ArrivalTimer = 5f;
+	}
 }

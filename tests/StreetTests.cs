@@ -81,4 +81,42 @@ public class StreetTests : LevelRig
 		Host.Run(3f);
 		Assert.True(LevelStats.Instance.LevelStatsCamera.enabled);
 	}
+
+	// J26: the shot barrel sets the wheel rolling through the gates, the generators open the warehouse gate, the
+	// water tower falls, and the taxi called at the phone ends the level
+	[Fact]
+	public void Street2PlaysFromTheRollingWheelToTheTaxi()
+	{
+		LoadLevel(11, "Street_2", StreetScenes.Street2);
+		Transform warehouseGate = Find<Transform>("WarehouseGate");
+		GameObject tower = GameObject.Find("WaterTower");
+
+		Shoot(2f);
+		Host.Run(8f);
+		Assert.Null(GameObject.Find("Gate"));
+		Assert.Equal("Get into the warehouse", ObjectiveText);
+
+		WalkTo(24f);
+		Host.Run(16f);
+		Assert.Equal("Pull both generators", ObjectiveText);
+		WalkTo(32f);
+		Press();
+		WalkTo(46f);
+		Press();
+		Host.Run(8f);
+		Assert.True(warehouseGate.position.y > 4f);
+		Assert.Equal("Destroy the water tower", ObjectiveText);
+
+		WalkTo(58f);
+		Shoot(3f);
+		Host.Run(11f);
+		Assert.False(tower.activeSelf);
+		Assert.Equal("Call a taxi", ObjectiveText);
+
+		WalkTo(72f);
+		Press();
+		Assert.Equal("Wait for the taxi", ObjectiveText);
+		Host.Run(16f);
+		Assert.True(LevelStats.Instance.LevelStatsCamera.enabled);
+	}
 }
