@@ -48,9 +48,12 @@ public static class StreetScenes
 		return Make(name, null, new Vector3(0f, 10f, 0f)).AddComponent<Camera>();
 	}
 
+	// a fade plane: clear black until a cutscene fades it in
 	static Transform Plane(string name)
 	{
-		return ExampleLevel.Visual(name, null, Vector3.zero);
+		Transform t = ExampleLevel.Visual(name, null, Vector3.zero);
+		t.renderer.material.color = new Color(0f, 0f, 0f, 0f);
+		return t;
 	}
 
 	static GameObject Prefab(string name)
@@ -233,5 +236,50 @@ public static class StreetScenes
 		phone.FadeEffectPlane = Plane("TaxiFade");
 		phone.fonsText = "Wait for the taxi";
 		phone.ArrivalTimer = 5f;
+	}
+
+	// Street 3: posters at z 10 and 22, the turret generator at z 34 with its turret off to the right, the bank at z 46
+	public static void Street3()
+	{
+		LevelManager level = Rig("Burn the first poster", "Burn the second poster", "Get into the bank");
+		ProgressBar();
+		Street3PosterController posters = Make("Posters", null, Vector3.zero).AddComponent<Street3PosterController>();
+		posters.CompleteTime = 3f;
+		posters.fonsText = "Burning the poster";
+		posters.PosterObjectives = new List<Street3PosterObjective>();
+		for (int i = 0; i < 2; i++)
+		{
+			Street3PosterObjective poster = Zone("Poster" + i, 10f + 12f * i).AddComponent<Street3PosterObjective>();
+			poster.CutsceneCamera = Cam("PosterCamera" + i);
+			poster.FadeEffectPlane = Plane("PosterFade" + i);
+			poster.PosterObjective = level.Objectives[i];
+			poster.Ring = Make("PosterRing" + i, poster.transform, poster.transform.position);
+			poster.StartBurnParticles = Particles("PosterSparks" + i, poster.transform);
+			poster.BurnParticles = Particles("PosterFire" + i, poster.transform);
+			poster.BurnParticleParent = Move(Make("PosterFlames" + i, poster.transform, new Vector3(3f, 0f, poster.transform.position.z)), "move");
+			poster.PosterMesh = new GameObject[] { Tween(ExampleLevel.Visual("PosterMesh" + i, poster.transform, new Vector3(3f, 2f, poster.transform.position.z)).gameObject, "scale", iTweenEvent.TweenType.ScaleTo, Vector3.zero) };
+			posters.PosterObjectives.Add(poster);
+		}
+
+		Street3TurretGenerator generator = Zone("TurretGenerator", 34f).AddComponent<Street3TurretGenerator>();
+		generator.GeneratorTransform = Solid("TurretGeneratorBody", generator.transform, 0.5f, 38f);
+		generator.Handle = Make("TurretHandle", generator.transform, generator.GeneratorTransform.position).transform;
+		Tween(generator.Handle.gameObject, "turnOff", iTweenEvent.TweenType.RotateTo, new Vector3(45f, 0f, 0f)).GetComponent<iTweenEvent>().playAutomatically = true;
+		Turret turret = Make("Turret", null, new Vector3(20f, 3f, 40f)).AddComponent<Turret>();
+		turret.TurretTransform = turret.transform;
+		turret.MuzzleTransform = Make("TurretMuzzle", turret.transform, turret.transform.position).transform;
+		turret.SeekRayTransform = Make("TurretEye", turret.transform, turret.transform.position).transform;
+		turret.SeekRayTransform.rotation = Quaternion.Euler(-90f, 0f, 0f);
+		turret.MuzzleFlash = ExampleLevel.Visual("TurretFlash", turret.transform, turret.transform.position).renderer;
+		turret.TargetA = Make("TurretLeft", null, new Vector3(30f, 3f, 40f)).transform;
+		turret.TargetB = Make("TurretRight", null, new Vector3(20f, 3f, 50f)).transform;
+		ExampleLevel.Child<LineRenderer>("TurretLaser", turret.transform);
+		generator.Turrets = new Transform[] { turret.transform };
+
+		Street3Bank bank = Zone("BankDoor", 46f).AddComponent<Street3Bank>();
+		bank.StartPoint = Make("BankEntrance", null, new Vector3(0f, 1f, 52f)).transform;
+		bank.TargetPoint = bank.StartPoint;
+		bank.EndCutsceneCamera = Cam("BankCamera");
+		bank.FadeEffectPlane = Plane("BankFade");
 	}
 }

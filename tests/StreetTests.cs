@@ -119,4 +119,33 @@ public class StreetTests : LevelRig
 		Host.Run(16f);
 		Assert.True(LevelStats.Instance.LevelStatsCamera.enabled);
 	}
+
+	// J27: standing at each poster burns it (the first with its cutscene), the generator shuts the turret down, and
+	// the bank's action button ends the level in the stats screen
+	[Fact]
+	public void Street3PlaysFromThePostersToTheBank()
+	{
+		LoadLevel(12, "Street_3", StreetScenes.Street3);
+		Turret turret = Find<Turret>("Turret");
+
+		WalkTo(10f);
+		Host.Run(3.5f);
+		Assert.True(Find<Camera>("PosterCamera0").enabled);
+		Assert.Equal("Burn the second poster", ObjectiveText);
+		Host.Run(7f);
+		WalkTo(22f);
+		Host.Run(3.5f);
+		Assert.False(Find<Camera>("PosterCamera1").enabled);
+		Assert.Equal(2, Street3PosterController.Instance.CompletedCount);
+		Assert.Equal("Get into the bank", ObjectiveText);
+
+		WalkTo(34f);
+		Press();
+		Assert.False(turret.enabled);
+		Assert.Equal(turret.PointsForKillingMe, PlayerManager.Instance.CurrentScore);
+		WalkTo(46f);
+		Press();
+		Host.Run(5f);
+		Assert.True(LevelStats.Instance.LevelStatsCamera.enabled);
+	}
 }

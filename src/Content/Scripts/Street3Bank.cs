@@ -115,11 +115,11 @@ public class Street3Bank : MonoBehaviour
 
 		yield return new WaitForSeconds(1f);
 
-		StartCoroutine(MovePlayer());
+		StartCoroutine("MovePlayer");
 
 		yield return new WaitForSeconds(2f);
 
-		StopAllCoroutines();
+		StopCoroutine("MovePlayer");
 
 		StartCoroutine(FadeCutscene());
 	
