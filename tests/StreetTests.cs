@@ -1,18 +1,58 @@
 using UnityEngine;
 using Xunit;
 
-public class StreetTests : LevelRig
+public class StreetTests : LevelRig, System.IDisposable
 {
-	// holds the move stick forward (or back) until the player reaches z or a cutscene takes the player over
+	// The host's reset destroys the last test's objects without OnDisable, so their action button handlers stay on
+	// EventManager's static event: drop them, and leave this test's level through a load, which unsubscribes them.
+	public StreetTests()
+	{
+		typeof(EventManager).GetField("onActionButton", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
+	}
+
+	public new void Dispose()
+	{
+		Application.LoadLevel(0);
+		base.Dispose();
+	}
+
+	// holds the move stick forward or back (sideways) until the player reaches z (x) or a cutscene takes the player over
 	static void WalkTo(float z)
 	{
+		Walk("Vertical", z);
+	}
+
+	static void StrafeTo(float x)
+	{
+		Walk("Horizontal", x);
+	}
+
+	static void Walk(string axis, float to)
+	{
 		Transform player = TP_Controller.Instance.transform;
-		float way = Mathf.Sign(z - player.position.z);
-		Input.SetAxis("Vertical", way);
-		for (int i = 0; i < 900 && PlayerManager.state == PlayerManager.PlayerState.Play && (z - player.position.z) * way > 0f; i++)
+		bool forward = axis == "Vertical";
+		float way = Mathf.Sign(to - (forward ? player.position.z : player.position.x));
+		Input.SetAxis(axis, way);
+		for (int i = 0; i < 900 && PlayerManager.state == PlayerManager.PlayerState.Play && (to - (forward ? player.position.z : player.position.x)) * way > 0f; i++)
 			Host.Step();
-		Input.SetAxis("Vertical", 0f);
+		Input.SetAxis(axis, 0f);
 		Host.Step();
+	}
+
+	// to z round the zones on the way (5 m to the right of them)
+	static void Detour(float z)
+	{
+		StrafeTo(5f);
+		WalkTo(z);
+		StrafeTo(0f);
+	}
+
+	// back at the spawn's checkpoint, then the level loaded again as a continue does
+	static void ContinueFromCheckpoint(int level)
+	{
+		Detour(0f);
+		Application.LoadLevel(level);
+		Host.Run(1f);
 	}
 
 	// the action button (key E)
@@ -147,5 +187,93 @@ public class StreetTests : LevelRig
 		Press();
 		Host.Run(5f);
 		Assert.True(LevelStats.Instance.LevelStatsCamera.enabled);
+	}
+
+	[Fact]
+	public void Street1CheckpointRestoresTheTanksCollected()
+	{
+		LoadLevel(10, "Street_1", StreetScenes.Street1);
+		WalkTo(8f);
+		Host.Run(8f);
+		WalkTo(20f);
+		Press();
+		ContinueFromCheckpoint(10);
+
+		Assert.Null(GameObject.Find("Tank0"));
+		Assert.Equal("Outline", Find<Renderer>("TankBody1").material.shader.name);
+		WalkTo(32f);
+		Press();
+		Assert.Equal("Collect propane tanks 2/3", ObjectiveText);
+	}
+
+	[Fact]
+	public void Street1PipelineCutscenesPlayOnceAndTheCollapseOutlivesACheckpoint()
+	{
+		LoadLevel(10, "Street_1", StreetScenes.Street1);
+		Detour(46f);
+		WalkTo(50f);
+		Assert.Equal(PlayerManager.PlayerState.Cutscene, PlayerManager.state);
+		Host.Run(10f);
+		WalkTo(44f);
+		WalkTo(50f);
+		Host.Run(3f);
+		Assert.False(Find<Camera>("PipelineCamera").enabled);
+		Shoot(2f);
+		Host.Run(8f);
+		Assert.Null(GameObject.Find("Crates"));
+
+		ContinueFromCheckpoint(10);
+		Assert.Null(GameObject.Find("Pipeline"));
+		Assert.Null(GameObject.Find("Crates"));
+		Detour(46f);
+		WalkTo(50f);
+		Host.Run(3f);
+		Assert.Equal(PlayerManager.PlayerState.Play, PlayerManager.state);
+	}
+
+	// a generator pulled alone resets when its time runs out, and when the player dies
+	[Fact]
+	public void Street2GeneratorsResetOnTimeoutAndDeath()
+	{
+		LoadLevel(11, "Street_2", StreetScenes.Street2);
+		Transform handle = Find<Transform>("Handle0");
+		WalkTo(24f);
+		Host.Run(16f);
+		WalkTo(32f);
+		Press();
+		Host.Run(2f);
+		Assert.Equal(45f, handle.eulerAngles.x, 1);
+		Host.Run(10f);
+		Assert.Equal(0f, handle.eulerAngles.x, 1);
+		Assert.Equal(0, Street2WarehouseGate.Instance.GeneratorsActivated);
+
+		Press();
+		Assert.Equal(1, Street2WarehouseGate.Instance.GeneratorsActivated);
+		PlayerHealth.Instance.AdjustCurrentHealth(-1000);
+		Host.Step();
+		Assert.Equal(0, Street2WarehouseGate.Instance.GeneratorsActivated);
+	}
+
+	// leaving the phone or dying rolls the objective back; calling again moves it on by one
+	[Fact]
+	public void Street2LeavingThePhoneOrDyingCancelsTheTaxi()
+	{
+		LoadLevel(11, "Street_2", StreetScenes.Street2);
+		GameObject ring = Find<Street2Phone>("PhoneBooth").objectiveRing;
+		Detour(72f);
+		Press();
+		Assert.Equal("Get into the warehouse", ObjectiveText);
+		Assert.True(ring.activeSelf);
+		StrafeTo(5f);
+		Assert.Equal("Blow up the barrel", ObjectiveText);
+		Assert.False(ring.activeSelf);
+
+		StrafeTo(0f);
+		Press();
+		Assert.Equal("Get into the warehouse", ObjectiveText);
+		PlayerHealth.Instance.AdjustCurrentHealth(-1000);
+		Host.Run(8f);
+		Assert.Equal("Blow up the barrel", ObjectiveText);
+		Assert.False(Find<Camera>("TaxiCamera").enabled);
 	}
 }

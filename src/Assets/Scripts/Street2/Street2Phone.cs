@@ -148,7 +148,8 @@ public class Street2Phone : MonoBehaviour {
 		triggered = false;
 		ActionButton.Instance.DisableButton();
 		objectiveRing.SetActive(false);
-		EventManager.onActionButton += OnActionButton;
+		if(inTrigger)
+			EventManager.onActionButton += OnActionButton;
 		LevelManager.Instance.SetObjective(PlayerManager.Instance.activeObjective.ID-1);
 		GUI_ProgresBar.Instance.HideGUI();
 	}
