@@ -276,4 +276,41 @@ public class StreetTests : LevelRig, System.IDisposable
 		Assert.Equal("Blow up the barrel", ObjectiveText);
 		Assert.False(Find<Camera>("TaxiCamera").enabled);
 	}
+
+	// leaving a poster before its time leaves it unburnt; the bank's button does nothing before the posters are done
+	[Fact]
+	public void Street3PostersNeedTheirFullTimeBeforeTheBank()
+	{
+		LoadLevel(12, "Street_3", StreetScenes.Street3);
+		WalkTo(10f);
+		Host.Run(2f);
+		WalkTo(4f);
+		Host.Run(3f);
+		Assert.False(GUI_ProgresBar.Instance.guiAnchor.activeSelf);
+		Assert.Equal(0, Street3PosterController.Instance.CompletedCount);
+		Assert.Equal("Burn the first poster", ObjectiveText);
+
+		Detour(46f);
+		Press();
+		Host.Run(4f);
+		Assert.Equal(PlayerManager.PlayerState.Play, PlayerManager.state);
+		Assert.False(Find<Camera>("BankCamera").enabled);
+	}
+
+	[Fact]
+	public void Street3CheckpointRestoresTheBurntPosterAndTheTurretsOff()
+	{
+		LoadLevel(12, "Street_3", StreetScenes.Street3);
+		WalkTo(10f);
+		Host.Run(11f);
+		Detour(34f);
+		Press();
+		ContinueFromCheckpoint(12);
+
+		Assert.Null(GameObject.Find("PosterMesh0"));
+		Assert.NotNull(GameObject.Find("PosterMesh1"));
+		Assert.Equal(1, Street3PosterController.Instance.CompletedCount);
+		Assert.Equal("Burn the second poster", ObjectiveText);
+		Assert.False(Find<Turret>("Turret").enabled);
+	}
 }
