@@ -95,6 +95,8 @@ public class StreetTests : LevelRig, System.IDisposable
 			WalkTo(20f + 12f * i);
 			Assert.True(ActionButton.Instance.button.isEnabled);
 			Press();
+			if (i < 2)
+				Assert.Equal("Collect propane tanks " + (i + 1) + "/3", ObjectiveText);
 		}
 		Assert.Equal("Start the cart", ObjectiveText);
 
@@ -252,6 +254,20 @@ public class StreetTests : LevelRig, System.IDisposable
 		PlayerHealth.Instance.AdjustCurrentHealth(-1000);
 		Host.Step();
 		Assert.Equal(0, Street2WarehouseGate.Instance.GeneratorsActivated);
+	}
+
+	// the water tower takes no damage until the player has entered its trigger
+	[Fact]
+	public void Street2WaterTowerTakesNoDamageBeforeItsTrigger()
+	{
+		LoadLevel(11, "Street_2", StreetScenes.Street2);
+		Street2WaterTower tower = Find<Street2WaterTower>("WaterTower");
+		Detour(55f);
+		Shoot(1f);
+		Assert.Equal(tower.MaxHealth, tower.curHealth);
+		WalkTo(58f);
+		Shoot(1f);
+		Assert.True(tower.curHealth < tower.MaxHealth);
 	}
 
 	// leaving the phone or dying rolls the objective back; calling again moves it on by one
