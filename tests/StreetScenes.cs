@@ -16,9 +16,10 @@ public static class StreetScenes
 	static LevelManager Rig(params string[] objectiveTexts)
 	{
 		LevelManager level = ExampleLevel.Rig(objectiveTexts);
-		GameObject.Find("GUI_Ingame").transform.parent = null;
+		((GUI_Ingame)Object.FindObjectOfType(typeof(GUI_Ingame))).transform.parent = null;
 		RagdollController ragdoll = GameObject.Find("Player").GetComponent<PlayerHealth>().Ragdoll;
-		ragdoll.modelRenderer = ragdoll.modelMesh.gameObject.AddComponent<SkinnedMeshRenderer>();
+		if (ragdoll.modelRenderer == null)
+			ragdoll.modelRenderer = ragdoll.modelMesh.gameObject.AddComponent<SkinnedMeshRenderer>();
 		Make("Street", null, new Vector3(0f, -0.5f, 100f)).AddComponent<BoxCollider>().size = new Vector3(100f, 1f, 100f);
 		return level;
 	}
