@@ -4,7 +4,7 @@ public class KillEnemyTrigger : MonoBehaviour {
  
   void OnTriggerEnter (Collider other) { 
     if (other.tag == "Enemy") { 
-      other.SendMessage("AdjustCurrentHealth", -500, SendMessageOptions.DontRequireReceiver); 
+      other.SendMessage("AdjustHealth", -500, SendMessageOptions.DontRequireReceiver); 
     }     
   } 
 }

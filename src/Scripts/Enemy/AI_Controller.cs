@@ -120,8 +120,8 @@ public class AI_Controller : MonoBehaviour, IEnemy {
 			spawner.occupied = false;
 			spawner = null;
 		}
-		if(IsInvoking("Respawn")) {
-			CancelInvoke("Respawn");
+		if(IsInvoking("RequestRespawn")) {
+			CancelInvoke("RequestRespawn");
 		}
 	}
 	

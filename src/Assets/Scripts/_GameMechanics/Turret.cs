@@ -249,7 +249,7 @@ public class Turret : MonoBehaviour {
             TracerParticles.Emit(TracerParticles.transform.position, (MuzzleTransform.forward + spread) * 100f, TracerParticles.minSize, 2f, Color.white);
 
             if(hit.transform.tag == "Player") {
-                hit.transform.BroadcastMessage("AdjustCurrentHealth", (-Damage - (Random.value * RandomDamageModifier)), SendMessageOptions.DontRequireReceiver);
+                hit.transform.BroadcastMessage("AdjustCurrentHealth", -Damage - (int)(Random.value * RandomDamageModifier), SendMessageOptions.DontRequireReceiver);
             }
 
             if(HitParticles != null) {

@@ -1,0 +1,110 @@
+// Scene pieces that only the enemy and world tests load: officers, SWAT, ragdolls, pools, spawners, sectors, walls.
+using System.Collections.Generic;
+using UnityEngine;
+
+public static class EnemyScenes
+{
+	// an enemy of controller type T standing at position, facing -z, with its pistol (as ExampleLevel.Guard)
+	public static T Enemy<T>(string name, Vector3 position) where T : AI_Controller
+	{
+		GameObject enemy = ExampleLevel.Make(name, null, position);
+		enemy.tag = "Enemy";
+		enemy.transform.rotation = Quaternion.Euler(0f, 180f, 0f);
+		BoxCollider body = enemy.AddComponent<BoxCollider>();
+		body.center = new Vector3(0f, 1f, 0f);
+		body.size = new Vector3(1f, 2f, 1f);
+		enemy.AddComponent<NavMeshAgent>();
+		enemy.AddComponent<AI_Steering>();
+		enemy.AddComponent<HeadLookController>();
+		EnemyHealth health = enemy.AddComponent<EnemyHealth>();
+		health.maxHealth = 100;
+		health.PointsForKillingMe = 25;
+		health.HitColor = Color.red;
+		health.Mesh = ExampleLevel.Visual(name + "Mesh", enemy.transform, position);
+		health.boneMesh = health.Mesh;
+		health.ArrowTransform = ExampleLevel.Visual(name + "Arrow", enemy.transform, position + Vector3.up * 2.5f);
+		AI_Animator animator = enemy.AddComponent<AI_Animator>();
+		animator.MeshTransform = health.Mesh;
+		animator.MeshTransform.gameObject.AddComponent<Animation>().wrapMode = WrapMode.Loop;
+		animator.BottomSpine = health.Mesh;
+		T controller = enemy.AddComponent<T>();
+		controller.CanRespawn = false;
+		GameObject gun = ExampleLevel.Make(name + "Pistol", enemy.transform, position + Vector3.up * 1.4f);
+		EnemyPistol pistol = gun.AddComponent<EnemyPistol>();
+		pistol.HandTransform = gun.transform;
+		pistol.WeaponTransform = ExampleLevel.Make(name + "GunMesh", gun.transform, gun.transform.position).transform;
+		pistol.MuzzleTransform = ExampleLevel.Make(name + "Muzzle", gun.transform, gun.transform.position).transform;
+		pistol.MuzzleFlash = ExampleLevel.Visual(name + "Flash", gun.transform, gun.transform.position);
+		pistol.TracerParticles = ExampleLevel.Emitter(name + "Tracer", gun.transform);
+		pistol.CasingParticles = ExampleLevel.Emitter(name + "Casing", gun.transform);
+		pistol.HitParticles = new Transform[0];
+		pistol.LayersChecked = Physics.DefaultRaycastLayers;
+		pistol.Damage = 5;
+		dynamic fields = controller;
+		fields.VisibilityLayers = (LayerMask)1;
+		fields.TargetingStartPoint = ExampleLevel.Make(name + "Eyes", enemy.transform, position + Vector3.up * 1.6f).transform;
+		fields.WeaponScript = pistol;
+		return controller;
+	}
+
+	// a ragdoll for the enemy, out of sight until its death
+	public static RagdollController Ragdoll(EnemyHealth health)
+	{
+		RagdollController ragdoll = ExampleLevel.Make(health.name + "Ragdoll", health.transform, new Vector3(0f, -20f, 0f)).AddComponent<RagdollController>();
+		ragdoll.killTimer = 5f;
+		ragdoll.modelMesh = ExampleLevel.Make("RagdollBones", ragdoll.transform, ragdoll.transform.position).transform;
+		ragdoll.modelRenderer = ragdoll.modelMesh.gameObject.AddComponent<SkinnedMeshRenderer>();
+		ragdoll.modelRenderer.material = new Material(Shader.Find("Diffuse"));
+		ragdoll.gameObject.SetActive(false);
+		health.Ragdoll = ragdoll;
+		return ragdoll;
+	}
+
+	public static BoxCollider Box(string name, Vector3 position, Vector3 size, bool trigger)
+	{
+		BoxCollider box = ExampleLevel.Make(name, null, position).AddComponent<BoxCollider>();
+		box.size = size;
+		box.isTrigger = trigger;
+		return box;
+	}
+
+	// a spawner with its move target one metre ahead
+	public static AI_Spawner Spawner(string name, Vector3 position)
+	{
+		AI_Spawner spawner = ExampleLevel.Make(name, null, position).AddComponent<AI_Spawner>();
+		ExampleLevel.Make(name + "Target", spawner.transform, position + Vector3.forward);
+		return spawner;
+	}
+
+	// the enemy pool with its lists; unlock is the level's inspector UnlockEnemy
+	public static AI_Pool Pool(AI_Pool.LevelUnlockEnemy unlock, AI_PoolEntity[] guards, AI_PoolEntity[] officers)
+	{
+		AI_Pool pool = ExampleLevel.Make("AI_Pool", null, Vector3.zero).AddComponent<AI_Pool>();
+		pool.UnlockEnemy = unlock;
+		pool.GuardList = guards;
+		pool.OfficerList = officers;
+		pool.SwatList = new AI_PoolEntity[0];
+		pool.SwatShieldList = new AI_PoolEntity[0];
+		return pool;
+	}
+
+	public static AI_PoolEntity Entity(AI_Controller enemy, EnemyType type)
+	{
+		AI_PoolEntity entity = enemy.gameObject.AddComponent<AI_PoolEntity>();
+		entity.Type = type;
+		return entity;
+	}
+
+	// a sector whose trigger box covers center/size, with its enemy slots, spawners and patrol points
+	public static SectorController Sector(Vector3 center, Vector3 size, List<AI_PoolEntity> enemies, List<AI_Spawner> spawners, params Vector3[] patrolPoints)
+	{
+		SectorController sector = Box("Sector", center, size, true).gameObject.AddComponent<SectorController>();
+		sector.gameObject.layer = 2;	// Ignore Raycast
+		sector.SectorEnemyList = enemies;
+		sector.EnemySpawnPointList = spawners;
+		sector.EnemyPatrolPointList = ExampleLevel.Make("PatrolPoints", sector.transform, center).transform;
+		for (int i = 0; i < patrolPoints.Length; i++)
+			ExampleLevel.Make("PatrolPoint" + i, sector.EnemyPatrolPointList, patrolPoints[i]);
+		return sector;
+	}
+}

@@ -1,0 +1,148 @@
+using System.Collections.Generic;
+using UnityEngine;
+using Xunit;
+
+public class EnemyTests : LevelRig
+{
+	static AI_Controller_Guard guard;
+	static AI_Controller_Officer officer;
+	static AI_Controller_SWAT swat;
+
+	// a guard patrolling two nodes behind a wall, in the sector the player starts in
+	static void PatrolLevel()
+	{
+		ExampleLevel.Rig("Survive");
+		EnemyScenes.Pool(AI_Pool.LevelUnlockEnemy.Guard, new AI_PoolEntity[0], new AI_PoolEntity[0]);
+		EnemyScenes.Sector(Vector3.zero, new Vector3(10f, 4f, 10f), new List<AI_PoolEntity>(), new List<AI_Spawner>(),
+			new Vector3(-4f, 0f, 12f), new Vector3(4f, 0f, 12f));
+		EnemyScenes.Box("Wall", new Vector3(0f, 1.5f, 6f), new Vector3(20f, 3f, 1f), false);
+		guard = EnemyScenes.Enemy<AI_Controller_Guard>("Guard", new Vector3(0f, 0f, 12f));
+		guard.State = AI_Controller.AIState.Patrol;
+		guard.WeaponScript.Damage = 20;
+	}
+
+	// J16: the guard patrols while the player is hidden, then sees, follows and shoots the player
+	[Fact]
+	public void AGuardPatrolsThenSeesAndShootsThePlayer()
+	{
+		LoadLevel(5, "Patrol", PatrolLevel);
+		float minX = 0f, maxX = 0f;
+		for (int i = 0; i < 120; i++)
+		{
+			Host.Step();
+			minX = Mathf.Min(minX, guard.transform.position.x);
+			maxX = Mathf.Max(maxX, guard.transform.position.x);
+		}
+		Assert.Equal(AI_Controller.AIState.Patrol, guard.State);
+		Assert.True(minX < -3f && maxX > 2.5f);
+		Assert.Equal(100, PlayerHealth.Instance.curHealth);
+
+		GameObject.FindWithTag("Player").transform.position = new Vector3(14f, 1f, 12f);
+		Host.Run(2f);
+		Assert.Equal(AI_Controller.AIState.Attack, guard.State);
+		Assert.True(PlayerHealth.Instance.curHealth <= 80);
+	}
+
+	static void OfficerLevel()
+	{
+		ExampleLevel.Rig("Survive");
+		officer = EnemyScenes.Enemy<AI_Controller_Officer>("Officer", new Vector3(1f, 0f, 30f));
+		officer.StopDistance = 8f;
+	}
+
+	// the officer closes in to its stop distance, then side-steps once the player's crosshair is on it
+	[Fact]
+	public void AnOfficerKeepsItsDistanceAndDodgesWhileTargeted()
+	{
+		LoadLevel(5, "Officer", OfficerLevel);
+		for (int i = 0; i < 300 && Targeting.Instance.targetEnemy != officer.transform; i++)
+			Host.Step();
+		Assert.Equal(AI_Controller.AIState.Attack, officer.State);
+		Assert.InRange(officer.transform.position.z, 7f, 10f);
+
+		Host.Run(1.5f);
+		Assert.True(officer.transform.position.x < -2f);
+		Assert.True(officer.transform.position.z > 5f);
+	}
+
+	// nothing acts outside Play, unless it is used in cutscenes
+	[Fact]
+	public void EnemiesStandStillOutsidePlayUnlessUsedInCutscenes()
+	{
+		LoadLevel(5, "Officer", OfficerLevel);
+		PlayerManager.state = PlayerManager.PlayerState.Cutscene;
+		Vector3 stopped = officer.transform.position;
+		Host.Run(1f);
+		Assert.Equal(stopped, officer.transform.position);
+
+		officer.UsedInCutscenes = true;
+		Host.Run(1f);
+		Assert.True(officer.transform.position.z < stopped.z - 1f);
+	}
+
+	static void SwatLevel()
+	{
+		ExampleLevel.Rig("Survive");
+		swat = EnemyScenes.Enemy<AI_Controller_SWAT>("Swat", new Vector3(0f, 0f, 12f));
+		swat.HasShield = true;
+		swat.reloadAnimation = "reload";
+		swat.attackPlayerTime = 2f;
+		swat.reloadTime = 1f;
+	}
+
+	// the shield SWAT shrugs off hits while it faces the player and fires, and takes them while it reloads
+	[Fact]
+	public void AShieldedSwatIgnoresDamageUntilItReloads()
+	{
+		LoadLevel(5, "Swat", SwatLevel);
+		EnemyHealth health = swat.HealthScript;
+		Host.Run(0.5f);
+		Assert.Equal(AI_Controller.AIState.Attack, swat.State);
+		Assert.True(PlayerHealth.Instance.curHealth < 100);
+		health.AdjustHealth(-30);
+		Assert.Equal(100, health.curHealth);
+
+		Host.Run(1f);
+		Assert.True(swat.GetComponent<AI_Animator>().MeshTransform.animation.IsPlaying("reload"));
+		health.AdjustHealth(-30);
+		Assert.Equal(70, health.curHealth);
+	}
+
+	// a guard in front of the player with a ragdoll; any ragdoll past maxRagdolls makes a killstreak
+	static void KillstreakLevel()
+	{
+		ExampleLevel.Rig("Take out the guard");
+		((EnemyManager)Object.FindObjectOfType(typeof(EnemyManager))).maxRagdolls = 0;
+		EnemyHealth health = ExampleLevel.Guard(new Vector3(0f, 0f, 8f)).GetComponent<EnemyHealth>();
+		EnemyScenes.Ragdoll(health);
+		health.KillstreakBag = Host.MakePrefab(ExampleLevel.Make("KillstreakBag", null, Vector3.zero));
+		health.KillstreakParticles = Host.MakePrefab(ExampleLevel.Make("KillstreakParticles", null, Vector3.zero));
+	}
+
+	// J17: pistol fire lowers the guard's health; its death pays score, kills and money, drops the ragdoll and,
+	// past the ragdoll limit, shows the killstreak bonus and drops a bag
+	[Fact]
+	public void KillingAGuardPaysAndAKillstreakDropsABag()
+	{
+		LoadLevel(5, "Killstreak", KillstreakLevel);
+		EnemyHealth health = Find<EnemyHealth>("Guard");
+		Input.SetButton("Fire1", true);
+		Host.Run(0.2f);
+		Assert.True(health.curHealth < health.maxHealth);
+
+		HashSet<string> notices = new HashSet<string>();
+		for (int i = 0; i < 150; i++)
+		{
+			Host.Step();
+			notices.Add(InfoText.Instance.textLabel.text);
+		}
+		Assert.False(health.gameObject.activeSelf);
+		Assert.Equal(25, PlayerManager.Instance.CurrentScore);
+		Assert.Equal(25, PlayerManager.Instance.MoneyEarnedInLevel);
+		Assert.Equal(1, PlayerManager.Instance.KillsInLevel);
+		Assert.True(health.Ragdoll.gameObject.activeSelf);
+		Assert.Equal(8f, health.Ragdoll.transform.position.z);
+		Assert.Contains("Killstreak bonus!", notices);
+		Assert.NotNull(GameObject.Find("KillstreakBag(Clone)"));
+	}
+}
