@@ -107,4 +107,20 @@ public static class EnemyScenes
 			ExampleLevel.Make("PatrolPoint" + i, sector.EnemyPatrolPointList, patrolPoints[i]);
 		return sector;
 	}
+
+	// moves the player and the spawn checkpoint: the camera then no longer sees the world origin, where an
+	// inactive enemy's collider bounds lie when the spawner check looks at it
+	public static void MoveStart(Vector3 position)
+	{
+		GameObject.Find("Checkpoint").transform.position = position;
+		GameObject.FindWithTag("Player").transform.position = position + Vector3.up;
+	}
+
+	// the rig's player ragdoll lacks the renderer it fades at the player's death
+	public static void PlayerRagdollRenderer()
+	{
+		RagdollController ragdoll = PlayerHealth.Instance.Ragdoll;
+		ragdoll.modelRenderer = ragdoll.modelMesh.gameObject.AddComponent<SkinnedMeshRenderer>();
+		ragdoll.modelRenderer.material = new Material(Shader.Find("Diffuse"));
+	}
 }

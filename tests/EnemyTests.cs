@@ -80,6 +80,26 @@ public class EnemyTests : LevelRig
 		Assert.True(officer.transform.position.z < stopped.z - 1f);
 	}
 
+	// the officer's path crosses a kill zone
+	static void KillZoneLevel()
+	{
+		OfficerLevel();
+		BoxCollider zone = EnemyScenes.Box("KillZone", new Vector3(0f, 1f, 20f), new Vector3(20f, 2f, 1f), true);
+		zone.gameObject.layer = 2;	// Ignore Raycast
+		zone.gameObject.AddComponent<Rigidbody>().isKinematic = true;
+		zone.gameObject.AddComponent<KillEnemyTrigger>();
+	}
+
+	// KillEnemyTrigger kills the enemy that walks into it, for its points
+	[Fact]
+	public void AKillZoneKillsTheEnemyThatEntersIt()
+	{
+		LoadLevel(5, "KillZone", KillZoneLevel);
+		Host.Run(5f);
+		Assert.False(officer.gameObject.activeSelf);
+		Assert.Equal(25, PlayerManager.Instance.CurrentScore);
+	}
+
 	static void SwatLevel()
 	{
 		ExampleLevel.Rig("Survive");
@@ -144,5 +164,81 @@ public class EnemyTests : LevelRig
 		Assert.Equal(8f, health.Ragdoll.transform.position.z);
 		Assert.Contains("Killstreak bonus!", notices);
 		Assert.NotNull(GameObject.Find("KillstreakBag(Clone)"));
+	}
+
+	static AI_Controller_Guard[] guards;
+	static AI_Controller_Officer lockedOfficer;
+	static SectorController sector;
+
+	// a sector with slots for a guard, an officer and a guard; only guards are unlocked; one spawner in view,
+	// one behind a wall at the player's back
+	static void SectorLevel()
+	{
+		ExampleLevel.Rig("Survive").VisibilityLayers = 1 << 8;
+		EnemyScenes.MoveStart(new Vector3(0f, 0f, 20f));
+		guards = new AI_Controller_Guard[3];
+		AI_PoolEntity[] guardEntities = new AI_PoolEntity[3];
+		for (int i = 0; i < 3; i++)
+		{
+			guards[i] = EnemyScenes.Enemy<AI_Controller_Guard>("Guard" + i, new Vector3(20f + 2f * i, 0f, 30f));
+			guards[i].CanRespawn = true;
+			guards[i].RespawnDelay = 2f;
+			guards[i].VisibilityLayers = 1 | 1 << 8;
+			guardEntities[i] = EnemyScenes.Entity(guards[i], EnemyType.Guard);
+		}
+		lockedOfficer = EnemyScenes.Enemy<AI_Controller_Officer>("Officer", new Vector3(30f, 0f, 30f));
+		AI_PoolEntity officerEntity = EnemyScenes.Entity(lockedOfficer, EnemyType.Officer);
+		EnemyScenes.Pool(AI_Pool.LevelUnlockEnemy.Guard, guardEntities, new AI_PoolEntity[] { officerEntity });
+		EnemyScenes.Box("Wall", new Vector3(0f, 1.5f, 12f), new Vector3(20f, 3f, 1f), false).gameObject.layer = 8;
+		sector = EnemyScenes.Sector(new Vector3(0f, 0f, 20f), new Vector3(10f, 4f, 10f),
+			new List<AI_PoolEntity> { guardEntities[0], officerEntity, guardEntities[1] },
+			new List<AI_Spawner> { EnemyScenes.Spawner("InView", new Vector3(0f, 0f, 35f)), EnemyScenes.Spawner("Hidden", new Vector3(0f, 0f, 5f)) },
+			new Vector3(-4f, 0f, 8f), new Vector3(4f, 0f, 8f));
+		sector.MinEnemyCount = 1;
+		sector.MaxEnemyCount = 3;
+		sector.AddEnemyKills = 1;
+	}
+
+	// J18: the pool fills the locked officer's slot with a spare guard; entering the sector sends one guard out
+	// of the spawner the camera cannot see; a kill brings one more enemy in, and the dead guard respawns
+	[Fact]
+	public void EnteringASectorSpawnsItsEnemiesOutOfView()
+	{
+		LoadLevel(5, "Sector", SectorLevel);
+		Assert.Equal(new string[] { "Guard0", "Guard2", "Guard1" }, sector.SectorEnemyList.ConvertAll(e => e.name).ToArray());
+		Assert.Equal(sector, PlayerManager.Instance.activeSector);
+		Assert.Equal(2, ((EnemyManager)Object.FindObjectOfType(typeof(EnemyManager))).ActivePatrolPoints.Count);
+		Assert.Equal(1, LevelManager.Instance.CurrentActiveEnemies);
+		Assert.True(guards[0].gameObject.activeSelf);
+		Assert.InRange(guards[0].transform.position.z, 5f, 7f);
+		Assert.False(guards[1].gameObject.activeSelf || guards[2].gameObject.activeSelf || lockedOfficer.gameObject.activeSelf);
+
+		guards[0].HealthScript.AdjustHealth(-200);
+		Host.Run(0.5f);
+		Assert.False(guards[0].gameObject.activeSelf);
+		Assert.Equal(1, LevelManager.Instance.CurrentActiveEnemies);
+		Host.Run(2f);
+		Assert.True(guards[0].gameObject.activeSelf);
+
+		guards[0].HealthScript.AdjustHealth(-200);
+		Host.Run(1.5f);
+		Assert.Equal(2, PlayerManager.Instance.KillsInSector);
+		Assert.Equal(2, LevelManager.Instance.CurrentActiveEnemies);
+		Assert.True(guards[2].gameObject.activeSelf);
+	}
+
+	// the player's respawn kills the sector's enemies and cancels their pending respawns
+	[Fact]
+	public void APlayerRespawnCancelsAPendingEnemyRespawn()
+	{
+		LoadLevel(5, "Sector", SectorLevel);
+		EnemyScenes.PlayerRagdollRenderer();
+		guards[0].RespawnDelay = 8f;
+		guards[0].HealthScript.AdjustHealth(-200);
+		PlayerHealth.Instance.AdjustCurrentHealth(-1000);
+		Host.Run(5f);
+		Assert.Equal(PlayerManager.PlayerState.Play, PlayerManager.state);
+		Host.Run(5f);
+		Assert.False(guards[0].gameObject.activeSelf);
 	}
 }

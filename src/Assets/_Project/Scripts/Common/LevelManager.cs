@@ -101,6 +101,7 @@ public class LevelManager : MonoBehaviour {
 			{
 				NextUnlockKills += PlayerManager.Instance.activeSector.AddEnemyKills;
 				CurrentActiveEnemies ++;
+				ActivateEnemies();
 			}
 		}
 	}
