@@ -1,4 +1,5 @@
-// Scene pieces that only the enemy and world tests load: officers, SWAT, ragdolls, pools, spawners, sectors, walls.
+// Scene pieces that only the enemy and world tests load: officers, SWAT, ragdolls, pools, spawners, sectors,
+// walls, a turret and its lever, barrels, doors.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -122,5 +123,58 @@ public static class EnemyScenes
 		RagdollController ragdoll = PlayerHealth.Instance.Ragdoll;
 		ragdoll.modelRenderer = ragdoll.modelMesh.gameObject.AddComponent<SkinnedMeshRenderer>();
 		ragdoll.modelRenderer.material = new Material(Shader.Find("Diffuse"));
+	}
+
+	// a tween named `name` that turns obj a quarter round
+	public static iTweenEvent Tween(GameObject obj, string name)
+	{
+		iTweenEvent tween = obj.AddComponent<iTweenEvent>();
+		tween.tweenName = name;
+		tween.playAutomatically = false;
+		tween.type = iTweenEvent.TweenType.RotateBy;
+		tween.Values["amount"] = new Vector3(0f, 0f, 0.25f);
+		tween.Values["time"] = 0.5f;
+		return tween;
+	}
+
+	// a turret at eye height sweeping between two points on either side of the player
+	public static Turret Turret(Vector3 position)
+	{
+		GameObject turretObject = ExampleLevel.Make("Turret", null, position);
+		turretObject.transform.rotation = Quaternion.Euler(0f, 180f, 0f);
+		Turret turret = turretObject.AddComponent<Turret>();
+		turret.TurretTransform = turretObject.transform;
+		turret.SeekRayTransform = ExampleLevel.Make("SeekRay", turretObject.transform, position + new Vector3(0f, 0f, -1f)).transform;
+		turret.MuzzleTransform = ExampleLevel.Make("TurretMuzzle", turretObject.transform, position + new Vector3(0f, 0f, -1f)).transform;
+		turret.TargetA = ExampleLevel.Make("TargetA", null, new Vector3(-10f, position.y, 0f)).transform;
+		turret.TargetB = ExampleLevel.Make("TargetB", null, new Vector3(10f, position.y, 0f)).transform;
+		turret.MuzzleFlash = ExampleLevel.Visual("TurretFlash", turret.MuzzleTransform, turret.MuzzleTransform.position).renderer;
+		turret.TracerParticles = ExampleLevel.Emitter("TurretTracer", turret.MuzzleTransform);
+		turret.BarrelTween = Tween(ExampleLevel.Make("Barrel", turretObject.transform, position), "aim");
+		ExampleLevel.Child<LineRenderer>("Laser", turretObject.transform);
+		foreach (Transform child in turretObject.transform)
+			child.rotation = turretObject.transform.rotation;
+		turret.SeekingRotationSpeed = 2f;
+		turret.HSpread = 0.01f;
+		turret.VSpread = 0.01f;
+		turret.Layers = 1 << 8;
+		turret.PointsForKillingMe = 40;
+		turret.Damage = 2;
+		turret.RandomDamageModifier = 1;
+		turret.RateOfFire = 0.25f;
+		return turret;
+	}
+
+	// the turret's lever: a trigger zone around `position` with the generator in front of the player
+	public static TurretGeneratorTrigger Lever(Turret turret, Vector3 position)
+	{
+		BoxCollider zone = EnemyScenes.Box("LeverZone", position, new Vector3(4f, 4f, 4f), true);
+		zone.gameObject.layer = 2;	// Ignore Raycast
+		TurretGeneratorTrigger lever = zone.gameObject.AddComponent<TurretGeneratorTrigger>();
+		lever.TurretTransform = turret.transform;
+		lever.GeneratorTransform = EnemyScenes.Box("Generator", position + new Vector3(0f, 0f, 3f), Vector3.one, false).transform;
+		lever.Handle = ExampleLevel.Make("Handle", lever.GeneratorTransform, lever.GeneratorTransform.position);
+		Tween(lever.Handle, "turnOff");
+		return lever;
 	}
 }
