@@ -177,4 +177,64 @@ public static class EnemyScenes
 		Tween(lever.Handle, "turnOff");
 		return lever;
 	}
+
+	// the camera shake and the screen effects it blurs
+	public static void Shake()
+	{
+		GameObject camera = GameObject.Find("Main Camera");
+		camera.AddComponent<CameraShake>();
+		Player_ScreenFX fx = camera.AddComponent<Player_ScreenFX>();
+		fx.blurEffect = camera.AddComponent<MotionBlur>();
+		fx.ssaoEffect = camera.AddComponent<SSAOEffect>();
+		fx.aaEffect = camera.AddComponent<AntialiasingAsPostEffect>();
+		fx.sunEffects = camera.AddComponent<SunShafts>();
+		fx.bloomEffect = camera.AddComponent<BloomAndFlares>();
+	}
+
+	// an explosion prefab reaching `radius` metres
+	public static Transform Explosion(bool withMessage, float radius)
+	{
+		GameObject explosion = ExampleLevel.Make("Explosion", null, Vector3.zero);
+		if (withMessage)
+			explosion.AddComponent<ExplosionWithMessage>().explosionRadius = radius;
+		else
+		{
+			ExplosionSimple simple = explosion.AddComponent<ExplosionSimple>();
+			simple.explosionRadius = radius;
+			simple.ExplosionLayers = Physics.DefaultRaycastLayers;
+		}
+		return Host.MakePrefab(explosion).transform;
+	}
+
+	// a Barrel, BarrelWithMessage or CarExploding standing at position, burning below half its health
+	public static T Destructible<T>(string name, Transform parent, Vector3 position, Transform explosion) where T : Component
+	{
+		GameObject barrel = ExampleLevel.Make(name, parent, position);
+		BoxCollider body = barrel.AddComponent<BoxCollider>();
+		body.center = new Vector3(0f, 1f, 0f);
+		body.size = new Vector3(1f, 2f, 1f);
+		T component = barrel.AddComponent<T>();
+		dynamic fields = component;
+		fields.MaxHealth = 100;
+		barrel.AddComponent<AudioSource>();
+		fields.HitSound = new AudioClip[] { new AudioClip("hit", 0.2f) };
+		fields.BurnParticles = ExampleLevel.Emitter(name + "Fire", barrel.transform);
+		fields.BurnParticles2 = ExampleLevel.Emitter(name + "Fire2", barrel.transform);
+		ParticleEmitter smoke = ExampleLevel.Emitter(name + "Smoke", barrel.transform);
+		if (component is BarrelWithMessage)
+			fields.SmokeParticles = smoke;
+		else
+			fields.BurnParticlesSmoke = smoke;
+		fields.BurnLight = ExampleLevel.Child<Light>(name + "Light", barrel.transform);
+		fields.Explosion = explosion;
+		if (component is CarExploding)
+		{
+			fields.CarMesh = ExampleLevel.Visual(name + "Mesh", barrel.transform, position).gameObject;
+			fields.ExplodedReplacement = ExampleLevel.Visual(name + "Wreck", barrel.transform, position);
+		}
+		else
+			fields.BarrelMesh = ExampleLevel.Visual(name + "Mesh", barrel.transform, position).gameObject;
+		return component;
+	}
 }
+
