@@ -87,5 +87,107 @@ public class WorldTests : LevelRig
 		foreach (GameObject done in new GameObject[] { barrel.gameObject, generatorDoor.gameObject })
 			Assert.Equal(0, PlayerPrefs.GetInt("object" + PlayerManager.Instance.SaveableEntityList.IndexOf(done), 1));
 	}
+
+	static GameObject Part(string name, Vector3 position, System.Type type)
+	{
+		return ExampleLevel.Visual(name, null, position).gameObject.AddComponent(type).gameObject;
+	}
+
+	// four charges that go off when the player walks into their zone, each messaging its receiver
+	static void ChargesLevel()
+	{
+		ExampleLevel.Rig("Set off the charges");
+		EnemyScenes.Shake();
+		ActivateObjectTrigger zone = EnemyScenes.Box("ChargesZone", new Vector3(0f, 1f, -10f), new Vector3(4f, 4f, 4f), true).gameObject.AddComponent<ActivateObjectTrigger>();
+		zone.gameObject.layer = 2;
+		zone.Activator = GameObject.FindWithTag("Player").collider;
+		zone.Target = ExampleLevel.Make("Charges", null, Vector3.zero);
+		turret = EnemyScenes.Turret(new Vector3(20f, 1f, 30f));
+		TurretGeneratorMessage generator = Part("TurretGenerator", new Vector3(20f, 0f, 20f), typeof(TurretGeneratorMessage)).GetComponent<TurretGeneratorMessage>();
+		generator.TurretTransform = turret.transform;
+		generator.GeneratorTransform = generator.transform;
+		generator.ReplacementTransform = ExampleLevel.Visual("Wreck", null, Vector3.zero);
+		generator.ObjectPool = ExampleLevel.Make("Pool", null, new Vector3(0f, -50f, 0f)).transform;
+		GameObject hidden = Part("Hidden", new Vector3(-20f, 0f, 20f), typeof(ActivateOnMessage));
+		hidden.GetComponent<ActivateOnMessage>().Target = ExampleLevel.Visual("Bridge", null, new Vector3(-20f, 0f, 25f)).gameObject;
+		GameObject crate = Part("Crate", new Vector3(-20f, 0f, -20f), typeof(DisableKinematicMessage));
+		crate.AddComponent<Rigidbody>().isKinematic = true;
+		crate.GetComponent<DisableKinematicMessage>().callerTransform = zone.Target.transform;
+		GameObject wall = Part("WallSwitch", new Vector3(20f, 0f, -20f), typeof(DeactivateObject));
+		wall.GetComponent<DeactivateObject>().Target = ExampleLevel.Visual("Wall", null, new Vector3(20f, 0f, -25f)).gameObject;
+		string[] messages = { "DeactivateTurret", "ActivateTarget", "DisableKinematic", "Deactivate" };
+		GameObject[] receivers = { generator.gameObject, hidden, crate, wall };
+		for (int i = 0; i < 4; i++)
+		{
+			ExplosionWithMessage charge = ExampleLevel.Make("Charge" + i, zone.Target.transform, receivers[i].transform.position).AddComponent<ExplosionWithMessage>();
+			charge.explosionRadius = 2f;
+			charge.Target = receivers[i].transform;
+			charge.Message = messages[i];
+		}
+	}
+
+	// ExplosionWithMessage sends its message upwards from its target: each receiver does its part
+	[Fact]
+	public void ChargesMessageTheirReceivers()
+	{
+		LoadLevel(5, "Charges", ChargesLevel);
+		Assert.Null(GameObject.Find("Bridge"));
+		Assert.NotNull(GameObject.Find("Wall"));
+		Assert.True(turret.enabled);
+		GameObject.FindWithTag("Player").transform.position = new Vector3(0f, 1f, -10f);
+		Host.Run(2f);
+		Assert.False(turret.enabled);
+		Assert.Equal(40, PlayerManager.Instance.CurrentScore);
+		Assert.NotNull(GameObject.Find("Bridge"));
+		Assert.False(Find<Rigidbody>("Crate").isKinematic);
+		Assert.Null(GameObject.Find("Wall"));
+	}
+
+	static T Zone<T>(string name, Vector3 position) where T : Component
+	{
+		BoxCollider zone = EnemyScenes.Box(name, position, new Vector3(4f, 4f, 4f), true);
+		zone.gameObject.layer = 2;
+		return zone.gameObject.AddComponent<T>();
+	}
+
+	// a door that opens for the player, a generator door at the spawn and a gate locked until the score reaches 50
+	static void DoorsLevel()
+	{
+		ExampleLevel.Rig("Get through");
+		DoorTrigger door = Zone<DoorTrigger>("DoorZone", new Vector3(0f, 1f, -10f));
+		door.PlayerOnlyActivation = true;
+		door.Door = ExampleLevel.Visual("Door", null, new Vector3(0f, 1f, -12f)).gameObject;
+		door.Target = ExampleLevel.Make("DoorOpen", null, new Vector3(3f, 1f, -12f)).transform;
+		DoorGeneratorTrigger generator = Zone<DoorGeneratorTrigger>("GeneratorZone", Vector3.zero);
+		generator.DoorTransform = ExampleLevel.Visual("GeneratorDoor", null, new Vector3(10f, 1f, 0f)).gameObject;
+		generator.DoorTargetPos = ExampleLevel.Make("GeneratorDoorOpen", null, new Vector3(10f, 4f, 0f)).transform;
+		generator.GeneratorTransform = EnemyScenes.Box("Generator", new Vector3(0f, 0.5f, 3f), Vector3.one, false).transform;
+		generator.Handle = ExampleLevel.Make("Handle", generator.GeneratorTransform, Vector3.zero).transform;
+		EnemyScenes.Tween(generator.Handle.gameObject, "turnOff");
+		Transform gate = ExampleLevel.Make("Gate", null, new Vector3(-10f, 0f, 0f)).transform;
+		LockedDoor locked = Zone<LockedDoor>("GateZone", gate.position);
+		locked.transform.parent = gate;
+		locked.PointsToUnlock = 50;
+		locked.lockedTransform = ExampleLevel.Visual("Locked", gate, gate.position);
+		locked.unlockedTransform = ExampleLevel.Visual("Unlocked", gate, gate.position);
+	}
+
+	// doors open for the player walking in, for the action key at the generator, and once the score pays the gate
+	[Fact]
+	public void DoorsOpenForThePlayer()
+	{
+		LoadLevel(5, "Doors", DoorsLevel);
+		Input.SetKey(KeyCode.E, true);
+		Host.Step();
+		Input.SetKey(KeyCode.E, false);
+		Assert.True(Find<Transform>("Locked").gameObject.activeSelf);
+		PlayerManager.Instance.AddScore(50);
+		GameObject.FindWithTag("Player").transform.position = new Vector3(0f, 1f, -10f);
+		Host.Run(2.5f);
+		Assert.Equal(new Vector3(10f, 4f, 0f), Find<Transform>("GeneratorDoor").position);
+		Assert.Equal(new Vector3(3f, 1f, -12f), Find<Transform>("Door").position);
+		Assert.Null(GameObject.Find("Locked"));
+		Assert.NotNull(GameObject.Find("Unlocked"));
+	}
 }
 
