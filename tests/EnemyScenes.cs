@@ -192,21 +192,16 @@ public static class EnemyScenes
 	}
 
 	// an explosion prefab reaching `radius` metres
-	public static Transform Explosion(bool withMessage, float radius)
+	public static Transform Explosion(float radius)
 	{
 		GameObject explosion = ExampleLevel.Make("Explosion", null, Vector3.zero);
-		if (withMessage)
-			explosion.AddComponent<ExplosionWithMessage>().explosionRadius = radius;
-		else
-		{
-			ExplosionSimple simple = explosion.AddComponent<ExplosionSimple>();
-			simple.explosionRadius = radius;
-			simple.ExplosionLayers = Physics.DefaultRaycastLayers;
-		}
+		ExplosionSimple simple = explosion.AddComponent<ExplosionSimple>();
+		simple.explosionRadius = radius;
+		simple.ExplosionLayers = Physics.DefaultRaycastLayers;
 		return Host.MakePrefab(explosion).transform;
 	}
 
-	// a Barrel, BarrelWithMessage or CarExploding standing at position, burning below half its health
+	// a Barrel or BarrelWithMessage standing at position, burning below half its health
 	public static T Destructible<T>(string name, Transform parent, Vector3 position, Transform explosion) where T : Component
 	{
 		GameObject barrel = ExampleLevel.Make(name, parent, position);
@@ -227,13 +222,7 @@ public static class EnemyScenes
 			fields.BurnParticlesSmoke = smoke;
 		fields.BurnLight = ExampleLevel.Child<Light>(name + "Light", barrel.transform);
 		fields.Explosion = explosion;
-		if (component is CarExploding)
-		{
-			fields.CarMesh = ExampleLevel.Visual(name + "Mesh", barrel.transform, position).gameObject;
-			fields.ExplodedReplacement = ExampleLevel.Visual(name + "Wreck", barrel.transform, position);
-		}
-		else
-			fields.BarrelMesh = ExampleLevel.Visual(name + "Mesh", barrel.transform, position).gameObject;
+		fields.BarrelMesh = ExampleLevel.Visual(name + "Mesh", barrel.transform, position).gameObject;
 		return component;
 	}
 }

@@ -44,14 +44,14 @@ public class WorldTests : LevelRig
 	{
 		ExampleLevel.Rig("Blow the door open");
 		EnemyScenes.Shake();
-		EnemyScenes.Destructible<Barrel>("Barrel", null, new Vector3(0f, 0f, 8f), EnemyScenes.Explosion(false, 10f));
+		EnemyScenes.Destructible<Barrel>("Barrel", null, new Vector3(0f, 0f, 8f), EnemyScenes.Explosion(10f));
 		generatorDoor = ExampleLevel.Make("GeneratorDoor", null, new Vector3(6f, 0f, 8f)).AddComponent<DoorGeneratorMessage>();
 		generatorDoor.DoorTransform = ExampleLevel.Visual("Door", generatorDoor.transform, new Vector3(6f, 1f, 10f)).gameObject;
 		generatorDoor.DoorTargetPos = ExampleLevel.Make("DoorOpen", generatorDoor.transform, new Vector3(6f, 4f, 10f)).transform;
 		generatorDoor.GeneratorTransform = ExampleLevel.Visual("Generator", generatorDoor.transform, new Vector3(6f, 0f, 8f));
 		generatorDoor.ReplacementTransform = ExampleLevel.Visual("BrokenGenerator", generatorDoor.transform, new Vector3(6f, 0f, 8f));
 		generatorDoor.ObjectPool = ExampleLevel.Make("Pool", null, new Vector3(0f, -50f, 0f)).transform;
-		fuse = EnemyScenes.Destructible<BarrelWithMessage>("Fuse", generatorDoor.transform, new Vector3(3f, 0f, 8f), EnemyScenes.Explosion(false, 1f));
+		fuse = EnemyScenes.Destructible<BarrelWithMessage>("Fuse", generatorDoor.transform, new Vector3(3f, 0f, 8f), EnemyScenes.Explosion(1f));
 		fuse.MaxHealth = 50;
 		fuse.Target = fuse.transform;
 		fuse.Message = "OpenDoor";
