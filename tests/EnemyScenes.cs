@@ -54,8 +54,7 @@ public static class EnemyScenes
 		RagdollController ragdoll = ExampleLevel.Make(health.name + "Ragdoll", health.transform, new Vector3(0f, -20f, 0f)).AddComponent<RagdollController>();
 		ragdoll.killTimer = 5f;
 		ragdoll.modelMesh = ExampleLevel.Make("RagdollBones", ragdoll.transform, ragdoll.transform.position).transform;
-		ragdoll.modelRenderer = ragdoll.modelMesh.gameObject.AddComponent<SkinnedMeshRenderer>();
-		ragdoll.modelRenderer.material = new Material(Shader.Find("Diffuse"));
+		Skin(ragdoll);
 		ragdoll.gameObject.SetActive(false);
 		health.Ragdoll = ragdoll;
 		return ragdoll;
@@ -66,6 +65,8 @@ public static class EnemyScenes
 		BoxCollider box = ExampleLevel.Make(name, null, position).AddComponent<BoxCollider>();
 		box.size = size;
 		box.isTrigger = trigger;
+		if (trigger)
+			box.gameObject.layer = 2;	// Ignore Raycast
 		return box;
 	}
 
@@ -100,7 +101,6 @@ public static class EnemyScenes
 	public static SectorController Sector(Vector3 center, Vector3 size, List<AI_PoolEntity> enemies, List<AI_Spawner> spawners, params Vector3[] patrolPoints)
 	{
 		SectorController sector = Box("Sector", center, size, true).gameObject.AddComponent<SectorController>();
-		sector.gameObject.layer = 2;	// Ignore Raycast
 		sector.SectorEnemyList = enemies;
 		sector.EnemySpawnPointList = spawners;
 		sector.EnemyPatrolPointList = ExampleLevel.Make("PatrolPoints", sector.transform, center).transform;
@@ -109,18 +109,17 @@ public static class EnemyScenes
 		return sector;
 	}
 
-	// moves the player and the spawn checkpoint: the camera then no longer sees the world origin, where an
-	// inactive enemy's collider bounds lie when the spawner check looks at it
+	// moves the player and the spawn: the camera then no longer sees the world origin, where the spawner check
+	// finds an inactive enemy's bounds
 	public static void MoveStart(Vector3 position)
 	{
 		GameObject.Find("Checkpoint").transform.position = position;
 		GameObject.FindWithTag("Player").transform.position = position + Vector3.up;
 	}
 
-	// the rig's player ragdoll lacks the renderer it fades at the player's death
-	public static void PlayerRagdollRenderer()
+	// the renderer a ragdoll fades (the rig's player ragdoll lacks it)
+	public static void Skin(RagdollController ragdoll)
 	{
-		RagdollController ragdoll = PlayerHealth.Instance.Ragdoll;
 		ragdoll.modelRenderer = ragdoll.modelMesh.gameObject.AddComponent<SkinnedMeshRenderer>();
 		ragdoll.modelRenderer.material = new Material(Shader.Find("Diffuse"));
 	}
@@ -169,7 +168,6 @@ public static class EnemyScenes
 	public static TurretGeneratorTrigger Lever(Turret turret, Vector3 position)
 	{
 		BoxCollider zone = EnemyScenes.Box("LeverZone", position, new Vector3(4f, 4f, 4f), true);
-		zone.gameObject.layer = 2;	// Ignore Raycast
 		TurretGeneratorTrigger lever = zone.gameObject.AddComponent<TurretGeneratorTrigger>();
 		lever.TurretTransform = turret.transform;
 		lever.GeneratorTransform = EnemyScenes.Box("Generator", position + new Vector3(0f, 0f, 3f), Vector3.one, false).transform;
@@ -201,7 +199,7 @@ public static class EnemyScenes
 		return Host.MakePrefab(explosion).transform;
 	}
 
-	// a Barrel or BarrelWithMessage standing at position, burning below half its health
+	// a Barrel, BarrelWithMessage or CarExploding standing at position, burning below half its health
 	public static T Destructible<T>(string name, Transform parent, Vector3 position, Transform explosion) where T : Component
 	{
 		GameObject barrel = ExampleLevel.Make(name, parent, position);
@@ -222,7 +220,15 @@ public static class EnemyScenes
 			fields.BurnParticlesSmoke = smoke;
 		fields.BurnLight = ExampleLevel.Child<Light>(name + "Light", barrel.transform);
 		fields.Explosion = explosion;
-		fields.BarrelMesh = ExampleLevel.Visual(name + "Mesh", barrel.transform, position).gameObject;
+		Transform mesh = ExampleLevel.Visual(name + "Mesh", barrel.transform, position);
+		if (component is CarExploding)
+		{
+			fields.CarMesh = mesh.gameObject;
+			component.rigidbody.isKinematic = true;
+			fields.ExplodedReplacement = ExampleLevel.Visual(name + "Wreck", barrel.transform, position);
+		}
+		else
+			fields.BarrelMesh = mesh.gameObject;
 		return component;
 	}
 }

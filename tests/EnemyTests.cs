@@ -85,7 +85,6 @@ public class EnemyTests : LevelRig
 	{
 		OfficerLevel();
 		BoxCollider zone = EnemyScenes.Box("KillZone", new Vector3(0f, 1f, 20f), new Vector3(20f, 2f, 1f), true);
-		zone.gameObject.layer = 2;	// Ignore Raycast
 		zone.gameObject.AddComponent<Rigidbody>().isKinematic = true;
 		zone.gameObject.AddComponent<KillEnemyTrigger>();
 	}
@@ -232,7 +231,7 @@ public class EnemyTests : LevelRig
 	public void APlayerRespawnCancelsAPendingEnemyRespawn()
 	{
 		LoadLevel(5, "Sector", SectorLevel);
-		EnemyScenes.PlayerRagdollRenderer();
+		EnemyScenes.Skin(PlayerHealth.Instance.Ragdoll);
 		guards[0].RespawnDelay = 8f;
 		guards[0].HealthScript.AdjustHealth(-200);
 		PlayerHealth.Instance.AdjustCurrentHealth(-1000);

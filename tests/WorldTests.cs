@@ -44,21 +44,24 @@ public class WorldTests : LevelRig
 	{
 		ExampleLevel.Rig("Blow the door open");
 		EnemyScenes.Shake();
-		EnemyScenes.Destructible<Barrel>("Barrel", null, new Vector3(0f, 0f, 8f), EnemyScenes.Explosion(10f));
-		generatorDoor = ExampleLevel.Make("GeneratorDoor", null, new Vector3(6f, 0f, 8f)).AddComponent<DoorGeneratorMessage>();
-		generatorDoor.DoorTransform = ExampleLevel.Visual("Door", generatorDoor.transform, new Vector3(6f, 1f, 10f)).gameObject;
-		generatorDoor.DoorTargetPos = ExampleLevel.Make("DoorOpen", generatorDoor.transform, new Vector3(6f, 4f, 10f)).transform;
-		generatorDoor.GeneratorTransform = ExampleLevel.Visual("Generator", generatorDoor.transform, new Vector3(6f, 0f, 8f));
-		generatorDoor.ReplacementTransform = ExampleLevel.Visual("BrokenGenerator", generatorDoor.transform, new Vector3(6f, 0f, 8f));
+		Transform explosion = EnemyScenes.Explosion(10f);
+		EnemyScenes.Destructible<Barrel>("Barrel", null, new Vector3(0f, 0f, 8f), explosion);
+		EnemyScenes.Destructible<CarExploding>("Car", null, new Vector3(-3f, 0f, 8f), explosion);
+		Transform g = ExampleLevel.Make("GeneratorDoor", null, new Vector3(6f, 0f, 8f)).transform;
+		generatorDoor = g.gameObject.AddComponent<DoorGeneratorMessage>();
+		generatorDoor.DoorTransform = ExampleLevel.Visual("Door", g, new Vector3(6f, 1f, 10f)).gameObject;
+		generatorDoor.DoorTargetPos = ExampleLevel.Make("DoorOpen", g, new Vector3(6f, 4f, 10f)).transform;
+		generatorDoor.GeneratorTransform = ExampleLevel.Visual("Generator", g, g.position);
+		generatorDoor.ReplacementTransform = ExampleLevel.Visual("BrokenGenerator", g, g.position);
 		generatorDoor.ObjectPool = ExampleLevel.Make("Pool", null, new Vector3(0f, -50f, 0f)).transform;
-		fuse = EnemyScenes.Destructible<BarrelWithMessage>("Fuse", generatorDoor.transform, new Vector3(3f, 0f, 8f), EnemyScenes.Explosion(1f));
+		fuse = EnemyScenes.Destructible<BarrelWithMessage>("Fuse", g, new Vector3(3f, 0f, 8f), EnemyScenes.Explosion(1f));
 		fuse.MaxHealth = 50;
 		fuse.Target = fuse.transform;
 		fuse.Message = "OpenDoor";
 	}
 
-	// J20: pistol fire sets the barrel burning until it explodes: the blast hurts the player, shakes the camera and
-	// sets off the barrel whose message opens the generator door; both pay and are saved as done
+	// J20: pistol fire burns the barrel until it explodes: the blast hurts the player, shakes the camera, sets off
+	// the barrel whose message opens the generator door and the car, which burns out and explodes; all pay
 	[Fact]
 	public void ShootingABarrelBlowsItUpAndOpensTheDoor()
 	{
@@ -86,6 +89,11 @@ public class WorldTests : LevelRig
 		Assert.Equal(1, PlayerManager.Instance.BarrelsDestroyed);
 		foreach (GameObject done in new GameObject[] { barrel.gameObject, generatorDoor.gameObject })
 			Assert.Equal(0, PlayerPrefs.GetInt("object" + PlayerManager.Instance.SaveableEntityList.IndexOf(done), 1));
+		CarExploding car = Find<CarExploding>("Car");
+		Assert.InRange(car.curHealth, 1, 49);
+		Host.Run(8f);
+		Assert.True(car.ExplodedReplacement.renderer.enabled && !car.CarMesh.renderer.enabled);
+		Assert.Equal(20, PlayerManager.Instance.CurrentScore);
 	}
 
 	static GameObject Part(string name, Vector3 position, System.Type type)
@@ -99,7 +107,6 @@ public class WorldTests : LevelRig
 		ExampleLevel.Rig("Set off the charges");
 		EnemyScenes.Shake();
 		ActivateObjectTrigger zone = EnemyScenes.Box("ChargesZone", new Vector3(0f, 1f, -10f), new Vector3(4f, 4f, 4f), true).gameObject.AddComponent<ActivateObjectTrigger>();
-		zone.gameObject.layer = 2;
 		zone.Activator = GameObject.FindWithTag("Player").collider;
 		zone.Target = ExampleLevel.Make("Charges", null, Vector3.zero);
 		turret = EnemyScenes.Turret(new Vector3(20f, 1f, 30f));
@@ -145,12 +152,10 @@ public class WorldTests : LevelRig
 
 	static T Zone<T>(string name, Vector3 position) where T : Component
 	{
-		BoxCollider zone = EnemyScenes.Box(name, position, new Vector3(4f, 4f, 4f), true);
-		zone.gameObject.layer = 2;
-		return zone.gameObject.AddComponent<T>();
+		return EnemyScenes.Box(name, position, new Vector3(4f, 4f, 4f), true).gameObject.AddComponent<T>();
 	}
 
-	// a door that opens for the player, a generator door at the spawn and a gate locked until the score reaches 50
+	// a door, a generator door at the spawn and a gate locked until the score is 50
 	static void DoorsLevel()
 	{
 		ExampleLevel.Rig("Get through");
