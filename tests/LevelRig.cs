@@ -1,5 +1,8 @@
 using System;
 using System.IO;
+using System.Collections.Generic;
+using System.Reflection;
+using System.Runtime.CompilerServices;
 using UnityEngine;
 using Xunit;
 
@@ -8,6 +11,7 @@ using Xunit;
 // Each test starts from a fresh engine host and a fresh PlayerPrefs folder.
 public abstract class LevelRig : IDisposable
 {
+	static Dictionary<FieldInfo, object> startStatics;
 	readonly string prefsFolder;
 
 	protected LevelRig()
@@ -17,6 +21,22 @@ public abstract class LevelRig : IDisposable
 		Environment.SetEnvironmentVariable("PLAYERPREFS_DIR", prefsFolder);
 		Host.Reset();
 		Host.ClearScenes();
+		// the game's statics (settings, singletons, counters) as at the program's start
+		if (startStatics == null)
+		{
+			startStatics = new Dictionary<FieldInfo, object>();
+			foreach (Type type in typeof(PlayerManager).Assembly.GetTypes())
+			{
+				if (type.ContainsGenericParameters)
+					continue;
+				RuntimeHelpers.RunClassConstructor(type.TypeHandle);
+				foreach (FieldInfo field in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+					if (!field.IsLiteral && !field.IsInitOnly)
+						startStatics[field] = field.GetValue(null);
+			}
+		}
+		foreach (KeyValuePair<FieldInfo, object> start in startStatics)
+			start.Key.SetValue(null, start.Value);
 	}
 
 	// loads the example level as the main menu's Play does: the player state is Play
@@ -39,8 +59,12 @@ public abstract class LevelRig : IDisposable
 		return GameObject.Find(name).GetComponent<T>();
 	}
 
+	// the test's scene is left through a load, as in Unity, so that OnDisable/OnDestroy drop static event handlers
 	public void Dispose()
 	{
+		Host.ClearScenes();
+		Host.RegisterScene(0, "Empty", null);
+		Application.LoadLevel(0);
 		Host.Reset();
 		Directory.Delete(prefsFolder, true);
 	}

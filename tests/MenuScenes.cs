@@ -4,18 +4,8 @@ using Xunit;
 
 // Loads the example's main menu (scene 0, example/MainMenu.cs) with what a test adds to it, and plays the
 // menu as a player does: NGUI clicks and clicks or taps on the level icons.
-public abstract class MenuRig : LevelRig, IDisposable
+public abstract class MenuRig : LevelRig
 {
-	// the settings live on in GameManager's statics: back to their defaults for the next test
-	void IDisposable.Dispose()
-	{
-		GameManager.AudioEffectsVolume = 1f;
-		GameManager.MusicVolume = 1f;
-		GameManager.JoystickSensitivity = 0.5f;
-		GameManager.InvertJoystickAxis = false;
-		Dispose();
-	}
-
 	protected void LoadMenu(Action extra = null)
 	{
 		Host.RegisterScene(MainMenu.Index, MainMenu.Name, () => { MainMenu.Menu(); if (extra != null) extra(); });

@@ -3,11 +3,6 @@ using Xunit;
 
 public class MorgueTests : LevelRig
 {
-	public MorgueTests()
-	{
-		RagdollController.ActiveInstances = 0;	// as at the program's start
-	}
-
 	void LoadMorgue()
 	{
 		PlayerPrefs.SetInt("Checkpoint ID", -1);	// a new start, as the level before ends

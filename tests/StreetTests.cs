@@ -1,21 +1,8 @@
 using UnityEngine;
 using Xunit;
 
-public class StreetTests : LevelRig, System.IDisposable
+public class StreetTests : LevelRig
 {
-	// The host's reset destroys the last test's objects without OnDisable, so their action button handlers stay on
-	// EventManager's static event: drop them, and leave this test's level through a load, which unsubscribes them.
-	public StreetTests()
-	{
-		typeof(EventManager).GetField("onActionButton", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
-	}
-
-	public new void Dispose()
-	{
-		Application.LoadLevel(0);
-		base.Dispose();
-	}
-
 	// holds the move stick forward or back (sideways) until the player reaches z (x) or a cutscene takes the player over
 	static void WalkTo(float z)
 	{
