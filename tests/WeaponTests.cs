@@ -1,3 +1,4 @@
+using System;
 using UnityEngine;
 using Xunit;
 
@@ -61,5 +62,112 @@ public class WeaponTests : LevelRig
 		Host.Run(1f);
 		Assert.Equal(24, pistol.RoundsTotal);
 		Assert.True(Find<EnemyHealth>("Guard").curHealth < Find<EnemyHealth>("Guard").maxHealth);
+	}
+}
+
+public class WeaponClassTests : LevelRig
+{
+	void Load(Action build)
+	{
+		LoadLevel(ExampleLevel.Index, ExampleLevel.Name, () =>
+		{
+			PlayerScenes.Level("Take out the guard");
+			ExampleLevel.Guard(new Vector3(0f, 0f, 8f));
+			build();
+		});
+	}
+
+	static WeaponData Build(string weapon, int rounds)
+	{
+		switch (weapon)
+		{
+		case "Machinegun": return PlayerScenes.Weapon<Machinegun>(weapon, PlayerManager.WeaponType.SMG, rounds);
+		case "Shotgun": return PlayerScenes.Weapon<Shotgun>(weapon, PlayerManager.WeaponType.Shotgun, rounds);
+		case "SemiShotgun": return PlayerScenes.Weapon<SemiShotgun>(weapon, PlayerManager.WeaponType.Shotgun, rounds);
+		case "AutoShotgun": return PlayerScenes.Weapon<AutoShotgun>(weapon, PlayerManager.WeaponType.Shotgun, rounds);
+		case "Flamer": return PlayerScenes.Weapon<Flamer>(weapon, PlayerManager.WeaponType.Heavy, rounds);
+		default: return PlayerScenes.Weapon<RocketLauncher>(weapon, PlayerManager.WeaponType.Heavy, rounds);
+		}
+	}
+
+	// J8: each weapon, made active, hurts the guard in its line of fire and counts its rounds down on the label
+	[Theory]
+	[InlineData("Machinegun")]
+	[InlineData("Shotgun")]
+	[InlineData("SemiShotgun")]
+	[InlineData("AutoShotgun")]
+	[InlineData("Flamer")]
+	[InlineData("RocketLauncher")]
+	public void EachWeaponHurtsTheGuardInItsLineOfFire(string weapon)
+	{
+		Load(() => Build(weapon, 30));
+		WeaponData data = Find<WeaponData>(weapon);
+		EnemyHealth guard = Find<EnemyHealth>("Guard");
+		WeaponSelection.Instance.SelectWeapon((int)data.Type);
+		Host.Run(1f);
+		Assert.Same(data, PlayerManager.Instance.ActiveWeaponData);
+		Assert.Equal("30", AmmoDisplay.Instance.ammoLabel.text);
+
+		Input.SetButton("Fire1", true);
+		Host.Run(0.5f);
+		Input.SetButton("Fire1", false);
+		Host.Run(0.5f);
+		Assert.True(guard.curHealth < guard.maxHealth || PlayerManager.Instance.KillsInLevel == 1, weapon + " left the guard unhurt");
+		Assert.InRange(data.RoundsTotal, 1, 29);
+		Assert.Equal(data.RoundsTotal.ToString(), AmmoDisplay.Instance.ammoLabel.text);
+	}
+
+	[Fact]
+	public void AnEmptyWeaponSwitchesToTheNextWithAmmo()
+	{
+		Load(() => { Build("Shotgun", 0); Build("Machinegun", 5); });
+		WeaponSelection.Instance.SelectWeapon(1);
+		Host.Run(1f);
+
+		Input.SetButton("Fire1", true);
+		Host.Run(1f);
+		Assert.Same(Find<WeaponData>("Machinegun"), PlayerManager.Instance.ActiveWeaponData);
+		Assert.Equal("5", AmmoDisplay.Instance.ammoLabel.text);
+	}
+
+	// GUI_Ingame_BuyAmmoButton: refused without the score, then AmmoCount rounds for AmmoCost
+	[Fact]
+	public void BuyingAmmoCostsScore()
+	{
+		Load(() => ExampleLevel.Make("BuyAmmo", GameObject.Find("HUDAnchor").transform, Vector3.zero).AddComponent<GUI_Ingame_BuyAmmoButton>());
+		WeaponData pistol = Find<WeaponData>("Pistol");
+
+		Input.SetButton("BuyAmmo", true);
+		Host.Step();
+		Assert.Equal(24, pistol.RoundsTotal);
+
+		PlayerManager.Instance.AddScore(100);
+		PlayerScenes.Click("BuyAmmo");
+		Assert.Equal(32, pistol.RoundsTotal);
+		Assert.Equal("32", AmmoDisplay.Instance.ammoLabel.text);
+		Assert.Equal(90, PlayerManager.Instance.CurrentScore);
+		Assert.Equal(10, PlayerManager.Instance.MoneySpentInLevel);
+	}
+
+	// J9: the wheel pauses the game; the slot clicked becomes the active weapon and icon when it closes
+	[Fact]
+	public void TheWeaponWheelMakesTheChosenSlotActive()
+	{
+		Load(() => { Build("Machinegun", 30); PlayerScenes.WeaponWheel(); });
+		WeaponSelection.Instance.SelectWeapon(0);
+		Host.Run(1f);
+
+		PlayerScenes.Click("WeaponMenuButton");
+		Host.Step();
+		Assert.Equal(PlayerManager.PlayerState.WeaponSelection, PlayerManager.state);
+		Assert.Equal(0f, Time.timeScale);
+
+		PlayerScenes.Click("SMGButton");
+		Host.Run(1f);
+		Assert.Equal(PlayerManager.PlayerState.Play, PlayerManager.state);
+		Assert.Equal(1f, Time.timeScale);
+		Assert.Same(Find<WeaponData>("Machinegun"), PlayerManager.Instance.ActiveWeaponData);
+		Assert.True(Find<UISprite>("MachinegunHudIcon").enabled);
+		Assert.False(Find<UISprite>("PistolHudIcon").enabled);
 	}
 }

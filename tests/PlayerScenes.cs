@@ -1,0 +1,156 @@
+// Scenes only the player, weapon and HUD tests load: the example rig plus the pieces a job needs, built from
+// the game's real components with the inspector values they read.
+using System.Reflection;
+using UnityEngine;
+
+public static class PlayerScenes
+{
+	static Transform Find(string name)
+	{
+		return GameObject.Find(name).transform;
+	}
+
+	// a click, as NGUI's camera sends it
+	public static void Click(string name)
+	{
+		GameObject.Find(name).SendMessage("OnClick", SendMessageOptions.RequireReceiver);
+	}
+
+	// sets the inspector fields a component has among the given ones (name, value, name, value ...)
+	static void Wire(Component c, params object[] fields)
+	{
+		for (int i = 0; i < fields.Length; i += 2)
+		{
+			FieldInfo f = c.GetType().GetField((string)fields[i]);
+			if (f != null && (fields[i + 1] == null || f.FieldType.IsInstanceOfType(fields[i + 1])))
+				f.SetValue(c, fields[i + 1]);
+		}
+	}
+
+	// the rig with its guard; the HUD widgets sit under an anchor, so GUI_Ingame can hide them and show them again
+	public static LevelManager Level(params string[] objectives)
+	{
+		LevelManager level = ExampleLevel.Rig(objectives);
+		Transform hud = Find("HUD");
+		Transform anchor = ExampleLevel.Make("HUDAnchor", hud, Vector3.zero).transform;
+		foreach (Transform child in hud.GetComponentsInChildren<Transform>(true))
+			if (child.parent == hud && child != anchor && child.name != "GUI_Ingame")
+				child.parent = anchor;
+		Find("GUI_Ingame").GetComponent<GUI_Ingame>().guiAnchors = new GameObject[] { anchor.gameObject };
+		GameObject cam = GameObject.Find("Main Camera");
+		Player_ScreenFX fx = cam.AddComponent<Player_ScreenFX>();
+		fx.blurEffect = cam.AddComponent<MotionBlur>();
+		fx.ssaoEffect = cam.AddComponent<SSAOEffect>();
+		fx.aaEffect = cam.AddComponent<AntialiasingAsPostEffect>();
+		fx.sunEffects = cam.AddComponent<SunShafts>();
+		fx.bloomEffect = cam.AddComponent<BloomAndFlares>();
+		cam.AddComponent<CameraShake>();
+		return level;
+	}
+
+	// a weapon of class T in the player's slot of its type, with `rounds` rounds
+	public static WeaponData Weapon<T>(string name, PlayerManager.WeaponType type, int rounds) where T : MonoBehaviour
+	{
+		Transform pool = Find("WeaponPool"), hand = Find("Hand");
+		GameObject go = ExampleLevel.Make(name, pool, pool.position);
+		WeaponData data = go.AddComponent<WeaponData>();
+		data.Type = type;
+		data.Icon = ExampleLevel.Child<UISprite>(name + "Icon", Find("HUDAnchor"));
+		data.Icon.spriteName = name;
+		data.WeaponMesh = ExampleLevel.Visual(name + "Mesh", go.transform, go.transform.position);
+		data.HandTransform = hand;
+		data.HSpread = 0.01f;
+		data.VSpread = 0.01f;
+		data.ShootAnimation = "fire2hand";
+		data.Damage = 5;
+		data.Distance = 60f;
+		data.RateOfFire = 0.2f;
+		data.RoundsTotal = rounds;
+		data.RoundsMax = 60;
+		data.AddOnStart = true;
+		T weapon = go.AddComponent<T>();
+		Transform muzzle = ExampleLevel.Make(name + "Muzzle", hand, hand.position + new Vector3(0f, 0f, 0.3f)).transform;
+		ParticleEmitter tracer = ExampleLevel.Emitter(name + "Tracer", muzzle);
+		tracer.localVelocity = new Vector3(0f, 0f, 100f);
+		Transform[] hits = new Transform[12];
+		for (int i = 0; i < hits.Length; i++)
+			hits[i] = ExampleLevel.Make(name + "Hit" + i, null, Vector3.zero).AddComponent<ParticleSystem>().transform;
+		Wire(weapon, "MuzzleTransform", muzzle, "TracerParticles", tracer, "CasingParticles", ExampleLevel.Emitter(name + "Casing", muzzle),
+			"HitParticles", hits, "HitParticles", hits[0], "MuzzleFlash", ExampleLevel.Visual(name + "Flash", muzzle, muzzle.position),
+			"MuzzleLight", ExampleLevel.Child<Light>(name + "Light", muzzle), "LayersChecked", (LayerMask)Physics.DefaultRaycastLayers,
+			"EnemyLayers", (LayerMask)Physics.DefaultRaycastLayers, "SpineTransform", Find("PlayerMesh"),
+			"GasTankTransform", ExampleLevel.Visual("GasTank", go.transform, go.transform.position),
+			"FlamerParticles", ExampleLevel.Child<ParticleSystem>("Flames", muzzle), "Missile", Missile());
+		return data;
+	}
+
+	// the rocket prefab: it flies forward and explodes on contact
+	static GameObject Missile()
+	{
+		GameObject explosion = ExampleLevel.Make("Explosion", null, Vector3.zero);
+		ExplosionSimple simple = explosion.AddComponent<ExplosionSimple>();
+		simple.ExplosionLayers = Physics.DefaultRaycastLayers;
+		simple.RagdollLayers = 0;
+		Host.MakePrefab(explosion);
+		GameObject rocket = ExampleLevel.Make("Rocket", null, Vector3.zero);
+		rocket.AddComponent<SphereCollider>();
+		rocket.AddComponent<Rigidbody>().useGravity = false;
+		Rocket script = rocket.AddComponent<Rocket>();
+		script.Explosion = explosion.transform;
+		script.TrailParticles = ExampleLevel.Emitter("Trail", rocket.transform);
+		return Host.MakePrefab(rocket);
+	}
+
+	// a barrel standing at position
+	public static Barrel Barrel(Vector3 position)
+	{
+		GameObject go = ExampleLevel.Make("Barrel", null, position);
+		go.AddComponent<BoxCollider>().center = new Vector3(0f, 0.5f, 0f);
+		Barrel barrel = go.AddComponent<Barrel>();
+		barrel.MaxHealth = 100;
+		barrel.BarrelMesh = ExampleLevel.Visual("BarrelMesh", go.transform, position).gameObject;
+		barrel.BurnParticles = ExampleLevel.Emitter("Burn", go.transform);
+		barrel.BurnParticles2 = ExampleLevel.Emitter("Burn2", go.transform);
+		barrel.BurnParticlesSmoke = ExampleLevel.Emitter("Smoke", go.transform);
+		barrel.BurnLight = ExampleLevel.Child<Light>("BurnLight", go.transform);
+		barrel.HitSound = new AudioClip[0];
+		return barrel;
+	}
+
+	// the weapon wheel: the HUD button that opens it, and a button for each weapon slot
+	public static void WeaponWheel()
+	{
+		Transform anchor = Find("HUDAnchor");
+		GameObject.Find("PistolIcon").GetComponent<UISprite>().spriteName = "Pistol";
+		GUI_Ingame_WeaponSelectButton select = ExampleLevel.Make("WeaponSelect", anchor, Vector3.zero).AddComponent<GUI_Ingame_WeaponSelectButton>();
+		select.guiAnchor = select.gameObject;
+		select.menuButton = ExampleLevel.Child<UIButton>("WeaponMenuButton", select.transform);
+		GUI_WeaponSelection_Menu menu = ExampleLevel.Make("WeaponMenu", Find("HUD"), Vector3.zero).AddComponent<GUI_WeaponSelection_Menu>();
+		menu.weaponSelectButton = select;
+		select.weaponMenu = menu;
+		WeaponSelection selection = GameObject.Find("Player").GetComponent<WeaponSelection>();
+		menu.buttons = new GUI_WeaponSelection_Button[selection.weaponSlots.Count];
+		string[] names = { "Pistol", "Machinegun", "Shotgun", "Flamer", "RocketLauncher" };
+		select.weaponIcons = new UISprite[names.Length];
+		for (int i = 0; i < names.Length; i++)
+		{
+			select.weaponIcons[i] = ExampleLevel.Child<UISprite>(names[i] + "HudIcon", select.transform);
+			select.weaponIcons[i].spriteName = names[i];
+		}
+		for (int i = 0; i < menu.buttons.Length; i++)
+		{
+			GUI_WeaponSelection_Button button = ExampleLevel.Make(selection.weaponSlots[i].WeaponType + "Button", menu.transform, Vector3.zero).AddComponent<GUI_WeaponSelection_Button>();
+			button.slot = button.gameObject.AddComponent<UISprite>();
+			button.gameObject.AddComponent<TweenColor>();
+			button.weaponSlot = selection.weaponSlots[i];
+			button.weaponMenu = menu;
+			button.weaponSprites = new UISprite[names.Length];
+			for (int j = 0; j < names.Length; j++)
+			{
+				button.weaponSprites[j] = ExampleLevel.Child<UISprite>(names[j] + "Sprite", button.transform);
+				button.weaponSprites[j].spriteName = names[j];
+			}
+			menu.buttons[i] = button;
+		}
+	}
+}
