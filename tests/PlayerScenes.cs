@@ -153,4 +153,16 @@ public static class PlayerScenes
 			menu.buttons[i] = button;
 		}
 	}
+
+	// the rig with the on-screen move joystick and the free-look button (top right)
+	public static void Walk()
+	{
+		Level("Walk");
+		Joystick joystick = ExampleLevel.Make("Joystick", null, Vector3.zero).AddComponent<Joystick>();
+		joystick.radius = 100f;
+		joystick.deadZoneRadius = 5f;
+		GameObject freeLook = ExampleLevel.Make("FreeLook", null, new Vector3(0.9f, 0.9f, 0f));
+		freeLook.AddComponent<GUITexture>().pixelInset = new Rect(0f, 0f, 50f, 50f);
+		freeLook.AddComponent<FreeLookButton>().DownColor = Color.red;
+	}
 }

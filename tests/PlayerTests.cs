@@ -1,0 +1,112 @@
+using System;
+using UnityEngine;
+using Xunit;
+
+public class PlayerTests : LevelRig
+{
+	Transform player;
+
+	void Load()
+	{
+		GameManager.JoystickSensitivity = 0.5f;
+		GameManager.FreeLookJoystick = true;
+		LoadLevel(ExampleLevel.Index, ExampleLevel.Name, PlayerScenes.Walk);
+		player = GameObject.Find("Player").transform;
+	}
+
+	static float CameraHeight()
+	{
+		return TP_Camera.Instance.transform.position.y - TP_Camera.Instance.TargetLookAt.position.y;
+	}
+
+	// J7: keys run the player forward of the camera with "runForward", then "idle"; the mouse turns the camera
+	// round TargetLookAt and the joystick (a finger dragged on the left half) then runs along the new forward
+	[Fact]
+	public void KeysMouseAndJoystickMoveThePlayerRelativeToTheCamera()
+	{
+		Load();
+		Animation animation = Find<Animation>("PlayerMesh");
+		Vector3 start = player.position;
+
+		Input.SetAxis("Vertical", 1f);
+		Host.Run(0.5f);
+		Assert.InRange(player.position.z - start.z, 2f, 4f);
+		Assert.Equal(start.y, player.position.y, 2);
+		Assert.Equal("runForward", animation.GetCurrentName(0));
+		Input.SetAxis("Vertical", 0f);
+		Host.Run(0.5f);
+		Assert.Equal("idle", animation.GetCurrentName(0));
+
+		Input.SetAxis("Mouse X", 9f);
+		Host.Run(2f / 30f);
+		Input.SetAxis("Mouse X", 0f);
+		Host.Step();
+		Assert.Equal(90f, TP_Camera.Instance.Yaw, 1);
+		Assert.Equal(4f, Vector3.Distance(TP_Camera.Instance.transform.position, TP_Camera.Instance.TargetLookAt.position), 2);
+		Assert.Equal(90f, player.eulerAngles.y, 1);
+
+		Vector3 before = player.position;
+		Input.SetTouches(new Touch(1, new Vector2(200f, 200f), TouchPhase.Began));
+		Host.Step();
+		Input.SetTouches(new Touch(1, new Vector2(200f, 300f), TouchPhase.Moved));
+		Host.Run(0.5f);
+		Assert.InRange(player.position.x - before.x, 2f, 4f);
+		Assert.Equal(before.z, player.position.z, 1);
+	}
+
+	// in a cutscene or the pause menu neither the keys nor the joystick move the player or turn the camera
+	[Theory]
+	[InlineData(PlayerManager.PlayerState.Cutscene)]
+	[InlineData(PlayerManager.PlayerState.Pause)]
+	public void InputMovesNothingOutsidePlay(PlayerManager.PlayerState state)
+	{
+		Load();
+		Vector3 start = player.position;
+		PlayerManager.state = state;
+		Input.SetAxis("Vertical", 1f);
+		Input.SetAxis("Mouse X", 5f);
+		Input.SetTouches(new Touch(1, new Vector2(200f, 200f), TouchPhase.Began));
+		Host.Step();
+		Input.SetTouches(new Touch(1, new Vector2(200f, 300f), TouchPhase.Moved));
+		Host.Run(0.5f);
+		Assert.Equal(start, player.position);
+		Assert.Equal(0f, TP_Camera.Instance.Yaw, 1);
+	}
+
+	// moving the mouse up tilts the camera down behind the player, the other way with invert-Y
+	[Theory]
+	[InlineData(0, 1)]
+	[InlineData(1, -1)]
+	public void MouseLookPitchFollowsInvertY(int invertY, int sign)
+	{
+		PlayerPrefs.SetInt("Settings_InvertY", invertY);
+		Load();
+		float level = CameraHeight();
+		Input.SetAxis("Mouse Y", 1f);
+		Host.Step();
+		Input.SetAxis("Mouse Y", 0f);
+		Host.Step();
+		Assert.True(sign * (level - CameraHeight()) > 0.1f);
+	}
+
+	// a touch on FreeLookButton turns free look off and levels the camera; without free look the pitch stays
+	[Fact]
+	public void FreeLookButtonTogglesFreeLookAndLevelsTheCamera()
+	{
+		Load();
+		float level = CameraHeight();
+		Input.SetAxis("Mouse Y", 2f);
+		Host.Step();
+		Input.SetAxis("Mouse Y", 0f);
+		Assert.NotEqual(level, CameraHeight(), 2);
+
+		Input.SetTouches(new Touch(2, new Vector2(940f, 700f), TouchPhase.Began));
+		Host.Step();
+		Assert.False(GameManager.FreeLookJoystick);
+		Assert.Equal(level, CameraHeight(), 2);
+		Input.SetAxis("Mouse Y", 2f);
+		Host.Step();
+		Assert.Equal(level, CameraHeight(), 2);
+		GameManager.FreeLookJoystick = true;
+	}
+}
