@@ -37,6 +37,8 @@ public static class PlayerScenes
 			if (child.parent == hud && child != anchor && child.name != "GUI_Ingame")
 				child.parent = anchor;
 		Find("GUI_Ingame").GetComponent<GUI_Ingame>().guiAnchors = new GameObject[] { anchor.gameObject };
+		RagdollController ragdoll = GameObject.Find("Player").GetComponent<PlayerHealth>().Ragdoll;
+		ragdoll.modelRenderer = ragdoll.modelMesh.gameObject.AddComponent<SkinnedMeshRenderer>();
 		GameObject cam = GameObject.Find("Main Camera");
 		Player_ScreenFX fx = cam.AddComponent<Player_ScreenFX>();
 		fx.blurEffect = cam.AddComponent<MotionBlur>();
@@ -164,5 +166,16 @@ public static class PlayerScenes
 		GameObject freeLook = ExampleLevel.Make("FreeLook", null, new Vector3(0.9f, 0.9f, 0f));
 		freeLook.AddComponent<GUITexture>().pixelInset = new Rect(0f, 0f, 50f, 50f);
 		freeLook.AddComponent<FreeLookButton>().DownColor = Color.red;
+	}
+
+	// a trigger zone of component T (KillPlayerTrigger, FireDamage ...) at position
+	public static T Zone<T>(Vector3 position) where T : Component
+	{
+		GameObject go = ExampleLevel.Make(typeof(T).Name, null, position);
+		go.layer = 2;	// Ignore Raycast
+		BoxCollider box = go.AddComponent<BoxCollider>();
+		box.isTrigger = true;
+		box.size = new Vector3(2f, 2f, 2f);
+		return go.AddComponent<T>();
 	}
 }

@@ -110,3 +110,77 @@ public class PlayerTests : LevelRig
 		GameManager.FreeLookJoystick = true;
 	}
 }
+
+public class DamageTests : LevelRig
+{
+	Transform player;
+	PlayerHealth health;
+
+	void Load(Action build)
+	{
+		LoadLevel(ExampleLevel.Index, ExampleLevel.Name, () => { PlayerScenes.Level("Survive"); build(); });
+		player = GameObject.Find("Player").transform;
+		health = PlayerHealth.Instance;
+	}
+
+	// J10: walking into a KillPlayerTrigger kills the player: the score loses 20 %, the death counts, the death
+	// camera shows; after the delay the player is back at the checkpoint with full health, the pistol refilled, in Play
+	[Fact]
+	public void DeathCostsScoreAndThePlayerRespawnsAtTheCheckpoint()
+	{
+		Load(() => PlayerScenes.Zone<KillPlayerTrigger>(new Vector3(0f, 1f, 6f)));
+		PlayerManager.Instance.AddScore(100);
+		WeaponData pistol = Find<WeaponData>("Pistol");
+		pistol.RoundsTotal = 3;
+
+		Input.SetAxis("Vertical", 1f);
+		Host.Run(1f);
+		Input.SetAxis("Vertical", 0f);
+		Assert.Equal(PlayerManager.PlayerState.Respawn, PlayerManager.state);
+		Assert.Equal(80, PlayerManager.Instance.CurrentScore);
+		Assert.Equal(1, PlayerManager.Instance.DeathsInLevel);
+		Assert.True(Find<Camera>("DeathCamera").enabled);
+		Assert.False(TP_Camera.Instance.camera.enabled);
+
+		Host.Run(5f);
+		Assert.Equal(PlayerManager.PlayerState.Play, PlayerManager.state);
+		Assert.Equal(new Vector3(0f, 1f, 0f), player.position);
+		Assert.Equal(health.maxHealth, health.curHealth);
+		Assert.Equal(48, pistol.RoundsTotal);
+		Assert.Same(pistol, PlayerManager.Instance.ActiveWeaponData);
+		Assert.False(Find<Camera>("DeathCamera").enabled);
+		Assert.True(TP_Camera.Instance.camera.enabled);
+	}
+
+	// enemy fire from a side lights that side's hit indicator, from behind the bottom one
+	[Theory]
+	[InlineData(6f, 0f, "Right")]
+	[InlineData(-6f, 0f, "Left")]
+	[InlineData(0f, -6f, "Bottom")]
+	public void EnemyFireHurtsAndLightsTheSideOfTheHit(float x, float z, string side)
+	{
+		Load(() => ExampleLevel.Guard(new Vector3(x, 0f, z)).transform.rotation = Quaternion.LookRotation(new Vector3(-x, 0f, -z)));
+		for (int i = 0; i < 150 && health.curHealth == health.maxHealth; i++)
+			Host.Step();
+		Assert.True(health.curHealth < health.maxHealth);
+		Assert.True(Find<UISprite>(side).enabled);
+		Assert.Equal(1, Find<UISprite>("Left").enabled.GetHashCode() + Find<UISprite>("Right").enabled.GetHashCode() + Find<UISprite>("Bottom").enabled.GetHashCode());
+	}
+
+	// fire and explosions hurt in Play; in a cutscene the same fire leaves the health alone
+	[Theory]
+	[InlineData("FireDamage", PlayerManager.PlayerState.Play, true)]
+	[InlineData("Explosion", PlayerManager.PlayerState.Play, true)]
+	[InlineData("FireDamage", PlayerManager.PlayerState.Cutscene, false)]
+	public void FireAndExplosionsHurtOnlyInPlay(string source, PlayerManager.PlayerState state, bool hurts)
+	{
+		Load(() => { });
+		PlayerManager.state = state;
+		if (source == "FireDamage")
+			PlayerScenes.Zone<FireDamage>(player.position);
+		else
+			ExampleLevel.Make("Explosion", null, player.position + new Vector3(2f, 0f, 0f)).AddComponent<ExplosionSimple>().ExplosionLayers = Physics.DefaultRaycastLayers;
+		Host.Run(1f);
+		Assert.Equal(hurts, health.curHealth < health.maxHealth);
+	}
+}
