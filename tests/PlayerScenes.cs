@@ -178,4 +178,46 @@ public static class PlayerScenes
 		box.size = new Vector3(2f, 2f, 2f);
 		return go.AddComponent<T>();
 	}
+
+	// the rig with the score, the pause menu with its settings and music, and the map
+	public static void Hud()
+	{
+		Level("Find the exit", "Open the door");
+		Transform anchor = Find("HUDAnchor");
+		HUD_ScoreText score = ExampleLevel.Make("Score", anchor, Vector3.zero).AddComponent<HUD_ScoreText>();
+		score.scoreText = ExampleLevel.Child<UILabel>("ScoreLabel", score.transform);
+		score.scoreText.gameObject.AddComponent<TweenColor>();
+		score.addScoreText = ExampleLevel.Make("AddScore", anchor, Vector3.zero).AddComponent<HUD_AddScoreText>();
+		score.addScoreText.textLabel = ExampleLevel.Child<UILabel>("AddScoreLabel", score.addScoreText.transform);
+		score.addScoreText.textLabel.gameObject.AddComponent<TweenColor>();
+
+		MusicPlayer music = ExampleLevel.Make("Music", null, Vector3.zero).AddComponent<MusicPlayer>();
+		music.MainClip = ExampleLevel.Child<AudioSource>("MainClip", music.transform);
+		music.PauseClip = ExampleLevel.Child<AudioSource>("PauseClip", music.transform);
+		ExampleLevel.Make("PauseButton", anchor, Vector3.zero).AddComponent<GUI_Ingame_PauseButton>();
+		GameObject panel = ExampleLevel.Make("PausePanel", null, Vector3.zero);
+		PauseMenu pause = ExampleLevel.Make("PauseMenu", null, Vector3.zero).AddComponent<PauseMenu>();
+		pause.menuPanels = new GameObject[] { panel };
+		pause.ResumeButton = ExampleLevel.Child<UIButton>("Resume", panel.transform);
+		pause.MainMenuButton = ExampleLevel.Child<UIButton>("MainMenu", panel.transform);
+		pause.ObjectiveDescription = ExampleLevel.Child<UILabel>("Description", panel.transform);
+		PauseMenu_Settings settings = panel.AddComponent<PauseMenu_Settings>();
+		settings.sensitivityLabel = ExampleLevel.Child<UILabel>("Sensitivity", panel.transform);
+		settings.soundButton = ExampleLevel.Child<UICheckbox>("Sound", panel.transform);
+		settings.musicButton = ExampleLevel.Child<UICheckbox>("MusicBox", panel.transform);
+		settings.fullscreenButton = ExampleLevel.Child<UICheckbox>("Fullscreen", panel.transform);
+		settings.sensPlusButton = ExampleLevel.Child<UIButton>("SensPlus", panel.transform);
+		settings.sensMinusButton = ExampleLevel.Child<UIButton>("SensMinus", panel.transform);
+
+		GameObject mapRoot = ExampleLevel.Make("MapRoot", null, Vector3.zero);
+		mapRoot.AddComponent<UIRoot>();
+		GUI_Map map = mapRoot.AddComponent<GUI_Map>();
+		map.guiAnchors = new GameObject[] { ExampleLevel.Make("MapPanel", mapRoot.transform, Vector3.zero) };
+		map.mapCamera = ExampleLevel.Make("MapCamera", null, new Vector3(0f, 60f, 0f)).AddComponent<Camera>();
+		map.mapCamera.transform.rotation = Quaternion.Euler(90f, 0f, 0f);
+		map.closeButton = ExampleLevel.Make("CloseMap", map.guiAnchors[0].transform, Vector3.zero);
+		map.playerIcon = ExampleLevel.Child<UISprite>("PlayerIcon", map.guiAnchors[0].transform);
+		map.objectiveIcon = ExampleLevel.Child<UISprite>("ObjectiveIcon", map.guiAnchors[0].transform);
+		ExampleLevel.Make("MapButton", anchor, Vector3.zero).AddComponent<GUI_Ingame_MapButton>().map = map;
+	}
 }
