@@ -114,3 +114,78 @@ public class HudTests : LevelRig
 		}
 	}
 }
+
+public class ObjectiveTests : LevelRig
+{
+	Transform player;
+
+	void Load()
+	{
+		LoadLevel(ExampleLevel.Index, ExampleLevel.Name, PlayerScenes.Objectives);
+		player = GameObject.Find("Player").transform;
+	}
+
+	// J12: walking into the NextObjectiveTrigger moves to the next objective: its text shows and its post is outlined
+	[Fact]
+	public void TheTriggerMovesToTheNextObjective()
+	{
+		Load();
+		LevelManager level = LevelManager.Instance;
+		Assert.Same(level.Objectives[0], PlayerManager.Instance.activeObjective);
+		Host.Run(7f);
+
+		Input.SetAxis("Vertical", 1f);
+		Host.Run(1f);
+		Input.SetAxis("Vertical", 0f);
+		Assert.Equal(1, level.CurrentObjectiveID);
+		Assert.Same(level.Objectives[1], PlayerManager.Instance.activeObjective);
+		Assert.Equal("Open the door", InfoText.Instance.textLabel.text);
+		Assert.Equal("Outline", Find<Renderer>("Post1").material.shader.name);
+		Assert.Equal("Diffuse", Find<Renderer>("Post0").material.shader.name);
+
+		level.SetNextObjective();
+		Assert.Same(level.Objectives[2], PlayerManager.Instance.activeObjective);
+	}
+
+	// a bag picked up in Play gives 100 score and later comes back at the spawner the player cannot see
+	[Fact]
+	public void APickedUpBagPaysAndRespawnsOutOfSight()
+	{
+		Load();
+		Transform bag = GameObject.Find("Bag").transform;
+		Input.SetAxis("Horizontal", 1f);
+		Host.Run(0.5f);
+		Input.SetAxis("Horizontal", 0f);
+		Assert.Equal(100, PlayerManager.Instance.CurrentScore);
+		Assert.Equal(new Vector3(0f, -50f, 0f), bag.position);
+
+		Host.Run(36f);
+		Assert.Equal(new Vector3(20f, 0.5f, 22f), bag.position);
+	}
+
+	[Fact]
+	public void ABagIsNotPickedUpOutsidePlay()
+	{
+		Load();
+		PlayerManager.state = PlayerManager.PlayerState.Cutscene;
+		TP_Controller.controller.Move(new Vector3(3f, 0f, 0f));
+		Host.Run(0.5f);
+		Assert.Equal(0, PlayerManager.Instance.CurrentScore);
+	}
+
+	// the objective arrow points at the objective's post, a targeted enemy's arrow at the player
+	[Fact]
+	public void ArrowsPointAtTheObjectiveAndThePlayer()
+	{
+		Load();
+		Host.Run(1f);
+		Vector3 toPost = new Vector3(-10f, 0f, 0f) - Find<Transform>("ObjectiveArrowMesh").position;
+		Assert.True(Vector3.Dot(Find<Transform>("ObjectiveArrowMesh").forward, toPost.normalized) > 0.99f);
+
+		Transform arrow = Find<Transform>("CrateArrow");
+		Assert.True(arrow.gameObject.activeSelf);
+		Vector3 toPlayer = player.position - arrow.position;
+		toPlayer.y = 0f;
+		Assert.True(Vector3.Dot(arrow.forward, toPlayer.normalized) > 0.9f);
+	}
+}

@@ -220,4 +220,37 @@ public static class PlayerScenes
 		map.objectiveIcon = ExampleLevel.Child<UISprite>("ObjectiveIcon", map.guiAnchors[0].transform);
 		ExampleLevel.Make("MapButton", anchor, Vector3.zero).AddComponent<GUI_Ingame_MapButton>().map = map;
 	}
+
+	// three objectives, each marked by a post on the x axis; a trigger in front of the player ends the first;
+	// a bag to the right, its pool, a bag spawner in the open and one behind a wall; the two arrows
+	public static void Objectives()
+	{
+		LevelManager level = Level("Reach the door", "Open the door", "Escape");
+		for (int i = 0; i < level.Objectives.Length; i++)
+		{
+			level.Objectives[i].ObjectiveTransform = new Transform[] { ExampleLevel.Visual("Post" + i, null, new Vector3(-10f * (i + 1), 0f, 0f)) };
+			level.Objectives[i].OutlineMaterial = new Material[] { new Material(Shader.Find("Outline")) };
+		}
+		Zone<NextObjectiveTrigger>(new Vector3(0f, 1f, 6f)).Obj = level.Objectives[0];
+
+		level.VisibilityLayers = 1 << 9;
+		GameObject wall = ExampleLevel.Make("Wall", null, new Vector3(20f, 1f, 20f));
+		wall.layer = 9;
+		wall.AddComponent<BoxCollider>().size = new Vector3(4f, 4f, 1f);
+		ExampleLevel.Make("OpenSpawner", level.BagSpawners, new Vector3(-20f, 0.5f, 0f));
+		ExampleLevel.Make("HiddenSpawner", level.BagSpawners, new Vector3(20f, 0.5f, 22f));
+		PlayerSoundFXController fx = ExampleLevel.Make("SoundFX", null, Vector3.zero).AddComponent<PlayerSoundFXController>();
+		fx.SoundFXObject = fx.gameObject;
+		fx.gameObject.AddComponent<AudioSource>();
+		Bag bag = Zone<Bag>(new Vector3(3f, 1f, 0f));
+		bag.name = "Bag";
+		bag.ObjectPool = ExampleLevel.Make("BagPool", null, new Vector3(0f, -50f, 0f)).transform;
+
+		ArrowScript objectiveArrow = ExampleLevel.Make("ObjectiveArrow", Find("Player"), new Vector3(0f, 2.5f, 0f)).AddComponent<ArrowScript>();
+		objectiveArrow.Arrow = ExampleLevel.Visual("ObjectiveArrowMesh", objectiveArrow.transform, objectiveArrow.transform.position);
+		GameObject crate = ExampleLevel.Make("Crate", null, new Vector3(1.5f, 0f, 5f));
+		crate.tag = "Enemy";
+		crate.AddComponent<BoxCollider>().size = new Vector3(3f, 6f, 1f);
+		crate.AddComponent<Arrow>().ArrowTransform = ExampleLevel.Visual("CrateArrow", crate.transform, new Vector3(1.5f, 3.5f, 5f));
+	}
 }

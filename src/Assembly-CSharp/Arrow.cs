@@ -23,7 +23,7 @@ public class Arrow : MonoBehaviour
 		if (Targeting.Instance.TargetEnemy == myTransform)
 		{
 			ArrowTransform.gameObject.SetActive(true);
-			Quaternion rot = Quaternion.LookRotation(ArrowTransform.forward - player.position);
+			Quaternion rot = Quaternion.LookRotation(player.position - ArrowTransform.position);
 			rot.x = 0;
 			rot.z = 0;
 			ArrowTransform.rotation = Quaternion.Slerp(ArrowTransform.rotation, rot, 10 * Time.deltaTime);

@@ -17,6 +17,10 @@ public class Objective : MonoBehaviour {
 		for (int i = 0; i < LevelManager.Instance.Objectives.Length; i++) {
 			if (LevelManager.Instance.Objectives[i] == this) id = i;
 		}
+	}
+
+	// before any Start: LevelManager.Start may outline this objective first
+	void Awake() {
 		originalMaterial = new Material[OutlineMaterial.Length];
 		for (int i = 0; i < ObjectiveTransform.Length; i++) {
 			if (ObjectiveTransform[i].renderer != null) {
