@@ -2,6 +2,7 @@
 // the game's real components with the inspector values they read.
 using System.Reflection;
 using UnityEngine;
+using static ExampleLevel;
 
 public static class PlayerScenes
 {
@@ -30,9 +31,9 @@ public static class PlayerScenes
 	// the rig with its guard; the HUD widgets sit under an anchor, so GUI_Ingame can hide them and show them again
 	public static LevelManager Level(params string[] objectives)
 	{
-		LevelManager level = ExampleLevel.Rig(objectives);
+		LevelManager level = Rig(objectives);
 		Transform hud = Find("HUD");
-		Transform anchor = ExampleLevel.Make("HUDAnchor", hud, Vector3.zero).transform;
+		Transform anchor = Make("HUDAnchor", hud, Vector3.zero).transform;
 		foreach (Transform child in hud.GetComponentsInChildren<Transform>(true))
 			if (child.parent == hud && child != anchor && child.name != "GUI_Ingame")
 				child.parent = anchor;
@@ -54,12 +55,12 @@ public static class PlayerScenes
 	public static WeaponData Weapon<T>(string name, PlayerManager.WeaponType type, int rounds) where T : MonoBehaviour
 	{
 		Transform pool = Find("WeaponPool"), hand = Find("Hand");
-		GameObject go = ExampleLevel.Make(name, pool, pool.position);
+		GameObject go = Make(name, pool, pool.position);
 		WeaponData data = go.AddComponent<WeaponData>();
 		data.Type = type;
-		data.Icon = ExampleLevel.Child<UISprite>(name + "Icon", Find("HUDAnchor"));
+		data.Icon = Child<UISprite>(name + "Icon", Find("HUDAnchor"));
 		data.Icon.spriteName = name;
-		data.WeaponMesh = ExampleLevel.Visual(name + "Mesh", go.transform, go.transform.position);
+		data.WeaponMesh = Visual(name + "Mesh", go.transform, go.transform.position);
 		data.HandTransform = hand;
 		data.HSpread = 0.01f;
 		data.VSpread = 0.01f;
@@ -71,52 +72,36 @@ public static class PlayerScenes
 		data.RoundsMax = 60;
 		data.AddOnStart = true;
 		T weapon = go.AddComponent<T>();
-		Transform muzzle = ExampleLevel.Make(name + "Muzzle", hand, hand.position + new Vector3(0f, 0f, 0.3f)).transform;
-		ParticleEmitter tracer = ExampleLevel.Emitter(name + "Tracer", muzzle);
+		Transform muzzle = Make(name + "Muzzle", hand, hand.position + new Vector3(0f, 0f, 0.3f)).transform;
+		ParticleEmitter tracer = Emitter(name + "Tracer", muzzle);
 		tracer.localVelocity = new Vector3(0f, 0f, 100f);
 		Transform[] hits = new Transform[12];
 		for (int i = 0; i < hits.Length; i++)
-			hits[i] = ExampleLevel.Make(name + "Hit" + i, null, Vector3.zero).AddComponent<ParticleSystem>().transform;
-		Wire(weapon, "MuzzleTransform", muzzle, "TracerParticles", tracer, "CasingParticles", ExampleLevel.Emitter(name + "Casing", muzzle),
-			"HitParticles", hits, "HitParticles", hits[0], "MuzzleFlash", ExampleLevel.Visual(name + "Flash", muzzle, muzzle.position),
-			"MuzzleLight", ExampleLevel.Child<Light>(name + "Light", muzzle), "LayersChecked", (LayerMask)Physics.DefaultRaycastLayers,
+			hits[i] = Make(name + "Hit" + i, null, Vector3.zero).AddComponent<ParticleSystem>().transform;
+		Wire(weapon, "MuzzleTransform", muzzle, "TracerParticles", tracer, "CasingParticles", Emitter(name + "Casing", muzzle),
+			"HitParticles", hits, "HitParticles", hits[0], "MuzzleFlash", Visual(name + "Flash", muzzle, muzzle.position),
+			"MuzzleLight", Child<Light>(name + "Light", muzzle), "LayersChecked", (LayerMask)Physics.DefaultRaycastLayers,
 			"EnemyLayers", (LayerMask)Physics.DefaultRaycastLayers, "SpineTransform", Find("PlayerMesh"),
-			"GasTankTransform", ExampleLevel.Visual("GasTank", go.transform, go.transform.position),
-			"FlamerParticles", ExampleLevel.Child<ParticleSystem>("Flames", muzzle), "Missile", Missile());
+			"GasTankTransform", Visual("GasTank", go.transform, go.transform.position),
+			"FlamerParticles", Child<ParticleSystem>("Flames", muzzle), "Missile", Missile());
 		return data;
 	}
 
 	// the rocket prefab: it flies forward and explodes on contact
 	static GameObject Missile()
 	{
-		GameObject explosion = ExampleLevel.Make("Explosion", null, Vector3.zero);
+		GameObject explosion = Make("Explosion", null, Vector3.zero);
 		ExplosionSimple simple = explosion.AddComponent<ExplosionSimple>();
 		simple.ExplosionLayers = Physics.DefaultRaycastLayers;
 		simple.RagdollLayers = 0;
 		Host.MakePrefab(explosion);
-		GameObject rocket = ExampleLevel.Make("Rocket", null, Vector3.zero);
+		GameObject rocket = Make("Rocket", null, Vector3.zero);
 		rocket.AddComponent<SphereCollider>();
 		rocket.AddComponent<Rigidbody>().useGravity = false;
 		Rocket script = rocket.AddComponent<Rocket>();
 		script.Explosion = explosion.transform;
-		script.TrailParticles = ExampleLevel.Emitter("Trail", rocket.transform);
+		script.TrailParticles = Emitter("Trail", rocket.transform);
 		return Host.MakePrefab(rocket);
-	}
-
-	// a barrel standing at position
-	public static Barrel Barrel(Vector3 position)
-	{
-		GameObject go = ExampleLevel.Make("Barrel", null, position);
-		go.AddComponent<BoxCollider>().center = new Vector3(0f, 0.5f, 0f);
-		Barrel barrel = go.AddComponent<Barrel>();
-		barrel.MaxHealth = 100;
-		barrel.BarrelMesh = ExampleLevel.Visual("BarrelMesh", go.transform, position).gameObject;
-		barrel.BurnParticles = ExampleLevel.Emitter("Burn", go.transform);
-		barrel.BurnParticles2 = ExampleLevel.Emitter("Burn2", go.transform);
-		barrel.BurnParticlesSmoke = ExampleLevel.Emitter("Smoke", go.transform);
-		barrel.BurnLight = ExampleLevel.Child<Light>("BurnLight", go.transform);
-		barrel.HitSound = new AudioClip[0];
-		return barrel;
 	}
 
 	// the weapon wheel: the HUD button that opens it, and a button for each weapon slot
@@ -124,24 +109,24 @@ public static class PlayerScenes
 	{
 		Transform anchor = Find("HUDAnchor");
 		GameObject.Find("PistolIcon").GetComponent<UISprite>().spriteName = "Pistol";
-		GUI_Ingame_WeaponSelectButton select = ExampleLevel.Make("WeaponSelect", anchor, Vector3.zero).AddComponent<GUI_Ingame_WeaponSelectButton>();
+		GUI_Ingame_WeaponSelectButton select = Make("WeaponSelect", anchor, Vector3.zero).AddComponent<GUI_Ingame_WeaponSelectButton>();
 		select.guiAnchor = select.gameObject;
-		select.menuButton = ExampleLevel.Child<UIButton>("WeaponMenuButton", select.transform);
-		GUI_WeaponSelection_Menu menu = ExampleLevel.Make("WeaponMenu", Find("HUD"), Vector3.zero).AddComponent<GUI_WeaponSelection_Menu>();
+		select.menuButton = Child<UIButton>("WeaponMenuButton", select.transform);
+		GUI_WeaponSelection_Menu menu = Make("WeaponMenu", Find("HUD"), Vector3.zero).AddComponent<GUI_WeaponSelection_Menu>();
 		menu.weaponSelectButton = select;
 		select.weaponMenu = menu;
 		WeaponSelection selection = GameObject.Find("Player").GetComponent<WeaponSelection>();
 		menu.buttons = new GUI_WeaponSelection_Button[selection.weaponSlots.Count];
-		string[] names = { "Pistol", "Machinegun", "Shotgun", "Flamer", "RocketLauncher" };
+		string[] names = { "Pistol", "Machinegun" };
 		select.weaponIcons = new UISprite[names.Length];
 		for (int i = 0; i < names.Length; i++)
 		{
-			select.weaponIcons[i] = ExampleLevel.Child<UISprite>(names[i] + "HudIcon", select.transform);
+			select.weaponIcons[i] = Child<UISprite>(names[i] + "HudIcon", select.transform);
 			select.weaponIcons[i].spriteName = names[i];
 		}
 		for (int i = 0; i < menu.buttons.Length; i++)
 		{
-			GUI_WeaponSelection_Button button = ExampleLevel.Make(selection.weaponSlots[i].WeaponType + "Button", menu.transform, Vector3.zero).AddComponent<GUI_WeaponSelection_Button>();
+			GUI_WeaponSelection_Button button = Make(selection.weaponSlots[i].WeaponType + "Button", menu.transform, Vector3.zero).AddComponent<GUI_WeaponSelection_Button>();
 			button.slot = button.gameObject.AddComponent<UISprite>();
 			button.gameObject.AddComponent<TweenColor>();
 			button.weaponSlot = selection.weaponSlots[i];
@@ -149,7 +134,7 @@ public static class PlayerScenes
 			button.weaponSprites = new UISprite[names.Length];
 			for (int j = 0; j < names.Length; j++)
 			{
-				button.weaponSprites[j] = ExampleLevel.Child<UISprite>(names[j] + "Sprite", button.transform);
+				button.weaponSprites[j] = Child<UISprite>(names[j] + "Sprite", button.transform);
 				button.weaponSprites[j].spriteName = names[j];
 			}
 			menu.buttons[i] = button;
@@ -160,10 +145,10 @@ public static class PlayerScenes
 	public static void Walk()
 	{
 		Level("Walk");
-		Joystick joystick = ExampleLevel.Make("Joystick", null, Vector3.zero).AddComponent<Joystick>();
+		Joystick joystick = Make("Joystick", null, Vector3.zero).AddComponent<Joystick>();
 		joystick.radius = 100f;
 		joystick.deadZoneRadius = 5f;
-		GameObject freeLook = ExampleLevel.Make("FreeLook", null, new Vector3(0.9f, 0.9f, 0f));
+		GameObject freeLook = Make("FreeLook", null, new Vector3(0.9f, 0.9f, 0f));
 		freeLook.AddComponent<GUITexture>().pixelInset = new Rect(0f, 0f, 50f, 50f);
 		freeLook.AddComponent<FreeLookButton>().DownColor = Color.red;
 	}
@@ -171,7 +156,7 @@ public static class PlayerScenes
 	// a trigger zone of component T (KillPlayerTrigger, FireDamage ...) at position
 	public static T Zone<T>(Vector3 position) where T : Component
 	{
-		GameObject go = ExampleLevel.Make(typeof(T).Name, null, position);
+		GameObject go = Make(typeof(T).Name, null, position);
 		go.layer = 2;	// Ignore Raycast
 		BoxCollider box = go.AddComponent<BoxCollider>();
 		box.isTrigger = true;
@@ -184,41 +169,37 @@ public static class PlayerScenes
 	{
 		Level("Find the exit", "Open the door");
 		Transform anchor = Find("HUDAnchor");
-		HUD_ScoreText score = ExampleLevel.Make("Score", anchor, Vector3.zero).AddComponent<HUD_ScoreText>();
-		score.scoreText = ExampleLevel.Child<UILabel>("ScoreLabel", score.transform);
+		HUD_ScoreText score = Make("Score", anchor, Vector3.zero).AddComponent<HUD_ScoreText>();
+		score.scoreText = Child<UILabel>("ScoreLabel", score.transform);
 		score.scoreText.gameObject.AddComponent<TweenColor>();
-		score.addScoreText = ExampleLevel.Make("AddScore", anchor, Vector3.zero).AddComponent<HUD_AddScoreText>();
-		score.addScoreText.textLabel = ExampleLevel.Child<UILabel>("AddScoreLabel", score.addScoreText.transform);
+		score.addScoreText = Make("AddScore", anchor, Vector3.zero).AddComponent<HUD_AddScoreText>();
+		score.addScoreText.textLabel = Child<UILabel>("AddScoreLabel", score.addScoreText.transform);
 		score.addScoreText.textLabel.gameObject.AddComponent<TweenColor>();
 
-		MusicPlayer music = ExampleLevel.Make("Music", null, Vector3.zero).AddComponent<MusicPlayer>();
-		music.MainClip = ExampleLevel.Child<AudioSource>("MainClip", music.transform);
-		music.PauseClip = ExampleLevel.Child<AudioSource>("PauseClip", music.transform);
-		ExampleLevel.Make("PauseButton", anchor, Vector3.zero).AddComponent<GUI_Ingame_PauseButton>();
-		GameObject panel = ExampleLevel.Make("PausePanel", null, Vector3.zero);
-		PauseMenu pause = ExampleLevel.Make("PauseMenu", null, Vector3.zero).AddComponent<PauseMenu>();
+		MusicPlayer music = Make("Music", null, Vector3.zero).AddComponent<MusicPlayer>();
+		music.MainClip = music.PauseClip = music.gameObject.AddComponent<AudioSource>();
+		Make("PauseButton", anchor, Vector3.zero).AddComponent<GUI_Ingame_PauseButton>();
+		GameObject panel = Make("PausePanel", null, Vector3.zero);
+		PauseMenu pause = Make("PauseMenu", null, Vector3.zero).AddComponent<PauseMenu>();
 		pause.menuPanels = new GameObject[] { panel };
-		pause.ResumeButton = ExampleLevel.Child<UIButton>("Resume", panel.transform);
-		pause.MainMenuButton = ExampleLevel.Child<UIButton>("MainMenu", panel.transform);
-		pause.ObjectiveDescription = ExampleLevel.Child<UILabel>("Description", panel.transform);
-		PauseMenu_Settings settings = panel.AddComponent<PauseMenu_Settings>();
-		settings.sensitivityLabel = ExampleLevel.Child<UILabel>("Sensitivity", panel.transform);
-		settings.soundButton = ExampleLevel.Child<UICheckbox>("Sound", panel.transform);
-		settings.musicButton = ExampleLevel.Child<UICheckbox>("MusicBox", panel.transform);
-		settings.fullscreenButton = ExampleLevel.Child<UICheckbox>("Fullscreen", panel.transform);
-		settings.sensPlusButton = ExampleLevel.Child<UIButton>("SensPlus", panel.transform);
-		settings.sensMinusButton = ExampleLevel.Child<UIButton>("SensMinus", panel.transform);
+		pause.ResumeButton = Child<UIButton>("Resume", panel.transform);
+		pause.MainMenuButton = Child<UIButton>("MainMenu", panel.transform);
+		pause.ObjectiveDescription = Child<UILabel>("Description", panel.transform);
+		Transform p = panel.transform;
+		Wire(panel.AddComponent<PauseMenu_Settings>(), "sensitivityLabel", Child<UILabel>("Sens", p), "soundButton", Child<UICheckbox>("Sound", p),
+			"musicButton", Child<UICheckbox>("MusicBox", p), "fullscreenButton", Child<UICheckbox>("Full", p),
+			"sensPlusButton", Child<UIButton>("Plus", p), "sensMinusButton", Child<UIButton>("Minus", p));
 
-		GameObject mapRoot = ExampleLevel.Make("MapRoot", null, Vector3.zero);
+		GameObject mapRoot = Make("MapRoot", null, Vector3.zero);
 		mapRoot.AddComponent<UIRoot>();
 		GUI_Map map = mapRoot.AddComponent<GUI_Map>();
-		map.guiAnchors = new GameObject[] { ExampleLevel.Make("MapPanel", mapRoot.transform, Vector3.zero) };
-		map.mapCamera = ExampleLevel.Make("MapCamera", null, new Vector3(0f, 60f, 0f)).AddComponent<Camera>();
+		map.guiAnchors = new GameObject[] { Make("MapPanel", mapRoot.transform, Vector3.zero) };
+		map.mapCamera = Make("MapCamera", null, new Vector3(0f, 60f, 0f)).AddComponent<Camera>();
 		map.mapCamera.transform.rotation = Quaternion.Euler(90f, 0f, 0f);
-		map.closeButton = ExampleLevel.Make("CloseMap", map.guiAnchors[0].transform, Vector3.zero);
-		map.playerIcon = ExampleLevel.Child<UISprite>("PlayerIcon", map.guiAnchors[0].transform);
-		map.objectiveIcon = ExampleLevel.Child<UISprite>("ObjectiveIcon", map.guiAnchors[0].transform);
-		ExampleLevel.Make("MapButton", anchor, Vector3.zero).AddComponent<GUI_Ingame_MapButton>().map = map;
+		map.closeButton = Make("CloseMap", map.guiAnchors[0].transform, Vector3.zero);
+		map.playerIcon = Child<UISprite>("PlayerIcon", map.guiAnchors[0].transform);
+		map.objectiveIcon = Child<UISprite>("ObjectiveIcon", map.guiAnchors[0].transform);
+		Make("MapButton", anchor, Vector3.zero).AddComponent<GUI_Ingame_MapButton>().map = map;
 	}
 
 	// three objectives, each marked by a post on the x axis; a trigger in front of the player ends the first;
@@ -228,29 +209,29 @@ public static class PlayerScenes
 		LevelManager level = Level("Reach the door", "Open the door", "Escape");
 		for (int i = 0; i < level.Objectives.Length; i++)
 		{
-			level.Objectives[i].ObjectiveTransform = new Transform[] { ExampleLevel.Visual("Post" + i, null, new Vector3(-10f * (i + 1), 0f, 0f)) };
+			level.Objectives[i].ObjectiveTransform = new Transform[] { Visual("Post" + i, null, new Vector3(-10f * (i + 1), 0f, 0f)) };
 			level.Objectives[i].OutlineMaterial = new Material[] { new Material(Shader.Find("Outline")) };
 		}
 		Zone<NextObjectiveTrigger>(new Vector3(0f, 1f, 6f)).Obj = level.Objectives[0];
 
 		level.VisibilityLayers = 1 << 9;
-		GameObject wall = ExampleLevel.Make("Wall", null, new Vector3(20f, 1f, 20f));
+		GameObject wall = Make("Wall", null, new Vector3(20f, 1f, 20f));
 		wall.layer = 9;
 		wall.AddComponent<BoxCollider>().size = new Vector3(4f, 4f, 1f);
-		ExampleLevel.Make("OpenSpawner", level.BagSpawners, new Vector3(-20f, 0.5f, 0f));
-		ExampleLevel.Make("HiddenSpawner", level.BagSpawners, new Vector3(20f, 0.5f, 22f));
-		PlayerSoundFXController fx = ExampleLevel.Make("SoundFX", null, Vector3.zero).AddComponent<PlayerSoundFXController>();
+		Make("OpenSpawner", level.BagSpawners, new Vector3(-20f, 0.5f, 0f));
+		Make("HiddenSpawner", level.BagSpawners, new Vector3(20f, 0.5f, 22f));
+		PlayerSoundFXController fx = Make("SoundFX", null, Vector3.zero).AddComponent<PlayerSoundFXController>();
 		fx.SoundFXObject = fx.gameObject;
 		fx.gameObject.AddComponent<AudioSource>();
 		Bag bag = Zone<Bag>(new Vector3(3f, 1f, 0f));
 		bag.name = "Bag";
-		bag.ObjectPool = ExampleLevel.Make("BagPool", null, new Vector3(0f, -50f, 0f)).transform;
+		bag.ObjectPool = Make("BagPool", null, new Vector3(0f, -50f, 0f)).transform;
 
-		ArrowScript objectiveArrow = ExampleLevel.Make("ObjectiveArrow", Find("Player"), new Vector3(0f, 2.5f, 0f)).AddComponent<ArrowScript>();
-		objectiveArrow.Arrow = ExampleLevel.Visual("ObjectiveArrowMesh", objectiveArrow.transform, objectiveArrow.transform.position);
-		GameObject crate = ExampleLevel.Make("Crate", null, new Vector3(1.5f, 0f, 5f));
+		ArrowScript objectiveArrow = Make("ObjectiveArrow", Find("Player"), new Vector3(0f, 2.5f, 0f)).AddComponent<ArrowScript>();
+		objectiveArrow.Arrow = Visual("ObjectiveArrowMesh", objectiveArrow.transform, objectiveArrow.transform.position);
+		GameObject crate = Make("Crate", null, new Vector3(1.5f, 0f, 5f));
 		crate.tag = "Enemy";
 		crate.AddComponent<BoxCollider>().size = new Vector3(3f, 6f, 1f);
-		crate.AddComponent<Arrow>().ArrowTransform = ExampleLevel.Visual("CrateArrow", crate.transform, new Vector3(1.5f, 3.5f, 5f));
+		crate.AddComponent<Arrow>().ArrowTransform = Visual("CrateArrow", crate.transform, new Vector3(1.5f, 3.5f, 5f));
 	}
 }

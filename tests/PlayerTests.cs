@@ -164,7 +164,7 @@ public class DamageTests : LevelRig
 			Host.Step();
 		Assert.True(health.curHealth < health.maxHealth);
 		Assert.True(Find<UISprite>(side).enabled);
-		Assert.Equal(1, Find<UISprite>("Left").enabled.GetHashCode() + Find<UISprite>("Right").enabled.GetHashCode() + Find<UISprite>("Bottom").enabled.GetHashCode());
+		Assert.Single(new[] { "Left", "Right", "Bottom" }, n => Find<UISprite>(n).enabled);
 	}
 
 	// fire and explosions hurt in Play; in a cutscene the same fire leaves the health alone

@@ -154,8 +154,6 @@ public class WeaponClassTests : LevelRig
 	public void TheWeaponWheelMakesTheChosenSlotActive()
 	{
 		Load(() => { Build("Machinegun", 30); PlayerScenes.WeaponWheel(); });
-		WeaponSelection.Instance.SelectWeapon(0);
-		Host.Run(1f);
 
 		PlayerScenes.Click("WeaponMenuButton");
 		Host.Step();
