@@ -19,10 +19,10 @@ public class PlayerTests : LevelRig
 		return TP_Camera.Instance.transform.position.y - TP_Camera.Instance.TargetLookAt.position.y;
 	}
 
-	// J7: keys run the player forward of the camera with "runForward", then "idle"; the mouse turns the camera
-	// round TargetLookAt and the joystick (a finger dragged on the left half) then runs along the new forward
+	// J7: keys run the player forward of the camera with "runForward", then "idle"; a finger dragged on the right
+	// half turns the camera round TargetLookAt, and the joystick (a finger dragged on the left half) then runs along the new forward
 	[Fact]
-	public void KeysMouseAndJoystickMoveThePlayerRelativeToTheCamera()
+	public void KeysTouchLookAndJoystickMoveThePlayerRelativeToTheCamera()
 	{
 		Load();
 		Animation animation = Find<Animation>("PlayerMesh");
@@ -37,9 +37,10 @@ public class PlayerTests : LevelRig
 		Host.Run(0.5f);
 		Assert.Equal("idle", animation.GetCurrentName(0));
 
-		Input.SetAxis("Mouse X", 9f);
-		Host.Run(2f / 30f);
-		Input.SetAxis("Mouse X", 0f);
+		Input.SetTouches(new Touch(0, new Vector2(560f, 300f), TouchPhase.Began));
+		Host.Step();
+		Input.SetTouches(new Touch(0, new Vector2(1010f, 300f), TouchPhase.Ended));
+		Host.Step();
 		Host.Step();
 		Assert.Equal(90f, TP_Camera.Instance.Yaw, 1);
 		Assert.Equal(4f, Vector3.Distance(TP_Camera.Instance.transform.position, TP_Camera.Instance.TargetLookAt.position), 2);
