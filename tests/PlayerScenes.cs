@@ -51,8 +51,8 @@ public static class PlayerScenes
 		return level;
 	}
 
-	// a weapon of class T in the player's slot of its type, with `rounds` rounds
-	public static WeaponData Weapon<T>(string name, PlayerManager.WeaponType type, int rounds) where T : MonoBehaviour
+	// a weapon of the class named `name` in the player's slot of its type, with `rounds` rounds
+	public static WeaponData Weapon(string name, PlayerManager.WeaponType type, int rounds)
 	{
 		Transform pool = Find("WeaponPool"), hand = Find("Hand");
 		GameObject go = Make(name, pool, pool.position);
@@ -71,7 +71,7 @@ public static class PlayerScenes
 		data.RoundsTotal = rounds;
 		data.RoundsMax = 60;
 		data.AddOnStart = true;
-		T weapon = go.AddComponent<T>();
+		Component weapon = go.AddComponent(typeof(Pistol).Assembly.GetType(name));
 		Transform muzzle = Make(name + "Muzzle", hand, hand.position + new Vector3(0f, 0f, 0.3f)).transform;
 		ParticleEmitter tracer = Emitter(name + "Tracer", muzzle);
 		tracer.localVelocity = new Vector3(0f, 0f, 100f);

@@ -79,15 +79,8 @@ public class WeaponClassTests : LevelRig
 
 	static WeaponData Build(string weapon, int rounds)
 	{
-		switch (weapon)
-		{
-		case "Machinegun": return PlayerScenes.Weapon<Machinegun>(weapon, PlayerManager.WeaponType.SMG, rounds);
-		case "Shotgun": return PlayerScenes.Weapon<Shotgun>(weapon, PlayerManager.WeaponType.Shotgun, rounds);
-		case "SemiShotgun": return PlayerScenes.Weapon<SemiShotgun>(weapon, PlayerManager.WeaponType.Shotgun, rounds);
-		case "AutoShotgun": return PlayerScenes.Weapon<AutoShotgun>(weapon, PlayerManager.WeaponType.Shotgun, rounds);
-		case "Flamer": return PlayerScenes.Weapon<Flamer>(weapon, PlayerManager.WeaponType.Heavy, rounds);
-		default: return PlayerScenes.Weapon<RocketLauncher>(weapon, PlayerManager.WeaponType.Heavy, rounds);
-		}
+		return PlayerScenes.Weapon(weapon, weapon == "Machinegun" ? PlayerManager.WeaponType.SMG
+			: weapon.EndsWith("Shotgun") ? PlayerManager.WeaponType.Shotgun : PlayerManager.WeaponType.Heavy, rounds);
 	}
 
 	// J8: each weapon, made active, hurts the guard in its line of fire and counts its rounds down on the label
