@@ -110,16 +110,17 @@ public class WeaponClassTests : LevelRig
 		Assert.Equal(data.RoundsTotal.ToString(), AmmoDisplay.Instance.ammoLabel.text);
 	}
 
+	// the next weapon with ammo may sit in the last slot
 	[Fact]
 	public void AnEmptyWeaponSwitchesToTheNextWithAmmo()
 	{
-		Load(() => { Build("Shotgun", 0); Build("Machinegun", 5); });
+		Load(() => { Build("Shotgun", 0); Build("Flamer", 5); });
 		WeaponSelection.Instance.SelectWeapon(1);
 		Host.Run(1f);
 
 		Input.SetButton("Fire1", true);
 		Host.Run(1f);
-		Assert.Same(Find<WeaponData>("Machinegun"), PlayerManager.Instance.ActiveWeaponData);
+		Assert.Same(Find<WeaponData>("Flamer"), PlayerManager.Instance.ActiveWeaponData);
 		Assert.Equal("5", AmmoDisplay.Instance.ammoLabel.text);
 	}
 

@@ -210,7 +210,7 @@ public class WeaponData : MonoBehaviour {
 		
 		if(PlayerManager.Instance.EquipedWeaponList.Count > 0) {
 			//粘合剂从当前弓手柄至Players槽数
-			for(int i = PlayerManager.Instance.ActiveWeaponSlot.ID; i < WeaponSelection.Instance.weaponSlots.Count-1; i++) {
+			for(int i = PlayerManager.Instance.ActiveWeaponSlot.ID; i < WeaponSelection.Instance.weaponSlots.Count; i++) {
 				if(WeaponSelection.Instance.weaponSlots[i].ChildData != null && WeaponSelection.Instance.weaponSlots[i].ChildData.RoundsTotal != 0) {
 					nextIndex = i;
 					break;
