@@ -15,13 +15,14 @@ public class HudTests : LevelRig
 	public void PauseResumeAndMainMenu()
 	{
 		Load();
+		Host.Run(7f);
 		PlayerScenes.Click("PauseButton");
 		Host.Step();
 		Assert.Equal(PlayerManager.PlayerState.Pause, PlayerManager.state);
 		Assert.Equal(0f, Time.timeScale);
 		Assert.False(GameObject.Find("HUDAnchor"));
 
-		Host.Run(3f);
+		InfoText.Instance.textLabel.text = "";
 		PlayerScenes.Click("Resume");
 		Host.Step();
 		Assert.Equal(PlayerManager.PlayerState.Play, PlayerManager.state);
