@@ -117,7 +117,7 @@ public static class EnemyScenes
 		GameObject.FindWithTag("Player").transform.position = position + Vector3.up;
 	}
 
-	// the renderer a ragdoll fades (the rig's player ragdoll lacks it)
+	// the renderer a ragdoll fades
 	public static void Skin(RagdollController ragdoll)
 	{
 		ragdoll.modelRenderer = ragdoll.modelMesh.gameObject.AddComponent<SkinnedMeshRenderer>();

@@ -231,7 +231,6 @@ public class EnemyTests : LevelRig
 	public void APlayerRespawnCancelsAPendingEnemyRespawn()
 	{
 		LoadLevel(5, "Sector", SectorLevel);
-		EnemyScenes.Skin(PlayerHealth.Instance.Ragdoll);
 		guards[0].RespawnDelay = 8f;
 		guards[0].HealthScript.AdjustHealth(-200);
 		PlayerHealth.Instance.AdjustCurrentHealth(-1000);

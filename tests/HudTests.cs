@@ -20,14 +20,14 @@ public class HudTests : LevelRig
 		Host.Step();
 		Assert.Equal(PlayerManager.PlayerState.Pause, PlayerManager.state);
 		Assert.Equal(0f, Time.timeScale);
-		Assert.False(GameObject.Find("HUDAnchor"));
+		Assert.False(GameObject.Find("HUD"));
 
 		InfoText.Instance.textLabel.text = "";
 		PlayerScenes.Click("Resume");
 		Host.Step();
 		Assert.Equal(PlayerManager.PlayerState.Play, PlayerManager.state);
 		Assert.Equal(1f, Time.timeScale);
-		Assert.True(GameObject.Find("HUDAnchor"));
+		Assert.True(GameObject.Find("HUD"));
 		Assert.Equal("Find the exit", InfoText.Instance.textLabel.text);
 		Assert.False(GameObject.Find("PausePanel"));
 

@@ -28,18 +28,10 @@ public static class PlayerScenes
 		}
 	}
 
-	// the rig with its guard; the HUD widgets sit under an anchor, so GUI_Ingame can hide them and show them again
+	// the rig with its guard
 	public static LevelManager Level(params string[] objectives)
 	{
 		LevelManager level = Rig(objectives);
-		Transform hud = Find("HUD");
-		Transform anchor = Make("HUDAnchor", hud, Vector3.zero).transform;
-		foreach (Transform child in hud.GetComponentsInChildren<Transform>(true))
-			if (child.parent == hud && child != anchor && child.name != "GUI_Ingame")
-				child.parent = anchor;
-		Find("GUI_Ingame").GetComponent<GUI_Ingame>().guiAnchors = new GameObject[] { anchor.gameObject };
-		RagdollController ragdoll = GameObject.Find("Player").GetComponent<PlayerHealth>().Ragdoll;
-		ragdoll.modelRenderer = ragdoll.modelMesh.gameObject.AddComponent<SkinnedMeshRenderer>();
 		GameObject cam = GameObject.Find("Main Camera");
 		Player_ScreenFX fx = cam.AddComponent<Player_ScreenFX>();
 		fx.blurEffect = cam.AddComponent<MotionBlur>();
@@ -58,7 +50,7 @@ public static class PlayerScenes
 		GameObject go = Make(name, pool, pool.position);
 		WeaponData data = go.AddComponent<WeaponData>();
 		data.Type = type;
-		data.Icon = Child<UISprite>(name + "Icon", Find("HUDAnchor"));
+		data.Icon = Child<UISprite>(name + "Icon", Find("HUD"));
 		data.Icon.spriteName = name;
 		data.WeaponMesh = Visual(name + "Mesh", go.transform, go.transform.position);
 		data.HandTransform = hand;
@@ -107,12 +99,12 @@ public static class PlayerScenes
 	// the weapon wheel: the HUD button that opens it, and a button for each weapon slot
 	public static void WeaponWheel()
 	{
-		Transform anchor = Find("HUDAnchor");
+		Transform anchor = Find("HUD");
 		GameObject.Find("PistolIcon").GetComponent<UISprite>().spriteName = "Pistol";
 		GUI_Ingame_WeaponSelectButton select = Make("WeaponSelect", anchor, Vector3.zero).AddComponent<GUI_Ingame_WeaponSelectButton>();
 		select.guiAnchor = select.gameObject;
 		select.menuButton = Child<UIButton>("WeaponMenuButton", select.transform);
-		GUI_WeaponSelection_Menu menu = Make("WeaponMenu", Find("HUD"), Vector3.zero).AddComponent<GUI_WeaponSelection_Menu>();
+		GUI_WeaponSelection_Menu menu = Make("WeaponMenu", null, Vector3.zero).AddComponent<GUI_WeaponSelection_Menu>();
 		menu.weaponSelectButton = select;
 		select.weaponMenu = menu;
 		WeaponSelection selection = GameObject.Find("Player").GetComponent<WeaponSelection>();
@@ -168,7 +160,7 @@ public static class PlayerScenes
 	public static void Hud()
 	{
 		Level("Find the exit", "Open the door");
-		Transform anchor = Find("HUDAnchor");
+		Transform anchor = Find("HUD");
 		HUD_ScoreText score = Make("Score", anchor, Vector3.zero).AddComponent<HUD_ScoreText>();
 		score.scoreText = Child<UILabel>("ScoreLabel", score.transform);
 		score.scoreText.gameObject.AddComponent<TweenColor>();

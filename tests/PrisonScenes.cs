@@ -7,16 +7,11 @@ public static class PrisonScenes
 {
 	public const int Tutorial = 2, Prison1 = 3, Prison2 = 4, Prison3 = 5;
 
-	// the rig, its stats screen leading to `next`, a progress bar and the ragdoll's renderer; the HUD switcher and
-	// the notifications stay outside the anchor that HideGUI turns off, so they can bring it back
+	// the rig, its stats screen leading to `next` and a progress bar
 	static LevelManager Level(int next, params string[] objectives)
 	{
 		LevelManager level = ExampleLevel.Rig(objectives);
-		GameObject.Find("GUI_Ingame").transform.parent = null;
-		GameObject.Find("InfoText").transform.parent = null;
 		GameObject.Find("Continue").GetComponent<ChangeLevelTouch>().LevelToLoad = next;
-		RagdollController ragdoll = GameObject.Find("Player").GetComponent<PlayerHealth>().Ragdoll;
-		ragdoll.modelRenderer = ragdoll.modelMesh.gameObject.AddComponent<SkinnedMeshRenderer>();
 		GUI_ProgresBar bar = ExampleLevel.Make("ProgressBar", null, Vector3.zero).AddComponent<GUI_ProgresBar>();
 		bar.guiAnchor = ExampleLevel.Make("ProgressAnchor", bar.transform, Vector3.zero);
 		bar.fons = ExampleLevel.Child<UILabel>("ProgressText", bar.guiAnchor.transform);

@@ -27,8 +27,6 @@ public static class ShopScenes
 		Transform pool = GameObject.Find("WeaponPool").transform;
 		Transform hand = GameObject.Find("Hand").transform;
 		Transform hud = GameObject.Find("HUD").transform;
-		// the rig keeps GUI_Ingame inside the HUD anchor it hides, where it could not start the coroutine that shows it again
-		GameObject.Find("GUI_Ingame").transform.parent = null;
 		GameObject shopObject = GameObject.Find("WeaponShop");
 		WeaponShopSelection shop = shopObject.GetComponent<WeaponShopSelection>();
 		shop.WeaponClassUnlock = classUnlock;

@@ -11,15 +11,10 @@ public static class StreetScenes
 		return ExampleLevel.Make(name, parent, p);
 	}
 
-	// the common rig and more ground, with GUI_Ingame out of the HUD it hides (in the rig it hides itself and cannot show
-	// the HUD again) and the renderer the player's ragdoll fades when the player dies
+	// the common rig and more ground
 	static LevelManager Rig(params string[] objectiveTexts)
 	{
 		LevelManager level = ExampleLevel.Rig(objectiveTexts);
-		((GUI_Ingame)Object.FindObjectOfType(typeof(GUI_Ingame))).transform.parent = null;
-		RagdollController ragdoll = GameObject.Find("Player").GetComponent<PlayerHealth>().Ragdoll;
-		if (ragdoll.modelRenderer == null)
-			ragdoll.modelRenderer = ragdoll.modelMesh.gameObject.AddComponent<SkinnedMeshRenderer>();
 		Make("Street", null, new Vector3(0f, -0.5f, 100f)).AddComponent<BoxCollider>().size = new Vector3(100f, 1f, 100f);
 		return level;
 	}

@@ -128,7 +128,7 @@ public class WeaponClassTests : LevelRig
 	[Fact]
 	public void BuyingAmmoCostsScore()
 	{
-		Load(() => ExampleLevel.Make("BuyAmmo", GameObject.Find("HUDAnchor").transform, Vector3.zero).AddComponent<GUI_Ingame_BuyAmmoButton>());
+		Load(() => ExampleLevel.Make("BuyAmmo", GameObject.Find("HUD").transform, Vector3.zero).AddComponent<GUI_Ingame_BuyAmmoButton>());
 		WeaponData pistol = Find<WeaponData>("Pistol");
 
 		Input.SetButton("BuyAmmo", true);
