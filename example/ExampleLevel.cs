@@ -249,43 +249,53 @@ public static class ExampleLevel
 	// a guard standing at position, facing -z, with its pistol
 	public static AI_Controller_Guard Guard(Vector3 position)
 	{
-		GameObject guard = Make("Guard", null, position);
-		guard.tag = "Enemy";
-		guard.transform.rotation = Quaternion.Euler(0f, 180f, 0f);
-		BoxCollider guardBody = guard.AddComponent<BoxCollider>();
-		guardBody.center = new Vector3(0f, 1f, 0f);
-		guardBody.size = new Vector3(1f, 2f, 1f);
-		guard.AddComponent<NavMeshAgent>();
-		guard.AddComponent<AI_Steering>();
-		EnemyHealth enemyHealth = guard.AddComponent<EnemyHealth>();
-		enemyHealth.maxHealth = 100;
-		enemyHealth.PointsForKillingMe = 25;
-		enemyHealth.HitColor = Color.red;
-		enemyHealth.Mesh = Visual("GuardMesh", guard.transform, guard.transform.position);
-		enemyHealth.boneMesh = enemyHealth.Mesh;
-		enemyHealth.ArrowTransform = Visual("Arrow", guard.transform, guard.transform.position + Vector3.up * 2.5f);
-		AI_Animator guardAnimator = guard.AddComponent<AI_Animator>();
-		guardAnimator.MeshTransform = enemyHealth.Mesh;
-		guardAnimator.MeshTransform.gameObject.AddComponent<Animation>().wrapMode = WrapMode.Loop;
-		guardAnimator.BottomSpine = enemyHealth.Mesh;
-		AI_Controller_Guard controller = guard.AddComponent<AI_Controller_Guard>();
+		AI_Controller_Guard controller = Enemy<AI_Controller_Guard>("Guard", position);
 		controller.State = AI_Controller.AIState.Idle;
+		return controller;
+	}
+
+	// an enemy with a controller of type T (guard, officer, SWAT) standing at position, facing -z, with its pistol
+	public static T Enemy<T>(string name, Vector3 position) where T : AI_Controller
+	{
+		GameObject enemy = Make(name, null, position);
+		enemy.tag = "Enemy";
+		enemy.transform.rotation = Quaternion.Euler(0f, 180f, 0f);
+		BoxCollider body = enemy.AddComponent<BoxCollider>();
+		body.center = new Vector3(0f, 1f, 0f);
+		body.size = new Vector3(1f, 2f, 1f);
+		enemy.AddComponent<NavMeshAgent>();
+		enemy.AddComponent<AI_Steering>();
+		enemy.AddComponent<HeadLookController>();
+		EnemyHealth health = enemy.AddComponent<EnemyHealth>();
+		health.maxHealth = 100;
+		health.PointsForKillingMe = 25;
+		health.HitColor = Color.red;
+		health.Mesh = Visual(name + "Mesh", enemy.transform, position);
+		health.boneMesh = health.Mesh;
+		health.ArrowTransform = Visual(name + "Arrow", enemy.transform, position + Vector3.up * 2.5f);
+		AI_Animator animator = enemy.AddComponent<AI_Animator>();
+		animator.MeshTransform = health.Mesh;
+		animator.MeshTransform.gameObject.AddComponent<Animation>().wrapMode = WrapMode.Loop;
+		animator.BottomSpine = health.Mesh;
+		T controller = enemy.AddComponent<T>();
 		controller.CanRespawn = false;
-		controller.VisibilityLayers = 1;
-		controller.TargetingStartPoint = Make("Eyes", guard.transform, guard.transform.position + Vector3.up * 1.6f).transform;
-		GameObject gun = Make("GuardPistol", guard.transform, guard.transform.position + Vector3.up * 1.4f);
-		EnemyPistol enemyPistol = gun.AddComponent<EnemyPistol>();
-		enemyPistol.HandTransform = gun.transform;
-		enemyPistol.WeaponTransform = Make("GunMesh", gun.transform, gun.transform.position).transform;
-		enemyPistol.MuzzleTransform = Make("GunMuzzle", gun.transform, gun.transform.position + guard.transform.forward * 0.3f).transform;
-		enemyPistol.MuzzleFlash = Visual("GunFlash", gun.transform, gun.transform.position);
-		enemyPistol.TracerParticles = Emitter("GunTracer", gun.transform);
-		enemyPistol.CasingParticles = Emitter("GunCasing", gun.transform);
-		enemyPistol.HitParticles = new Transform[0];
-		enemyPistol.LayersChecked = Physics.DefaultRaycastLayers;
-		enemyPistol.Damage = 1;
-		enemyPistol.RandomDamageModifier = 1;
-		controller.WeaponScript = enemyPistol;
+		GameObject gun = Make(name + "Pistol", enemy.transform, position + Vector3.up * 1.4f);
+		EnemyPistol pistol = gun.AddComponent<EnemyPistol>();
+		pistol.HandTransform = gun.transform;
+		pistol.WeaponTransform = Make(name + "GunMesh", gun.transform, gun.transform.position).transform;
+		pistol.MuzzleTransform = Make(name + "Muzzle", gun.transform, gun.transform.position + enemy.transform.forward * 0.3f).transform;
+		pistol.MuzzleFlash = Visual(name + "Flash", gun.transform, gun.transform.position);
+		pistol.TracerParticles = Emitter(name + "Tracer", gun.transform);
+		pistol.CasingParticles = Emitter(name + "Casing", gun.transform);
+		pistol.HitParticles = new Transform[0];
+		pistol.LayersChecked = Physics.DefaultRaycastLayers;
+		pistol.Damage = 1;
+		pistol.RandomDamageModifier = 1;
+		// the guard, officer and SWAT controllers each declare these fields
+		dynamic fields = controller;
+		fields.VisibilityLayers = (LayerMask)1;
+		fields.TargetingStartPoint = Make(name + "Eyes", enemy.transform, position + Vector3.up * 1.6f).transform;
+		fields.WeaponScript = pistol;
 		return controller;
 	}
 }

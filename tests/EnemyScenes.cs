@@ -5,49 +5,6 @@ using UnityEngine;
 
 public static class EnemyScenes
 {
-	// an enemy of controller type T standing at position, facing -z, with its pistol (as ExampleLevel.Guard)
-	public static T Enemy<T>(string name, Vector3 position) where T : AI_Controller
-	{
-		GameObject enemy = ExampleLevel.Make(name, null, position);
-		enemy.tag = "Enemy";
-		enemy.transform.rotation = Quaternion.Euler(0f, 180f, 0f);
-		BoxCollider body = enemy.AddComponent<BoxCollider>();
-		body.center = new Vector3(0f, 1f, 0f);
-		body.size = new Vector3(1f, 2f, 1f);
-		enemy.AddComponent<NavMeshAgent>();
-		enemy.AddComponent<AI_Steering>();
-		enemy.AddComponent<HeadLookController>();
-		EnemyHealth health = enemy.AddComponent<EnemyHealth>();
-		health.maxHealth = 100;
-		health.PointsForKillingMe = 25;
-		health.HitColor = Color.red;
-		health.Mesh = ExampleLevel.Visual(name + "Mesh", enemy.transform, position);
-		health.boneMesh = health.Mesh;
-		health.ArrowTransform = ExampleLevel.Visual(name + "Arrow", enemy.transform, position + Vector3.up * 2.5f);
-		AI_Animator animator = enemy.AddComponent<AI_Animator>();
-		animator.MeshTransform = health.Mesh;
-		animator.MeshTransform.gameObject.AddComponent<Animation>().wrapMode = WrapMode.Loop;
-		animator.BottomSpine = health.Mesh;
-		T controller = enemy.AddComponent<T>();
-		controller.CanRespawn = false;
-		GameObject gun = ExampleLevel.Make(name + "Pistol", enemy.transform, position + Vector3.up * 1.4f);
-		EnemyPistol pistol = gun.AddComponent<EnemyPistol>();
-		pistol.HandTransform = gun.transform;
-		pistol.WeaponTransform = ExampleLevel.Make(name + "GunMesh", gun.transform, gun.transform.position).transform;
-		pistol.MuzzleTransform = ExampleLevel.Make(name + "Muzzle", gun.transform, gun.transform.position).transform;
-		pistol.MuzzleFlash = ExampleLevel.Visual(name + "Flash", gun.transform, gun.transform.position);
-		pistol.TracerParticles = ExampleLevel.Emitter(name + "Tracer", gun.transform);
-		pistol.CasingParticles = ExampleLevel.Emitter(name + "Casing", gun.transform);
-		pistol.HitParticles = new Transform[0];
-		pistol.LayersChecked = Physics.DefaultRaycastLayers;
-		pistol.Damage = 5;
-		dynamic fields = controller;
-		fields.VisibilityLayers = (LayerMask)1;
-		fields.TargetingStartPoint = ExampleLevel.Make(name + "Eyes", enemy.transform, position + Vector3.up * 1.6f).transform;
-		fields.WeaponScript = pistol;
-		return controller;
-	}
-
 	// a ragdoll for the enemy, out of sight until its death
 	public static RagdollController Ragdoll(EnemyHealth health)
 	{

@@ -16,7 +16,7 @@ public class EnemyTests : LevelRig
 		EnemyScenes.Sector(Vector3.zero, new Vector3(10f, 4f, 10f), new List<AI_PoolEntity>(), new List<AI_Spawner>(),
 			new Vector3(-4f, 0f, 12f), new Vector3(4f, 0f, 12f));
 		EnemyScenes.Box("Wall", new Vector3(0f, 1.5f, 6f), new Vector3(20f, 3f, 1f), false);
-		guard = EnemyScenes.Enemy<AI_Controller_Guard>("Guard", new Vector3(0f, 0f, 12f));
+		guard = ExampleLevel.Enemy<AI_Controller_Guard>("Guard", new Vector3(0f, 0f, 12f));
 		guard.State = AI_Controller.AIState.Patrol;
 		guard.WeaponScript.Damage = 20;
 	}
@@ -46,7 +46,7 @@ public class EnemyTests : LevelRig
 	static void OfficerLevel()
 	{
 		ExampleLevel.Rig("Survive");
-		officer = EnemyScenes.Enemy<AI_Controller_Officer>("Officer", new Vector3(1f, 0f, 30f));
+		officer = ExampleLevel.Enemy<AI_Controller_Officer>("Officer", new Vector3(1f, 0f, 30f));
 		officer.StopDistance = 8f;
 	}
 
@@ -102,7 +102,7 @@ public class EnemyTests : LevelRig
 	static void SwatLevel()
 	{
 		ExampleLevel.Rig("Survive");
-		swat = EnemyScenes.Enemy<AI_Controller_SWAT>("Swat", new Vector3(0f, 0f, 12f));
+		swat = ExampleLevel.Enemy<AI_Controller_SWAT>("Swat", new Vector3(0f, 0f, 12f));
 		swat.HasShield = true;
 		swat.reloadAnimation = "reload";
 		swat.attackPlayerTime = 2f;
@@ -179,13 +179,13 @@ public class EnemyTests : LevelRig
 		AI_PoolEntity[] guardEntities = new AI_PoolEntity[3];
 		for (int i = 0; i < 3; i++)
 		{
-			guards[i] = EnemyScenes.Enemy<AI_Controller_Guard>("Guard" + i, new Vector3(20f + 2f * i, 0f, 30f));
+			guards[i] = ExampleLevel.Enemy<AI_Controller_Guard>("Guard" + i, new Vector3(20f + 2f * i, 0f, 30f));
 			guards[i].CanRespawn = true;
 			guards[i].RespawnDelay = 2f;
 			guards[i].VisibilityLayers = 1 | 1 << 8;
 			guardEntities[i] = EnemyScenes.Entity(guards[i], EnemyType.Guard);
 		}
-		lockedOfficer = EnemyScenes.Enemy<AI_Controller_Officer>("Officer", new Vector3(30f, 0f, 30f));
+		lockedOfficer = ExampleLevel.Enemy<AI_Controller_Officer>("Officer", new Vector3(30f, 0f, 30f));
 		AI_PoolEntity officerEntity = EnemyScenes.Entity(lockedOfficer, EnemyType.Officer);
 		EnemyScenes.Pool(AI_Pool.LevelUnlockEnemy.Guard, guardEntities, new AI_PoolEntity[] { officerEntity });
 		EnemyScenes.Box("Wall", new Vector3(0f, 1.5f, 12f), new Vector3(20f, 3f, 1f), false).gameObject.layer = 8;
