@@ -181,4 +181,122 @@ public static class BankScenes
 		controller.WeaponScript = flamer;
 		return controller;
 	}
+
+	static Transform Fade(Camera cam)
+	{
+		return ExampleLevel.Visual(cam.name + "Fade", cam.transform, cam.transform.position);
+	}
+
+	// Bank 2, played northwards (+z) from the origin: two computers, the vault, the transaction computer, the
+	// destruction (screens, blocks, timed explosions), a destroy trigger and the endgame trigger; a cycling
+	// laser to the east and, behind the spawn, the temporary turret lever
+	public static void Bank2()
+	{
+		LevelManager level = ExampleLevel.Rig("Hack the first computer", "Hack the second computer", "Start the transaction",
+			"Start the destruction", "Escape");
+		Spawn(new Vector3(0f, 1f, 0f), 0f);
+		GUI_ProgresBar bar = ExampleLevel.Make("ProgressBar", null, Vector3.zero).AddComponent<GUI_ProgresBar>();
+		bar.guiAnchor = ExampleLevel.Make("ProgressAnchor", bar.transform, Vector3.zero);
+		bar.fons = ExampleLevel.Child<UILabel>("ProgressText", bar.guiAnchor.transform);
+		bar.progress = ExampleLevel.Child<UISlider>("Progress", bar.guiAnchor.transform);
+
+		GameObject explosion = ExampleLevel.Make("Explosion", null, Vector3.zero);
+		explosion.AddComponent<ParticleSystem>();
+		Host.MakePrefab(explosion);
+
+		Bank2Computer[] computers = new Bank2Computer[2];
+		for (int i = 0; i < 2; i++)
+		{
+			computers[i] = Zone<Bank2Computer>("Computer" + i, new Vector3(0f, 1f, 2f + 10f * i), new Vector3(4f, 4f, 4f));
+			computers[i].ComputerTransform = Solid("Screen" + i, new Vector3(0f, 1f, 5f + 10f * i), new Vector3(2f, 2f, 1f));
+			computers[i].Obj = level.Objectives[i];
+			computers[i].gameObject.AddComponent<AudioSource>();
+		}
+		Bank2VaultDoor vault = ExampleLevel.Make("Vault", null, new Vector3(0f, 1f, 18f)).AddComponent<Bank2VaultDoor>();
+		vault.Computers = computers;
+		vault.DoorTransform = ExampleLevel.Visual("VaultDoor", null, new Vector3(0f, 1f, 18f)).gameObject;
+		Tween(vault.DoorTransform, "open", new Vector3(3f, 1f, 18f), 2f);
+		vault.DoorOpenSound = new AudioClip("VaultOpen", 2f);
+		vault.gameObject.AddComponent<AudioSource>();
+		vault.CutsceneCamera = CutsceneCamera("VaultCamera", new Vector3(4f, 3f, 12f));
+
+		Bank2DestructionCutscene destruction = ExampleLevel.Make("Destruction", null, Vector3.zero).AddComponent<Bank2DestructionCutscene>();
+		destruction.Cam1 = CutsceneCamera("DestructionCam1", new Vector3(3f, 3f, 20f));
+		destruction.Cam2 = CutsceneCamera("DestructionCam2", new Vector3(3f, 3f, 32f));
+		destruction.Cam1FadePlane = Fade(destruction.Cam1);
+		destruction.Cam2FadePlane = Fade(destruction.Cam2);
+		destruction.DoorsToDisable = new GameObject[] { ExampleLevel.Visual("SideDoor", null, new Vector3(6f, 1f, 24f)).gameObject };
+		destruction.ComputerScreen = ExampleLevel.Visual("ComputerScreen", null, new Vector3(0f, 2f, 24.4f));
+		destruction.StartDestructionScreen = ExampleLevel.Visual("StartDestructionScreen", null, new Vector3(0f, 2f, 24.4f));
+		destruction.RunningDestructionScreen = ExampleLevel.Visual("RunningDestructionScreen", null, new Vector3(0f, 2f, 24.4f));
+		destruction.SectorsToDisable = new SectorController[0];
+		GameObject block = ExampleLevel.Visual("FallingBlock", null, new Vector3(0f, 8f, 34f)).gameObject;
+		Tween(block, "fall", new Vector3(0f, 1f, 34f), 1f);
+		block.AddComponent<Bank2Tween>();
+		destruction.FallingBlocks = new GameObject[] { block };
+		destruction.ExplosionPoints = new Transform[] { ExampleLevel.Make("WallBlast0", null, new Vector3(-2f, 1f, 34f)).transform,
+			ExampleLevel.Make("WallBlast1", null, new Vector3(2f, 1f, 34f)).transform };
+		destruction.ExplosionPrefab = explosion;
+
+		Bank2ExplosionController explosions = ExampleLevel.Make("Explosions", null, Vector3.zero).AddComponent<Bank2ExplosionController>();
+		explosions.ExplosionPrefab = explosion;
+		Bank2ExplosionGroup group = new Bank2ExplosionGroup();
+		group.Delay = 2f;
+		group.ExplosionPos = new Transform[] { ExampleLevel.Make("Blast", null, new Vector3(4f, 1f, 28f)).transform };
+		explosions.ExplosionGroup = new Bank2ExplosionGroup[] { group };
+
+		Bank2DestroyTrigger destroy = Zone<Bank2DestroyTrigger>("DestroyTrigger", new Vector3(0f, 1f, 30f), new Vector3(8f, 4f, 2f));
+		destroy.DestroyedObjects = new GameObject[] { ExampleLevel.Visual("Rubble", null, new Vector3(3f, 0.5f, 30f)).gameObject };
+		destroy.ExplosionPositions = new Transform[] { ExampleLevel.Make("RubbleBlast", null, new Vector3(3f, 1f, 30f)).transform };
+		destroy.ExplosionPrefab = explosion;
+
+		Bank2EndgameTrigger endgame = Zone<Bank2EndgameTrigger>("EndgameTrigger", new Vector3(0f, 1f, 38f), new Vector3(8f, 4f, 2f));
+		endgame.CutsceneCamera = CutsceneCamera("EndgameCamera", Vector3.zero);
+		endgame.FadePlane = Fade(endgame.CutsceneCamera);
+		endgame.MoveTarget = ExampleLevel.Make("Exit", null, new Vector3(0f, 1f, 44f)).transform;
+
+		Bank2Final final = Zone<Bank2Final>("Transaction", new Vector3(0f, 1f, 22f), new Vector3(4f, 4f, 4f));
+		final.Target = Solid("TransactionComputer", new Vector3(0f, 1f, 25f), new Vector3(2f, 2f, 1f));
+		final.DestroyTriggers = new Bank2DestroyTrigger[] { destroy };
+		final.EndgameTrigger = endgame;
+		final.fonsText = "Transferring";
+		final.WaitConnectionDescription = "Wait for the transfer";
+		final.StartDestructionObjective = level.Objectives[3];
+
+		// the laser east of the spawn, off and on every 2 s
+		Bank2LaserDisabler lasers = ExampleLevel.Make("Lasers", null, Vector3.zero).AddComponent<Bank2LaserDisabler>();
+		LaserToDisable laser = new LaserToDisable();
+		laser.Laser = Zone<KillPlayerTrigger>("Laser", new Vector3(8f, 1f, 0f), new Vector3(1f, 4f, 4f)).gameObject;
+		laser.DisabledTime = 2f;
+		lasers.Lasers = new LaserToDisable[] { laser };
+
+		// behind the spawn: the turret's temporary lever, and its permanent generator far away
+		Turret turret = Solid("Turret", new Vector3(0f, 3f, -24f), Vector3.one).gameObject.AddComponent<Turret>();
+		turret.TurretTransform = turret.transform;
+		turret.MuzzleTransform = turret.SeekRayTransform = ExampleLevel.Make("TurretMuzzle", turret.transform, new Vector3(0f, 3f, -24.6f)).transform;
+		turret.transform.rotation = Quaternion.Euler(0f, 180f, 0f);
+		turret.BarrelTween = turret.gameObject.AddComponent<iTweenEvent>();
+		turret.BarrelTween.playAutomatically = false;
+		turret.MuzzleFlash = ExampleLevel.Visual("TurretFlash", turret.MuzzleTransform, turret.MuzzleTransform.position).renderer;
+		turret.TargetA = ExampleLevel.Make("TurretTargetA", null, new Vector3(-6f, 3f, -30f)).transform;
+		turret.TargetB = ExampleLevel.Make("TurretTargetB", null, new Vector3(6f, 3f, -30f)).transform;
+		ExampleLevel.Child<LineRenderer>("TurretLaser", turret.transform);
+		turret.TracerParticles = ExampleLevel.Emitter("TurretTracer", turret.MuzzleTransform);
+
+		TurretGeneratorTrigger generator = Zone<TurretGeneratorTrigger>("TurretGenerator", new Vector3(30f, 1f, -30f), new Vector3(4f, 4f, 4f));
+		generator.Handle = ExampleLevel.Make("GeneratorHandle", null, new Vector3(30f, 1f, -33f));
+		Tween(generator.Handle, "turnOff", new Vector3(30f, 0f, -33f), 0.5f);
+		generator.TurretTransform = turret.transform;
+		generator.GeneratorTransform = Solid("Generator", new Vector3(30f, 1f, -34f), new Vector3(2f, 2f, 1f));
+
+		Bank2TurretGenerator lever = Zone<Bank2TurretGenerator>("TurretLever", new Vector3(0f, 1f, -8f), new Vector3(4f, 4f, 4f));
+		lever.Handle = ExampleLevel.Make("LeverHandle", null, new Vector3(0f, 1.5f, -11f));
+		Tween(lever.Handle, "off", new Vector3(0f, 0.5f, -11f), 0.5f);
+		Tween(lever.Handle, "on", new Vector3(0f, 1.5f, -11f), 0.5f);
+		lever.TurretTransform = turret.transform;
+		lever.GeneratorTransform = Solid("Lever", new Vector3(0f, 1f, -11f), new Vector3(2f, 2f, 1f));
+		lever.DisableGenerator = generator;
+		lever.GeneratorActivationTime = 10f;
+		lever.fonsText = "Turret off";
+	}
 }

@@ -68,4 +68,65 @@ public class BankTests : LevelRig
 		Host.Run(5f);
 		Assert.True(LevelStats.Instance.LevelStatsCamera.enabled);
 	}
+
+	static int Explosions()
+	{
+		int n = 0;
+		foreach (ParticleSystem p in UnityEngine.Object.FindObjectsOfType(typeof(ParticleSystem)))
+			if (p.name == "Explosion(Clone)") n++;
+		return n;
+	}
+
+	// J29: hacking both computers opens the vault in its cutscene, the 120 s transaction completes and is saved,
+	// the next press plays the destruction and the timed explosions, and the endgame trigger ends in the stats screen
+	[Fact]
+	public void Bank2PlayedToTheStatsScreen()
+	{
+		LoadLevel(BankScenes.Bank2Index, "Bank2", BankScenes.Bank2);
+		UIButton action = ActionButton.Instance.button;
+		Assert.True(action.isEnabled);
+		Press();
+		Assert.Equal("Hack the second computer", PlayerManager.Instance.activeObjective.ObjectiveText);
+
+		Hold(Walk, () => action.isEnabled, 4f);
+		Press();
+		Assert.Equal("Start the transaction", PlayerManager.Instance.activeObjective.ObjectiveText);
+		Host.Run(1f);
+		Assert.True(InState(PlayerManager.PlayerState.Cutscene));
+		Assert.True(Find<Camera>("VaultCamera").enabled);
+		Host.Run(5f);
+		Assert.True(InState(PlayerManager.PlayerState.Play));
+		Assert.Equal(3f, GameObject.Find("VaultDoor").transform.position.x, 2);
+
+		Hold(Walk, () => action.isEnabled, 4f);
+		Press();
+		Assert.Equal("$%$#%#$Q$%", PlayerManager.Instance.activeObjective.ObjectiveText);
+		Host.Run(1f);
+		Assert.True(GameObject.Find("ProgressAnchor") != null);
+		Host.Run(118f, 0.25f);
+		Assert.False(PlayerPrefs.HasKey("Transaction done"));
+		Host.Run(2f);
+		Assert.Equal(1, PlayerPrefs.GetInt("Transaction done"));
+		Assert.Equal("Start the destruction", PlayerManager.Instance.activeObjective.ObjectiveText);
+		Assert.True(GameObject.Find("ProgressAnchor") == null);
+		Assert.True(Find<Renderer>("StartDestructionScreen").enabled);
+
+		Press();
+		Assert.Equal("Escape", PlayerManager.Instance.activeObjective.ObjectiveText);
+		Hold(Wait, () => Find<Camera>("DestructionCam1").enabled, 3f);
+		Assert.True(InState(PlayerManager.PlayerState.Cutscene));
+		Hold(Wait, () => InState(PlayerManager.PlayerState.Play), 15f);
+		Assert.Equal(2, Explosions());
+		Assert.False(GameObject.Find("SideDoor"));
+		Host.Run(3f);
+		Assert.Equal(3, Explosions());
+
+		Hold(Walk, () => GameObject.Find("Rubble") != null, 3f);
+		Assert.Equal(4, Explosions());
+		Hold(Walk, () => InState(PlayerManager.PlayerState.Cutscene), 3f);
+		Assert.True(Find<Camera>("EndgameCamera").enabled);
+		Host.Run(3f);
+		Assert.True(LevelStats.Instance.LevelStatsCamera.enabled);
+		Assert.True(Vector3.Distance(PlayerHealth.Instance.transform.position, GameObject.Find("Exit").transform.position) < 1f);
+	}
 }
