@@ -189,7 +189,7 @@ public static class BankScenes
 
 	// Bank 2, played northwards (+z) from the origin: two computers, the vault, the transaction computer, the
 	// destruction (screens, blocks, timed explosions), a destroy trigger and the endgame trigger; a cycling
-	// laser to the east and, behind the spawn, the temporary turret lever
+	// laser east of the transaction and, behind the spawn, the temporary turret lever
 	public static void Bank2()
 	{
 		LevelManager level = ExampleLevel.Rig("Hack the first computer", "Hack the second computer", "Start the transaction",
@@ -263,10 +263,10 @@ public static class BankScenes
 		final.WaitConnectionDescription = "Wait for the transfer";
 		final.StartDestructionObjective = level.Objectives[3];
 
-		// the laser east of the spawn, off and on every 2 s
+		// a laser beside the transaction computer, off and on every 2 s
 		Bank2LaserDisabler lasers = ExampleLevel.Make("Lasers", null, Vector3.zero).AddComponent<Bank2LaserDisabler>();
 		LaserToDisable laser = new LaserToDisable();
-		laser.Laser = Zone<KillPlayerTrigger>("Laser", new Vector3(8f, 1f, 0f), new Vector3(1f, 4f, 4f)).gameObject;
+		laser.Laser = Zone<KillPlayerTrigger>("Laser", new Vector3(4f, 1f, 22f), new Vector3(1f, 4f, 4f)).gameObject;
 		laser.DisabledTime = 2f;
 		lasers.Lasers = new LaserToDisable[] { laser };
 

@@ -18,6 +18,14 @@ public class BankTests : LevelRig
 		input(false);
 	}
 
+	// turns the view (and the player) by `degrees` with a flick of the look axis
+	static void Turn(float degrees)
+	{
+		Input.SetAxis("Mouse X", degrees / (TP_Camera.Instance.MouseSensitivity * GameManager.JoystickSensitivity));
+		Host.Step();
+		Input.SetAxis("Mouse X", 0f);
+	}
+
 	static void Press()
 	{
 		Input.SetKey(KeyCode.E, true);
@@ -128,5 +136,64 @@ public class BankTests : LevelRig
 		Host.Run(3f);
 		Assert.True(LevelStats.Instance.LevelStatsCamera.enabled);
 		Assert.True(Vector3.Distance(PlayerHealth.Instance.transform.position, GameObject.Find("Exit").transform.position) < 1f);
+	}
+
+	// J29: dying during the transaction hides its bar and restores the objective text; it is not saved
+	[Fact]
+	public void DeathDuringTheTransactionResetsIt()
+	{
+		LoadLevel(BankScenes.Bank2Index, "Bank2", BankScenes.Bank2);
+		Transform player = PlayerHealth.Instance.transform;
+		Find<Bank2Final>("Transaction").ConnectingTimer = 5f;
+		Hold(Walk, () => ActionButton.Instance.button.isEnabled && player.position.z > 19f, 5f);
+		Press();
+		Host.Run(1f);
+		Assert.True(GameObject.Find("ProgressAnchor") != null);
+
+		Turn(90f);
+		Hold(Walk, () => player.position.x > 4f, 2f);
+		Hold(Wait, () => InState(PlayerManager.PlayerState.Respawn), 5f);
+		Host.Run(1f);
+		Assert.True(GameObject.Find("ProgressAnchor") == null);
+		Assert.Equal("Hack the first computer", PlayerManager.Instance.activeObjective.ObjectiveText);
+		Host.Run(8f);
+		Assert.False(PlayerPrefs.HasKey("Transaction done"));
+	}
+
+	// J29: the laser goes off after its DisabledTime and back on after as long, nudging the player forward
+	[Fact]
+	public void TheLaserCycles()
+	{
+		LoadLevel(BankScenes.Bank2Index, "Bank2", BankScenes.Bank2);
+		Assert.True(GameObject.Find("Laser") != null);
+		Host.Run(1.1f);
+		Assert.True(GameObject.Find("Laser") == null);
+		float z = PlayerHealth.Instance.transform.position.z;
+		Host.Run(2f);
+		Assert.True(GameObject.Find("Laser") != null);
+		Assert.Equal(z + 0.1f, PlayerHealth.Instance.transform.position.z, 3);
+	}
+
+	// J29: the temporary lever switches its turret off, with the bar, for its GeneratorActivationTime
+	[Fact]
+	public void TheTurretLeverDisablesTheTurretForItsTime()
+	{
+		LoadLevel(BankScenes.Bank2Index, "Bank2", BankScenes.Bank2);
+		Turret turret = Find<Turret>("Turret");
+		Transform handle = GameObject.Find("LeverHandle").transform;
+		Turn(180f);
+		Hold(Walk, () => ActionButton.Instance.button.isEnabled && PlayerHealth.Instance.transform.position.z < -5f, 3f);
+		Press();
+		Host.Run(1f);
+		Assert.False(turret.enabled);
+		Assert.Equal(0.5f, handle.position.y, 2);
+		Assert.True(GameObject.Find("ProgressAnchor") != null);
+
+		Host.Run(8.5f);
+		Assert.False(turret.enabled);
+		Host.Run(1f);
+		Assert.True(turret.enabled);
+		Assert.Equal(1.5f, handle.position.y, 2);
+		Assert.True(GameObject.Find("ProgressAnchor") == null);
 	}
 }
