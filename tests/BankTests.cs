@@ -87,6 +87,21 @@ public class BankTests : LevelRig, IDisposable
 		Assert.True(LevelStats.Instance.LevelStatsCamera.enabled);
 	}
 
+	// J28: the saved keycard count is restored into the objective, and the elevator stays shut until all are found
+	[Fact]
+	public void TheElevatorWaitsForAllTheKeycards()
+	{
+		PlayerPrefs.SetInt("Bank1 keycode counter", 1);
+		LoadLevel(BankScenes.Bank1Index, "Bank1", BankScenes.Bank1);
+		Assert.Equal("Find the keycards 1/2", PlayerManager.Instance.activeObjective.ObjectiveText);
+
+		Hold(Walk, () => PlayerHealth.Instance.transform.position.z < -34f, 6f);
+		Host.Run(3f);
+		Assert.True(InState(PlayerManager.PlayerState.Play));
+		Assert.Null(GameObject.Find("FlamerSwat"));
+		Assert.True(Find<Camera>("Main Camera").enabled);
+	}
+
 	static int Explosions()
 	{
 		int n = 0;
@@ -205,5 +220,29 @@ public class BankTests : LevelRig, IDisposable
 		Assert.True(turret.enabled);
 		Assert.Equal(1.5f, handle.position.y, 2);
 		Assert.True(GameObject.Find("ProgressAnchor") == null);
+	}
+
+	// J29: a saved transaction is dropped by a new game, and restored from a checkpoint at the destruction objective,
+	// where the next press starts the destruction
+	[Fact]
+	public void ASavedTransactionRestoresAtTheDestruction()
+	{
+		PlayerPrefs.SetInt("Checkpoint ID", -1);
+		PlayerPrefs.SetInt("Transaction done", 1);
+		LoadLevel(BankScenes.Bank2Index, "Bank2", BankScenes.Bank2);
+		Assert.False(PlayerPrefs.HasKey("Transaction done"));
+		Assert.Equal("Hack the first computer", PlayerManager.Instance.activeObjective.ObjectiveText);
+
+		PlayerPrefs.SetInt("Transaction done", 1);
+		Application.LoadLevel(BankScenes.Bank2Index);
+		Host.Run(1f);
+		Assert.Equal("Start the destruction", PlayerManager.Instance.activeObjective.ObjectiveText);
+		Assert.True(Find<Renderer>("StartDestructionScreen").enabled);
+		Assert.False(Find<Renderer>("ComputerScreen").enabled);
+		Hold(Walk, () => ActionButton.Instance.button.isEnabled && PlayerHealth.Instance.transform.position.z > 19f, 5f);
+		Press();
+		Host.Run(1f);
+		Assert.True(InState(PlayerManager.PlayerState.Cutscene));
+		Assert.Equal("Escape", PlayerManager.Instance.activeObjective.ObjectiveText);
 	}
 }
