@@ -245,4 +245,22 @@ public class BankTests : LevelRig, IDisposable
 		Assert.True(InState(PlayerManager.PlayerState.Cutscene));
 		Assert.Equal("Escape", PlayerManager.Instance.activeObjective.ObjectiveText);
 	}
+
+	// J29: once the permanent generator is saved as shut off, the lever shows "off" and no longer offers itself
+	[Fact]
+	public void TheLeverIsInertOnceThePermanentGeneratorIsOff()
+	{
+		LoadLevel(BankScenes.Bank2Index, "Bank2", BankScenes.Bank2);
+		int generator = PlayerManager.Instance.SaveableEntityList.IndexOf(GameObject.Find("TurretGenerator"));
+		PlayerPrefs.SetInt("object" + generator, 0);
+		Application.LoadLevel(BankScenes.Bank2Index);
+		Host.Run(1f);
+		Assert.False(Find<Turret>("Turret").enabled);
+		Assert.Equal(0.5f, GameObject.Find("LeverHandle").transform.position.y, 2);
+
+		Turn(180f);
+		Hold(Walk, () => PlayerHealth.Instance.transform.position.z < -6.5f, 3f);
+		Host.Run(1f);
+		Assert.False(ActionButton.Instance.button.isEnabled);
+	}
 }

@@ -31,7 +31,7 @@ public class Bank2TurretGenerator : MonoBehaviour
 			if(UnityEngine.PlayerPrefs.GetInt("object" + PlayerManager.Instance.SaveableEntityList.IndexOf(DisableGenerator.gameObject).ToString()) == 0)
 			{
 				triggered = true;
-				iTweenEvent.GetEvent(Handle, "off");
+				iTweenEvent.GetEvent(Handle, "off").Play();
 				turretScript.enabled = false;
 			}
 		}
