@@ -91,7 +91,8 @@ public static class BankScenes
 		}
 	}
 
-	// Bank 1, played southwards (-z) from z = -10: the keycard SWAT's sector (origin out of sight), two keycards,
+	// Bank 1, played southwards (-z) from z = -10 (an inactive enemy's collider has empty bounds at the origin, which
+	// LevelManager.CheckCameraPoints tests, so the origin stays out of sight): the keycard SWAT's sector, two keycards,
 	// the start elevator (z = -34) bringing the flamer SWAT, who leaves the elevator by the exit trigger (z = -44)
 	public static void Bank1()
 	{
