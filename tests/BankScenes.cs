@@ -76,13 +76,9 @@ public static class BankScenes
 		return swat;
 	}
 
-	// moves the rig's spawn (player and checkpoint) to `position`, facing `yaw`; GUI_Ingame stays out of the HUD
-	// it hides, or it could not show it again after a cutscene; the player's ragdoll gets the renderer it fades
+	// moves the rig's spawn (player and checkpoint) to `position`, facing `yaw`
 	public static void Spawn(Vector3 position, float yaw)
 	{
-		GameObject.Find("GUI_Ingame").transform.parent = null;
-		RagdollController ragdoll = GameObject.Find("Player").GetComponent<PlayerHealth>().Ragdoll;
-		ragdoll.modelRenderer = ragdoll.modelMesh.gameObject.AddComponent<SkinnedMeshRenderer>();
 		foreach (string name in new[] { "Player", "Checkpoint" })
 		{
 			Transform t = GameObject.Find(name).transform;

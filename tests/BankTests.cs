@@ -1,19 +1,9 @@
 using System;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
-public class BankTests : LevelRig, IDisposable
+public class BankTests : LevelRig
 {
-	// Host.Reset destroys the objects without OnDisable, so handlers of a finished test's objects would stay on
-	// the static action-button event: each test starts and ends with none
-	public BankTests() { ClearActionButton(); }
-	public new void Dispose() { ClearActionButton(); base.Dispose(); }
-	static void ClearActionButton()
-	{
-		typeof(EventManager).GetField("onActionButton", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-	}
-
 	static bool InState(PlayerManager.PlayerState state) { return PlayerManager.state == state; }
 	static void Fire(bool on) { Input.SetButton("Fire1", on); }
 	static void Walk(bool on) { Input.SetAxis("Vertical", on ? 1f : 0f); }
