@@ -254,8 +254,8 @@ public static class ExampleLevel
 		return controller;
 	}
 
-	// an enemy with a controller of type T (guard, officer, SWAT) standing at position, facing -z, with its pistol
-	public static T Enemy<T>(string name, Vector3 position) where T : AI_Controller
+	// an enemy's body standing at position, facing -z: tagged Enemy, with its collider and NavMeshAgent
+	public static GameObject EnemyBody(string name, Vector3 position)
 	{
 		GameObject enemy = Make(name, null, position);
 		enemy.tag = "Enemy";
@@ -264,6 +264,13 @@ public static class ExampleLevel
 		body.center = new Vector3(0f, 1f, 0f);
 		body.size = new Vector3(1f, 2f, 1f);
 		enemy.AddComponent<NavMeshAgent>();
+		return enemy;
+	}
+
+	// an enemy with a controller of type T (guard, officer, SWAT) standing at position, facing -z, with its pistol
+	public static T Enemy<T>(string name, Vector3 position) where T : AI_Controller
+	{
+		GameObject enemy = EnemyBody(name, position);
 		enemy.AddComponent<AI_Steering>();
 		enemy.AddComponent<HeadLookController>();
 		EnemyHealth health = enemy.AddComponent<EnemyHealth>();

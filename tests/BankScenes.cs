@@ -136,13 +136,8 @@ public static class BankScenes
 	// the flamer SWAT: a Bank1SwatController with its flamer on a child, facing +z
 	public static Bank1SwatController FlamerSwat(Vector3 position)
 	{
-		GameObject swat = ExampleLevel.Make("FlamerSwat", null, position);
-		swat.tag = "Enemy";
+		GameObject swat = ExampleLevel.EnemyBody("FlamerSwat", position);
 		swat.transform.rotation = Quaternion.Euler(0f, 0f, 0f);
-		BoxCollider body = swat.AddComponent<BoxCollider>();
-		body.center = new Vector3(0f, 1f, 0f);
-		body.size = new Vector3(1f, 2f, 1f);
-		swat.AddComponent<NavMeshAgent>();
 		swat.AddComponent<AI_Steering>();
 		swat.AddComponent<HeadLookController>();
 		EnemyHealth health = swat.AddComponent<EnemyHealth>();

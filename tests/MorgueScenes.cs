@@ -21,13 +21,7 @@ public static class MorgueScenes
 		Trigger(key.gameObject, new Vector3(1f, 1f, 1f));
 
 		// the runner carrying the key
-		GameObject runner = ExampleLevel.Make("Runner", null, new Vector3(0.5f, 0f, 7f));
-		runner.tag = "Enemy";
-		runner.transform.rotation = Quaternion.Euler(0f, 180f, 0f);
-		BoxCollider body = runner.AddComponent<BoxCollider>();
-		body.center = new Vector3(0f, 1f, 0f);
-		body.size = new Vector3(1f, 2f, 1f);
-		runner.AddComponent<NavMeshAgent>();
+		GameObject runner = ExampleLevel.EnemyBody("Runner", new Vector3(0.5f, 0f, 7f));
 		Morgue_RunnerSteering steering = runner.AddComponent<Morgue_RunnerSteering>();
 		steering.patrolNodes = new List<Transform> {
 			ExampleLevel.Make("RunnerNode0", null, new Vector3(0.5f, 0f, 9f)).transform,
