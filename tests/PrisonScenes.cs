@@ -153,18 +153,12 @@ public static class PrisonScenes
 		Rigidbody cellDoor = Solid("CellDoor", new Vector3(2f, 1f, 2f)).gameObject.AddComponent<Rigidbody>();
 		cellDoor.isKinematic = true;
 		DisableKinematicMessage blow = cellDoor.gameObject.AddComponent<DisableKinematicMessage>();
-		BarrelWithMessage barrel = Solid("Barrel", new Vector3(2f, 0.5f, 1f)).gameObject.AddComponent<BarrelWithMessage>();
+		BarrelWithMessage barrel = EnemyScenes.Destructible<BarrelWithMessage>("Barrel", null, new Vector3(2f, 0f, 1f),
+			Host.MakePrefab(ExampleLevel.Make("BarrelExplosion", null, Vector3.zero)).transform);
 		blow.callerTransform = barrel.transform;
-		barrel.BarrelMesh = barrel.gameObject;
 		barrel.Target = cellDoor.transform;
 		barrel.Message = "DisableKinematic";
-		barrel.BurnParticles = ExampleLevel.Emitter("Burn", barrel.transform);
-		barrel.BurnParticles2 = ExampleLevel.Emitter("Burn2", barrel.transform);
-		barrel.SmokeParticles = ExampleLevel.Emitter("Smoke", barrel.transform);
-		barrel.BurnLight = ExampleLevel.Child<Light>("BurnLight", barrel.transform);
-		barrel.Explosion = Host.MakePrefab(ExampleLevel.Make("BarrelExplosion", null, Vector3.zero)).transform;
 		barrel.MaxHealth = 90;
-		barrel.HitSound = new AudioClip[0];
 		cutscene.Barrel = barrel;
 
 		ElevatorActivator elevator = Elevator(10f, 10f);

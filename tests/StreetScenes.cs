@@ -60,11 +60,6 @@ public static class StreetScenes
 		return Host.MakePrefab(Make(name, null, Vector3.zero));
 	}
 
-	static Light Lamp(string name, Transform parent)
-	{
-		return Make(name, parent, parent.position).AddComponent<Light>();
-	}
-
 	static ParticleSystem[] Particles(string name, Transform parent)
 	{
 		return new ParticleSystem[] { Make(name, parent, parent.position).AddComponent<ParticleSystem>() };
@@ -145,15 +140,9 @@ public static class StreetScenes
 		pipeEnd.DestroyedTarget.AddComponent<MeshCollider>();
 		pipeEnd.ExplosiveCrates = new GameObject[] { Solid("Crates", pipeEnd.transform, 12f, 58f).gameObject };
 		pipeEnd.DustParticles = ExampleLevel.Emitter("Dust", pipeEnd.transform);
-		BarrelWithMessage barrel = Solid("ExplosiveBarrel", null, 0.5f, 53f).gameObject.AddComponent<BarrelWithMessage>();
-		barrel.BarrelMesh = barrel.gameObject;
+		BarrelWithMessage barrel = EnemyScenes.Destructible<BarrelWithMessage>("ExplosiveBarrel", null, new Vector3(0.5f, 0f, 53f), Prefab("BarrelExplosion").transform);
 		barrel.Target = pipeEnd.transform;
 		barrel.Message = "StartCutscene";
-		barrel.BurnParticles = ExampleLevel.Emitter("BarrelFire", barrel.transform);
-		barrel.BurnParticles2 = ExampleLevel.Emitter("BarrelFire2", barrel.transform);
-		barrel.SmokeParticles = ExampleLevel.Emitter("BarrelSmoke", barrel.transform);
-		barrel.BurnLight = Lamp("BarrelLight", barrel.transform);
-		barrel.Explosion = Prefab("BarrelExplosion").transform;
 		barrel.MaxHealth = 50;
 
 		Street1EndCutscene end = Zone("EndTrigger", 74f).AddComponent<Street1EndCutscene>();
