@@ -55,15 +55,23 @@ public class HudTests : LevelRig
 		Assert.Equal("second", InfoText.Instance.textLabel.text);
 	}
 
-	// the score label counts up to the new score and "+N" shows what was added
+	// the score label counts up to the new score and "+N" shows what was added; after a cost (the buy-ammo button)
+	// it counts down to the score
 	[Fact]
 	public void ScoreTextFollowsTheScore()
 	{
-		Load();
+		LoadLevel(ExampleLevel.Index, ExampleLevel.Name, () =>
+		{
+			PlayerScenes.Hud();
+			ExampleLevel.Make("BuyAmmo", GameObject.Find("HUD").transform, Vector3.zero).AddComponent<GUI_Ingame_BuyAmmoButton>();
+		});
 		PlayerManager.Instance.AddScore(50);
 		Host.Run(1.2f);
 		Assert.Equal("$ 000050", Find<UILabel>("ScoreLabel").text);
 		Assert.Equal("+50", Find<UILabel>("AddScoreLabel").text);
+		PlayerScenes.Click("BuyAmmo");
+		Host.Run(1.2f);
+		Assert.Equal("$ 000040", Find<UILabel>("ScoreLabel").text);
 	}
 
 	// the map button (or the Map key) opens the map and stops time; its close button closes it

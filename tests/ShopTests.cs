@@ -251,6 +251,22 @@ public class ShopTests : LevelRig
 		Assert.Equal(0, PlayerPrefs.GetInt("Pump_unlocked"));
 	}
 
+	// Escape leaves the shop from the unlock menu, and the menu is hidden in play
+	[Fact]
+	public void EscapeFromTheUnlockMenuHidesIt()
+	{
+		LoadShopLevel();
+		ShopFor("PumpItem", 2);
+		Assert.True(WeaponShop_UnlockMenu.Instance.menuAnchor.activeSelf);
+		Input.SetKey(KeyCode.Escape, true);
+		Host.Step();
+		Input.SetKey(KeyCode.Escape, false);
+		Host.Run(2f);
+		Assert.Equal(PlayerManager.PlayerState.Play, PlayerManager.state);
+		Assert.False(WeaponShop_UnlockMenu.Instance.menuAnchor.activeSelf);
+		Assert.False(WeaponShop_UnlockMenu.Instance.unlockButton.isEnabled);
+	}
+
 	[Fact]
 	public void APaidUnlockEquipsThePumpAndOutlastsAReload()
 	{

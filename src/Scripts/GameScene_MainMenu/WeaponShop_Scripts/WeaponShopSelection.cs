@@ -701,6 +701,9 @@ public class WeaponShopSelection : MonoBehaviour
 
             WeaponBuyMenu.Instance.HideMenu();
 
+            if (WeaponShop_UnlockMenu.Instance != null)
+                WeaponShop_UnlockMenu.Instance.HideGUI();
+
         }
 
         WeaponShopButton.Instance.InShop = false;

@@ -56,7 +56,7 @@ public class HUD_ScoreText : MonoBehaviour
 	{
 		if (_timer >= 0)
         {
-            _score = Mathf.CeilToInt(Mathf.Lerp((float)_targetScore, (float)_score, _timer));
+            _score = Mathf.CeilToInt(Mathf.Lerp((float)_targetScore, (float)_score, _timer - Time.deltaTime));
             scoreText.text = "$ " + _score.ToString("000000");
 
             _timer -= Time.deltaTime;
