@@ -79,6 +79,36 @@ public static class ExampleLevel
 		voice.audioSource = voice.gameObject.AddComponent<AudioSource>();
 		voice.phrases = new Audio_PlayerPhrase[0];
 
+		// the pause menu with its settings and music, and the map; their buttons sit beside the HUD, which GUI_Ingame
+		// hides while they are open, so that the Pause and Map keys also close them
+		MusicPlayer music = Make("Music", null, Vector3.zero).AddComponent<MusicPlayer>();
+		music.MainClip = Child<AudioSource>("MainClip", music.transform);
+		music.PauseClip = Child<AudioSource>("PauseClip", music.transform);
+		Make("PauseButton", null, Vector3.zero).AddComponent<GUI_Ingame_PauseButton>();
+		GameObject panel = Make("PausePanel", null, Vector3.zero);
+		PauseMenu pause = Make("PauseMenu", null, Vector3.zero).AddComponent<PauseMenu>();
+		pause.menuPanels = new GameObject[] { panel };
+		pause.ResumeButton = Child<UIButton>("Resume", panel.transform);
+		pause.MainMenuButton = Child<UIButton>("MainMenu", panel.transform);
+		pause.ObjectiveDescription = Child<UILabel>("Description", panel.transform);
+		PauseMenu_Settings settings = panel.AddComponent<PauseMenu_Settings>();
+		settings.sensitivityLabel = Child<UILabel>("PauseSensitivity", panel.transform);
+		settings.soundButton = Child<UICheckbox>("PauseSound", panel.transform);
+		settings.musicButton = Child<UICheckbox>("PauseMusic", panel.transform);
+		settings.fullscreenButton = Child<UICheckbox>("PauseFullscreen", panel.transform);
+		settings.sensPlusButton = Child<UIButton>("PausePlus", panel.transform);
+		settings.sensMinusButton = Child<UIButton>("PauseMinus", panel.transform);
+		GameObject mapRoot = Make("MapRoot", null, Vector3.zero);
+		mapRoot.AddComponent<UIRoot>();
+		GUI_Map map = mapRoot.AddComponent<GUI_Map>();
+		map.guiAnchors = new GameObject[] { Make("MapPanel", mapRoot.transform, Vector3.zero) };
+		map.mapCamera = Make("MapCamera", null, new Vector3(0f, 60f, 0f)).AddComponent<Camera>();
+		map.mapCamera.transform.rotation = Quaternion.Euler(90f, 0f, 0f);
+		map.closeButton = Make("CloseMap", map.guiAnchors[0].transform, Vector3.zero);
+		map.playerIcon = Child<UISprite>("PlayerIcon", map.guiAnchors[0].transform);
+		map.objectiveIcon = Child<UISprite>("ObjectiveIcon", map.guiAnchors[0].transform);
+		Make("MapButton", null, Vector3.zero).AddComponent<GUI_Ingame_MapButton>().map = map;
+
 		// player
 		// the player's pivot is the middle of its CharacterController, one metre above the ground
 		GameObject player = Make("Player", null, new Vector3(0f, 1f, 0f));
@@ -228,7 +258,12 @@ public static class ExampleLevel
 		checkpointZone.size = new Vector3(4f, 4f, 4f);
 		checkpoint.PlayerSpawnpoint = Make("Spawnpoint", checkpoint.transform, new Vector3(0f, 1f, 0f)).transform;
 
-		// the level and its objectives
+		// the level and its objectives. The project's Script Execution Order: LevelManager wakes after the level's
+		// objects have joined PlayerManager.SaveableEntityList (a fresh start clears their saved state), and the
+		// scripts that read the checkpoint it loads in their Awake wake after it
+		Host.ExecutionOrder[typeof(LevelManager)] = 100;
+		foreach (System.Type reader in new System.Type[] { typeof(Tutorial_HelpScreenTrigger), typeof(PrisonCartTrigger), typeof(Morgue_Key), typeof(Morgue_Door), typeof(Morgue_PileController) })
+			Host.ExecutionOrder[reader] = 200;
 		GameObject levelObject = Make("LevelManager", null, Vector3.zero);
 		LevelManager level = levelObject.AddComponent<LevelManager>();
 		level.Objectives = new Objective[objectiveTexts.Length];

@@ -10,7 +10,7 @@ public class HudTests : LevelRig
 	}
 
 	// J11: the pause button pauses (menu shown, time stopped), Resume returns to Play and repeats the objective,
-	// Main menu saves and loads level 0
+	// the Pause key pauses and resumes, Main menu saves and loads level 0
 	[Fact]
 	public void PauseResumeAndMainMenu()
 	{
@@ -34,7 +34,16 @@ public class HudTests : LevelRig
 		PlayerManager.Instance.AddScore(30);
 		Input.SetButton("Pause", true);
 		Host.Step();
+		Input.SetButton("Pause", false);
+		Host.Step();
 		Assert.Equal(PlayerManager.PlayerState.Pause, PlayerManager.state);
+		Input.SetButton("Pause", true);
+		Host.Step();
+		Input.SetButton("Pause", false);
+		Host.Step();
+		Assert.Equal(PlayerManager.PlayerState.Play, PlayerManager.state);
+		PlayerScenes.Click("PauseButton");
+		Host.Step();
 		PlayerScenes.Click("MainMenu");
 		Host.Run(4f);
 		Assert.Equal(0, Application.loadedLevel);
@@ -74,7 +83,7 @@ public class HudTests : LevelRig
 		Assert.Equal("$ 000040", Find<UILabel>("ScoreLabel").text);
 	}
 
-	// the map button (or the Map key) opens the map and stops time; its close button closes it
+	// the map button (or the Map key) opens the map and stops time; its close button or the Map key closes it
 	[Fact]
 	public void TheMapOpensAndCloses()
 	{
@@ -93,7 +102,14 @@ public class HudTests : LevelRig
 		Assert.Equal(1f, Time.timeScale);
 		Assert.False(GameObject.Find("MapPanel"));
 		PlayerScenes.Click("MapButton");
+		Host.Step();
 		Assert.Equal(PlayerManager.PlayerState.Map, PlayerManager.state);
+		Input.SetButton("Map", true);
+		Host.Step();
+		Input.SetButton("Map", false);
+		Host.Step();
+		Assert.Equal(PlayerManager.PlayerState.Play, PlayerManager.state);
+		Assert.False(GameObject.Find("MapPanel"));
 	}
 
 	// the action button (a click or key E) runs the subscribed interaction, only in Play

@@ -49,6 +49,12 @@ public abstract class MenuRig : LevelRig
 	protected void PlayExampleLevelFromMenu()
 	{
 		LoadMenu();
+		PlayFromMenu();
+	}
+
+	// in the menu shown: New Game, the example level, Play
+	protected static void PlayFromMenu()
+	{
 		Click("NewGameButton");
 		Host.Run(1.5f);
 		ClickAt(GameObject.Find("ExampleLevelIcon").transform);

@@ -252,31 +252,24 @@ public class MenuTests : MenuRig
 		LoadLevel(ExampleLevel.Index, ExampleLevel.Name, () =>
 		{
 			ExampleLevel.Build();
-			MusicPlayer music = ExampleLevel.Make("Music", null, Vector3.zero).AddComponent<MusicPlayer>();
-			music.MainClip = ExampleLevel.Child<AudioSource>("MainClip", music.transform);
-			music.PauseClip = ExampleLevel.Child<AudioSource>("PauseClip", music.transform);
+			Transform music = GameObject.Find("Music").transform;
 			music.gameObject.AddComponent<MusicVolumeController>();
-			ExampleLevel.Child<AudioSource>("ShotSound", music.transform).gameObject.AddComponent<AudioEffect>();
-			PauseMenu_Settings pause = ExampleLevel.Make("PauseSettings", null, Vector3.zero).AddComponent<PauseMenu_Settings>();
-			pause.soundButton = Checkbox("PauseSound", pause.transform);
-			pause.musicButton = Checkbox("PauseMusic", pause.transform);
-			pause.fullscreenButton = Checkbox("PauseFullscreen", pause.transform);
-			pause.sensPlusButton = MainMenu.Button("PausePlus", pause.transform);
-			pause.sensMinusButton = MainMenu.Button("PauseMinus", pause.transform);
-			pause.sensitivityLabel = ExampleLevel.Child<UILabel>("PauseSensitivity", pause.transform);
+			ExampleLevel.Child<AudioSource>("ShotSound", music).gameObject.AddComponent<AudioEffect>();
+			PauseMenu_Settings pause = Find<PauseMenu_Settings>("PausePanel");
 			pause.invertYCheckBox = ExampleLevel.Make("PauseInvertY", null, new Vector3(0.5f, 0.5f, 0f)).AddComponent<PauseMenu_Settings_CheckBox>();
 			pause.invertYCheckBox.gameObject.AddComponent<GUITexture>().pixelInset = new Rect(-20f, -20f, 40f, 40f);
 			pause.invertYCheckBox.CheckedGUI = ExampleLevel.Child<GUITexture>("PauseInvertYCheck", pause.transform);
 			pause.invertYCheckBox.MouseEnabled = true;
 		});
-		PlayerManager.state = PlayerManager.PlayerState.Pause;
-		Click("PauseSound");
+		PlayerScenes.Click("PauseButton");
+		Host.Step();
+		PlayerScenes.Click("PauseSound");
 		Assert.Equal(0f, PlayerPrefs.GetFloat("Settings_AudioVolume"));
 		Assert.True(Find<AudioSource>("ShotSound").mute);
-		Click("PauseMusic");
+		PlayerScenes.Click("PauseMusic");
 		Assert.Equal(0f, PlayerPrefs.GetFloat("Settings_MusicVolume"));
 		Assert.Equal(0f, Find<AudioSource>("PauseClip").volume);
-		Click("PausePlus");
+		PlayerScenes.Click("PausePlus");
 		Assert.Equal("Sensitivity: 6", Find<UILabel>("PauseSensitivity").text);
 		Assert.Equal(0.6f, PlayerPrefs.GetFloat("Settings_Sensitivity"), 3);
 		Input.SetMousePosition(new Vector3(Screen.width / 2f, Screen.height / 2f, 0f));
@@ -288,7 +281,7 @@ public class MenuTests : MenuRig
 		Assert.True(GameManager.InvertJoystickAxis);
 		Assert.True(Find<GUITexture>("PauseInvertYCheck").enabled);
 
-		PlayerManager.state = PlayerManager.PlayerState.Play;
+		PlayerScenes.Click("Resume");
 		float yaw = TP_Camera.Instance.Yaw;
 		Input.SetAxis("Mouse X", 1f);
 		Host.Step();

@@ -156,7 +156,7 @@ public static class PlayerScenes
 		return go.AddComponent<T>();
 	}
 
-	// the rig with the score, the pause menu with its settings and music, and the map
+	// the rig with the score
 	public static void Hud()
 	{
 		Level("Find the exit", "Open the door");
@@ -167,31 +167,6 @@ public static class PlayerScenes
 		score.addScoreText = Make("AddScore", anchor, Vector3.zero).AddComponent<HUD_AddScoreText>();
 		score.addScoreText.textLabel = Child<UILabel>("AddScoreLabel", score.addScoreText.transform);
 		score.addScoreText.textLabel.gameObject.AddComponent<TweenColor>();
-
-		MusicPlayer music = Make("Music", null, Vector3.zero).AddComponent<MusicPlayer>();
-		music.MainClip = music.PauseClip = music.gameObject.AddComponent<AudioSource>();
-		Make("PauseButton", anchor, Vector3.zero).AddComponent<GUI_Ingame_PauseButton>();
-		GameObject panel = Make("PausePanel", null, Vector3.zero);
-		PauseMenu pause = Make("PauseMenu", null, Vector3.zero).AddComponent<PauseMenu>();
-		pause.menuPanels = new GameObject[] { panel };
-		pause.ResumeButton = Child<UIButton>("Resume", panel.transform);
-		pause.MainMenuButton = Child<UIButton>("MainMenu", panel.transform);
-		pause.ObjectiveDescription = Child<UILabel>("Description", panel.transform);
-		Transform p = panel.transform;
-		Wire(panel.AddComponent<PauseMenu_Settings>(), "sensitivityLabel", Child<UILabel>("Sens", p), "soundButton", Child<UICheckbox>("Sound", p),
-			"musicButton", Child<UICheckbox>("MusicBox", p), "fullscreenButton", Child<UICheckbox>("Full", p),
-			"sensPlusButton", Child<UIButton>("Plus", p), "sensMinusButton", Child<UIButton>("Minus", p));
-
-		GameObject mapRoot = Make("MapRoot", null, Vector3.zero);
-		mapRoot.AddComponent<UIRoot>();
-		GUI_Map map = mapRoot.AddComponent<GUI_Map>();
-		map.guiAnchors = new GameObject[] { Make("MapPanel", mapRoot.transform, Vector3.zero) };
-		map.mapCamera = Make("MapCamera", null, new Vector3(0f, 60f, 0f)).AddComponent<Camera>();
-		map.mapCamera.transform.rotation = Quaternion.Euler(90f, 0f, 0f);
-		map.closeButton = Make("CloseMap", map.guiAnchors[0].transform, Vector3.zero);
-		map.playerIcon = Child<UISprite>("PlayerIcon", map.guiAnchors[0].transform);
-		map.objectiveIcon = Child<UISprite>("ObjectiveIcon", map.guiAnchors[0].transform);
-		Make("MapButton", anchor, Vector3.zero).AddComponent<GUI_Ingame_MapButton>().map = map;
 	}
 
 	// three objectives, each marked by a post on the x axis; a trigger in front of the player ends the first;

@@ -108,9 +108,6 @@ public static class PrisonScenes
 		shopTutorial.InstructionText = ExampleLevel.Child<UILabel>("InstructionText", guide.transform);
 		GameObject.Find("PistolItem").AddComponent<BoxCollider>();
 		GameObject.Find("PistolItem").GetComponent<ShopItem>().PreviewPosition = Point("PistolPreview", shop.position + new Vector3(0f, 0f, -1.5f));
-		MusicPlayer music = ExampleLevel.Make("Music", null, Vector3.zero).AddComponent<MusicPlayer>();
-		music.MainClip = music.gameObject.AddComponent<AudioSource>();
-		music.PauseClip = music.gameObject.AddComponent<AudioSource>();
 
 		ElevatorActivator elevator = Elevator(30f, 10f);
 		Tutorial_EndCutscene end = Zone("TutorialEnd", new Vector3(0f, 1f, 20f), new Vector3(6f, 3f, 1f)).AddComponent<Tutorial_EndCutscene>();

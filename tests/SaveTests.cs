@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-public class SaveTests : LevelRig
+public class SaveTests : MenuRig
 {
 	// a corridor north of the spawn: a help screen (a saveable object) and the next objective at z 5, a second
 	// checkpoint at z 10
@@ -59,6 +59,40 @@ public class SaveTests : LevelRig
 		Assert.True(Vector3.Distance(new Vector3(0f, 1f, 11f), PlayerHealth.Instance.transform.position) < 0.1f);
 	}
 
+	// a turret with its lever at the spawn; the level's first checkpoint lies ahead
+	static void LeverLevel()
+	{
+		ExampleLevel.Rig("Shut down the turret");
+		EnemyScenes.Lever(EnemyScenes.Turret(new Vector3(6f, 1f, 15f)), Vector3.zero);
+		GameObject.Find("Checkpoint").transform.position = new Vector3(0f, 0f, 40f);
+	}
+
+	// J5: a level left for the menu before its first checkpoint, with the lever pulled, is started anew by New Game
+	// and Play: the lever's saved state is cleared and the turret is on again
+	[Fact]
+	public void ANewGameStartsTheLevelLeftBeforeACheckpointAnew()
+	{
+		PlayerPrefs.SetInt("Tutorial done", 1);
+		PlayerPrefs.SetInt("Checkpoint ID", -1);
+		MainMenu.Register();
+		LoadLevel(ExampleLevel.Index, ExampleLevel.Name, LeverLevel);
+		Input.SetKey(KeyCode.E, true);
+		Host.Step();
+		Input.SetKey(KeyCode.E, false);
+		Host.Run(1f);
+		Assert.False(Find<Turret>("Turret").enabled);
+		PlayerScenes.Click("PauseButton");
+		Host.Step();
+		PlayerScenes.Click("MainMenu");
+		Host.Run(4f);
+		Assert.Equal(MainMenu.Index, Application.loadedLevel);
+
+		PlayFromMenu();
+		Assert.Equal(ExampleLevel.Index, Application.loadedLevel);
+		Assert.True(Find<Turret>("Turret").enabled);
+		Assert.False(Find<TurretGeneratorTrigger>("LeverZone").Triggered);
+	}
+
 	[Fact]
 	public void AFreshStartClearsTheLevelsSavedStates()
 	{
@@ -73,11 +107,12 @@ public class SaveTests : LevelRig
 		Assert.Equal(0, PlayerPrefs.GetInt("level3kills"));
 	}
 
-	// J6: the level's end shows the stats counting up, adds the bonus, unlocks and reports; a tap goes on
+	// J6: the level's end shows the stats counting up, adds the bonus, unlocks and reports; a tap goes on to the
+	// next level, which is played at once
 	[Fact]
 	public void TheStatsScreenCountsUpAddsTheBonusAndATapLoadsTheNextLevel()
 	{
-		Host.RegisterScene(ExampleLevel.Index + 1, "Next", null);
+		Host.RegisterScene(ExampleLevel.Index + 1, "Next", () => ExampleLevel.Rig("Walk on"));
 		LoadExampleLevel();
 		Input.SetButton("Fire1", true);
 		Host.Run(3f);
@@ -110,7 +145,12 @@ public class SaveTests : LevelRig
 		Input.SetTouches();
 		Host.Run(1f);
 		Assert.Equal(ExampleLevel.Index + 1, Application.loadedLevel);
-		Assert.Equal(-1, PlayerPrefs.GetInt("Checkpoint ID"));
+		Assert.Equal("active checkpoint ID: -1", Host.Log.FindLast(line => line.StartsWith("active checkpoint ID")));
+		// the next level, with no start cutscene, is played at once: the player walks
+		Input.SetAxis("Vertical", 1f);
+		Host.Run(1f);
+		Assert.Equal(PlayerManager.PlayerState.Play, PlayerManager.state);
+		Assert.True(PlayerHealth.Instance.transform.position.z > 3f);
 	}
 
 	[Fact]

@@ -1,5 +1,5 @@
 // The shop level that the shop tests load: the example level's rig and guard, and the rest of its weapon shop
-// (one class view per weapon class, more ShopItems, the HUD's WeaponShopButton, music, the unlock menu, the in-app
+// (one class view per weapon class, more ShopItems, the HUD's WeaponShopButton, the unlock menu, the in-app
 // purchase items and controller, and the main menu's restore button) with the inspector values the code reads.
 using System.Collections.Generic;
 using UnityEngine;
@@ -46,9 +46,6 @@ public static class ShopScenes
 			shop.ClassPreviewPositions.Add(ExampleLevel.Make("ClassView" + x, shopObject.transform, new Vector3(x, -100f, -5f)).transform);
 
 		ExampleLevel.Make("WeaponShopButton", hud, Vector3.zero).AddComponent<WeaponShopButton>().gameObject.AddComponent<UIButton>();
-		MusicPlayer music = ExampleLevel.Make("Music", null, Vector3.zero).AddComponent<MusicPlayer>();
-		music.MainClip = music.gameObject.AddComponent<AudioSource>();
-		music.PauseClip = ExampleLevel.Child<AudioSource>("PauseMusic", music.transform);
 
 		// unlock menu for locked weapons that can be bought in the app store
 		WeaponShop_UnlockMenu unlockMenu = ExampleLevel.Make("UnlockMenu", shopObject.transform, Vector3.zero).AddComponent<WeaponShop_UnlockMenu>();

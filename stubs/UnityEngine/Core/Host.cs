@@ -23,6 +23,10 @@ namespace UnityEngine
 		// when true, log lines are also written to the console
 		public static bool Echo;
 
+		// the project's Script Execution Order setting: as a scene loads, its scripts wake (Awake, OnEnable) in rising
+		// order, in creation order among equals; scripts not listed have order 0
+		public static Dictionary<Type, int> ExecutionOrder = new Dictionary<Type, int>();
+
 		// ---- engine state ----
 
 		internal static List<Component> allComponents = new List<Component>();
@@ -155,7 +159,7 @@ namespace UnityEngine
 				Step(dt);
 		}
 
-		// runs a scene builder: Awake/OnEnable of the components it creates are deferred until it returns
+		// runs a scene builder: Awake/OnEnable of the components it creates are deferred until it returns, then run in ExecutionOrder
 		public static void Build(Action builder)
 		{
 			List<Component> created = new List<Component>();
@@ -175,7 +179,7 @@ namespace UnityEngine
 						mb.pendingBuild = false;
 				}
 			}
-			foreach (Component c in created)
+			foreach (Component c in System.Linq.Enumerable.OrderBy(created, c => ExecutionOrder.GetValueOrDefault(c.GetType())))
 			{
 				MonoBehaviour mb = c as MonoBehaviour;
 				if (mb != null && !mb.IsDestroyed)
