@@ -9,6 +9,15 @@ public class HudTests : LevelRig
 		LoadLevel(ExampleLevel.Index, ExampleLevel.Name, PlayerScenes.Hud);
 	}
 
+	// a press and release of a named button (Pause, Map)
+	static void Press(string button)
+	{
+		Input.SetButton(button, true);
+		Host.Step();
+		Input.SetButton(button, false);
+		Host.Step();
+	}
+
 	// J11: the pause button pauses (menu shown, time stopped), Resume returns to Play and repeats the objective,
 	// the Pause key pauses and resumes, Main menu saves and loads level 0
 	[Fact]
@@ -32,15 +41,9 @@ public class HudTests : LevelRig
 		Assert.False(GameObject.Find("PausePanel"));
 
 		PlayerManager.Instance.AddScore(30);
-		Input.SetButton("Pause", true);
-		Host.Step();
-		Input.SetButton("Pause", false);
-		Host.Step();
+		Press("Pause");
 		Assert.Equal(PlayerManager.PlayerState.Pause, PlayerManager.state);
-		Input.SetButton("Pause", true);
-		Host.Step();
-		Input.SetButton("Pause", false);
-		Host.Step();
+		Press("Pause");
 		Assert.Equal(PlayerManager.PlayerState.Play, PlayerManager.state);
 		PlayerScenes.Click("PauseButton");
 		Host.Step();
@@ -88,10 +91,7 @@ public class HudTests : LevelRig
 	public void TheMapOpensAndCloses()
 	{
 		Load();
-		Input.SetButton("Map", true);
-		Host.Step();
-		Input.SetButton("Map", false);
-		Host.Step();
+		Press("Map");
 		Assert.Equal(PlayerManager.PlayerState.Map, PlayerManager.state);
 		Assert.Equal(0f, Time.timeScale);
 		Assert.True(GameObject.Find("MapPanel"));
@@ -104,10 +104,7 @@ public class HudTests : LevelRig
 		PlayerScenes.Click("MapButton");
 		Host.Step();
 		Assert.Equal(PlayerManager.PlayerState.Map, PlayerManager.state);
-		Input.SetButton("Map", true);
-		Host.Step();
-		Input.SetButton("Map", false);
-		Host.Step();
+		Press("Map");
 		Assert.Equal(PlayerManager.PlayerState.Play, PlayerManager.state);
 		Assert.False(GameObject.Find("MapPanel"));
 	}
