@@ -226,6 +226,22 @@ public class EnemyTests : LevelRig
 		Assert.True(guards[2].gameObject.activeSelf);
 	}
 
+	// every spare guard has a slot of its own, so none is left to stand in for the locked officer
+	static void FullSectorLevel()
+	{
+		SectorLevel();
+		sector.SectorEnemyList.Add(guards[2].GetComponent<AI_PoolEntity>());
+	}
+
+	// the locked officer's slot with no stand-in is dropped; the sector still sends its guard
+	[Fact]
+	public void ALockedEnemyWithNoStandInLeavesTheSector()
+	{
+		LoadLevel(5, "FullSector", FullSectorLevel);
+		Assert.Equal(new string[] { "Guard0", "Guard1", "Guard2" }, sector.SectorEnemyList.ConvertAll(e => e.name).ToArray());
+		Assert.True(guards[0].gameObject.activeSelf);
+	}
+
 	// the player's respawn kills the sector's enemies and cancels their pending respawns
 	[Fact]
 	public void APlayerRespawnCancelsAPendingEnemyRespawn()

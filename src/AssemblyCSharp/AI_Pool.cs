@@ -69,6 +69,7 @@ public class AI_Pool : MonoBehaviour
 			}
 			else
 			{
+				int count = _availableEnemyList.Count;
 				if (AI.Type == EnemyType.Officer)
 				{
 					if(_enemyManager.guardUnlocked)
@@ -100,7 +101,7 @@ public class AI_Pool : MonoBehaviour
 						}
 					}
 					
-					if(_enemyManager.guardUnlocked)
+					if(_enemyManager.guardUnlocked && _availableEnemyList.Count == count)
 					{
 						foreach (AI_PoolEntity guard in GuardList)
 						{
@@ -129,7 +130,7 @@ public class AI_Pool : MonoBehaviour
 						}
 					}
 					
-					if(_enemyManager.officerUnlocked)
+					if(_enemyManager.officerUnlocked && _availableEnemyList.Count == count)
 					{
 						foreach (AI_PoolEntity officer in OfficerList)
 						{
@@ -142,7 +143,7 @@ public class AI_Pool : MonoBehaviour
 						}
 					}
 					
-					if(_enemyManager.guardUnlocked)
+					if(_enemyManager.guardUnlocked && _availableEnemyList.Count == count)
 					{
 						foreach (AI_PoolEntity guard in GuardList)
 						{
@@ -158,10 +159,11 @@ public class AI_Pool : MonoBehaviour
 			}
 		}
 		
-		for (int i = 0; i < sectorEnemyList.Count; i++)
+		for (int i = 0; i < _availableEnemyList.Count; i++)
 		{
 			sectorEnemyList[i] = _availableEnemyList[i];
 		}
+		sectorEnemyList.RemoveRange(_availableEnemyList.Count, sectorEnemyList.Count - _availableEnemyList.Count);
 	}
 	
 	private void SetUnlockEnemy()
