@@ -80,13 +80,18 @@ public class EnemyTests : LevelRig
 		Assert.True(officer.transform.position.z < stopped.z - 1f);
 	}
 
+	static void KillZone(Vector3 position, Vector3 size)
+	{
+		BoxCollider zone = EnemyScenes.Box("KillZone", position, size, true);
+		zone.gameObject.AddComponent<Rigidbody>().isKinematic = true;
+		zone.gameObject.AddComponent<KillEnemyTrigger>();
+	}
+
 	// the officer's path crosses a kill zone
 	static void KillZoneLevel()
 	{
 		OfficerLevel();
-		BoxCollider zone = EnemyScenes.Box("KillZone", new Vector3(0f, 1f, 20f), new Vector3(20f, 2f, 1f), true);
-		zone.gameObject.AddComponent<Rigidbody>().isKinematic = true;
-		zone.gameObject.AddComponent<KillEnemyTrigger>();
+		KillZone(new Vector3(0f, 1f, 20f), new Vector3(20f, 2f, 1f));
 	}
 
 	// KillEnemyTrigger kills the enemy that walks into it, for its points
@@ -240,6 +245,31 @@ public class EnemyTests : LevelRig
 		LoadLevel(5, "FullSector", FullSectorLevel);
 		Assert.Equal(new string[] { "Guard0", "Guard1", "Guard2" }, sector.SectorEnemyList.ConvertAll(e => e.name).ToArray());
 		Assert.True(guards[0].gameObject.activeSelf);
+	}
+
+	// the sector, with a kill zone off to one side
+	static void SectorKillZoneLevel()
+	{
+		SectorLevel();
+		KillZone(new Vector3(40f, 1f, 40f), new Vector3(2f, 2f, 2f));
+	}
+
+	// a burning guard that a kill zone kills (500 damage) respawns at full health and can burn again
+	// (nothing in the game sets enemies on fire yet)
+	[Fact]
+	public void AGuardKilledWhileBurningRespawnsWholeAndCanBurnAgain()
+	{
+		LoadLevel(5, "SectorKillZone", SectorKillZoneLevel);
+		EnemyHealth health = guards[0].HealthScript;
+		health.SetOnFire();
+		Host.Run(0.5f);
+		guards[0].transform.position = new Vector3(40f, 0f, 40f);
+		Host.Run(2.5f);
+		Assert.True(guards[0].gameObject.activeSelf);
+		Assert.Equal(100, health.curHealth);
+		health.SetOnFire();
+		Host.Run(0.5f);
+		Assert.True(health.curHealth < 100);
 	}
 
 	// the player's respawn kills the sector's enemies and cancels their pending respawns

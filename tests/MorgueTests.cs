@@ -73,6 +73,33 @@ public class MorgueTests : LevelRig
 		Assert.True(LevelStats.Instance.LevelStatsCamera.enabled);
 	}
 
+	// a runner with no ragdoll assigned, shot dead, still drops the key where it fell
+	[Fact]
+	public void ARunnerWithoutARagdollStillDropsTheKey()
+	{
+		LoadMorgue();
+		Find<Morgue_RunnerHealth>("Runner").Ragdoll = null;
+		Input.SetButton("Fire1", true);
+		Host.Run(2f);
+		Input.SetButton("Fire1", false);
+		Assert.Equal(new Vector3(0.5f, 0f, 9f), Find<Morgue_Key>("MorgueKey").transform.position);
+		Assert.Equal("Pick up the key", Objective());
+	}
+
+	// a burning runner set back to full health can be set on fire again (nothing in the game sets it on fire yet)
+	[Fact]
+	public void ARunnerResetToFullHealthCanBurnAgain()
+	{
+		LoadMorgue();
+		Morgue_RunnerHealth health = Find<Morgue_RunnerHealth>("Runner");
+		health.SetOnFire();
+		Host.Run(0.5f);
+		health.SetHealthToMax();
+		health.SetOnFire();
+		Host.Run(0.5f);
+		Assert.True(health.curHealth < health.maxHealth);
+	}
+
 	// a new start forgets the key of the last play; without it the door does not open and the exit does not end the level
 	[Fact]
 	public void WithoutTheKeyTheDoorAndTheExitStayShut()

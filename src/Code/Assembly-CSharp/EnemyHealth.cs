@@ -134,7 +134,7 @@ public class EnemyHealth : MonoBehaviour, IDamageable<int>, IKillable
 			curHealth = maxHealth;
 		}
 		
-		if(curHealth < 0 && _controller.State != AI_Controller.AIState.Dead)
+		if(curHealth <= 0 && _controller.State != AI_Controller.AIState.Dead)
 		{
 			Kill();
 		}
@@ -202,10 +202,11 @@ public class EnemyHealth : MonoBehaviour, IDamageable<int>, IKillable
 	public void SetHealthToMax()
 	{
 		StopAllCoroutines();
+		IsOnFire = false;
 		if (FireParticles != null)
 			FireParticles.Stop();
 		
-		AdjustHealth(maxHealth);
+		curHealth = maxHealth;
 		healthColor = new Color(0, 1, 0);
 		ArrowTransform.renderer.material.color = healthColor;
 		Mesh.renderer.material.color = originalColor;

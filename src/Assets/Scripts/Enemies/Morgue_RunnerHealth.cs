@@ -103,7 +103,7 @@ public class Morgue_RunnerHealth : MonoBehaviour, IDamageable<int>, IKillable {
 
 		}
 		if (curHealth > maxHealth) { curHealth = maxHealth; }
-		if (curHealth < 0) { Kill(); }
+		if (curHealth <= 0) { Kill(); }
 	}
 
 	public void Kill() {
@@ -143,7 +143,7 @@ public class Morgue_RunnerHealth : MonoBehaviour, IDamageable<int>, IKillable {
 		if (FireParticles != null) FireParticles.Stop();
 
 		if (!PlayerPrefs.HasKey("morgue_key_" + key.ID)) { // if key does not exist, spawn it
-			key.transform.position = Ragdoll.transform.position;
+			key.transform.position = _myTransform.position;
 			LevelManager.Instance.SetNextObjective();
 			key.gameObject.SetActive(true);
 		}
@@ -157,6 +157,7 @@ public class Morgue_RunnerHealth : MonoBehaviour, IDamageable<int>, IKillable {
 
 	public void SetHealthToMax() {
 		StopAllCoroutines();
+		IsOnFire = false;
 		if (FireParticles != null) FireParticles.Stop();
 		AdjustHealth(maxHealth);
 		_healthColor = new Color(0, 1, 0);
