@@ -27,20 +27,47 @@ public class EnemyTests : LevelRig
 	{
 		LoadLevel(5, "Patrol", PatrolLevel);
 		float minX = 0f, maxX = 0f;
+		int turning = 0;	// frames spent facing away from its walk
 		for (int i = 0; i < 120; i++)
 		{
 			Host.Step();
+			if (Vector3.Angle(guard.transform.forward, guard.SteeringScript.Agent.velocity) > 45f)
+				turning++;
 			minX = Mathf.Min(minX, guard.transform.position.x);
 			maxX = Mathf.Max(maxX, guard.transform.position.x);
 		}
 		Assert.Equal(AI_Controller.AIState.Patrol, guard.State);
 		Assert.True(minX < -3f && maxX > 2.5f);
+		Assert.InRange(turning, 1, 30);
 		Assert.Equal(100, PlayerHealth.Instance.curHealth);
 
 		GameObject.FindWithTag("Player").transform.position = new Vector3(14f, 1f, 12f);
 		Host.Run(2f);
 		Assert.Equal(AI_Controller.AIState.Attack, guard.State);
 		Assert.True(PlayerHealth.Instance.curHealth <= 80);
+	}
+
+	static void WanderLevel()
+	{
+		PatrolLevel();
+		guard.State = AI_Controller.AIState.Wander;
+	}
+
+	// a wandering guard keeps each random destination for its replan interval, not for a frame
+	[Fact]
+	public void AWanderingGuardKeepsItsDestinationAWhile()
+	{
+		LoadLevel(5, "Wander", WanderLevel);
+		int replans = 0;
+		Vector3 destination = guard.SteeringScript.Agent.path.corners[1];
+		for (int i = 0; i < 30; i++)
+		{
+			Host.Step();
+			if (guard.SteeringScript.Agent.path.corners[1] != destination)
+				replans++;
+			destination = guard.SteeringScript.Agent.path.corners[1];
+		}
+		Assert.InRange(replans, 1, 4);
 	}
 
 	static void OfficerLevel()

@@ -103,9 +103,9 @@ public class AI_Steering :  MonoBehaviour
 	public void FaceMoveDirection()
 	{
 		Vector3 direction = m_agent.velocity;
-		if (m_agent.path.corners.Length > 0)
+		if (m_agent.path.corners.Length > 1)
 		{
-			direction = m_agent.path.corners[0] - myTransform.position;
+			direction = m_agent.path.corners[1] - myTransform.position;
 		}
 		direction.y = 0;
 
@@ -161,6 +161,7 @@ public class AI_Steering :  MonoBehaviour
 	{
 		if ( m_bNavRequestCompleted  )
 		{
+			_timer = wanderReplanInterval;
 			Vector3 wanderPos = ChooseRandomDestination();	
 			if(m_agent.SetDestination(wanderPos)) m_bNavRequestCompleted = false;
 		}
@@ -169,7 +170,8 @@ public class AI_Steering :  MonoBehaviour
 	Vector3 ChooseRandomDestination()
 	{
 		Vector3 result = myTransform.position;
-		Vector3 randomDest = myTransform.position + new Vector3((Random.insideUnitCircle).x * WanderDistanceRadius, 0, (Random.insideUnitCircle).y * WanderDistanceRadius);
+		Vector2 randomCircle = Random.insideUnitCircle;
+		Vector3 randomDest = myTransform.position + new Vector3(randomCircle.x * WanderDistanceRadius, 0, randomCircle.y * WanderDistanceRadius);
 
 		
 		NavMeshHit hit;
@@ -222,7 +224,7 @@ public class AI_Steering :  MonoBehaviour
 				result = hit.position;
 			}
 			
-			if (result != Vector3.zero)
+			if (result != myTransform.position)
 			{
 				m_agent.SetDestination(result);
 				m_bNavRequestCompleted = false;

@@ -116,8 +116,8 @@ public class Morgue_RunnerSteering : MonoBehaviour {
 	public void FaceMoveDirection() {
 		Vector3 direction = m_agent.velocity;
 
-		if (m_agent.path.corners.Length > 0) {
-			direction = m_agent.path.corners[0] - myTransform.position;
+		if (m_agent.path.corners.Length > 1) {
+			direction = m_agent.path.corners[1] - myTransform.position;
 		}
 
 		direction.y = 0;
