@@ -193,11 +193,16 @@ public class MorgueTests : LevelRig
 		Input.SetButton("Fire1", true);
 		Host.Run(0.5f);
 		Input.SetButton("Fire1", false);
+		Rigidbody limb = Find<Rigidbody>("PileCorpseLimb");
+		for (int i = 0; i < 15 && limb.velocity == Vector3.zero; i++)
+			Host.Step();
+		Vector3 pushed = limb.velocity;
 		Host.Run(0.5f);
 		Assert.False(barrel.gameObject.activeSelf);
 		Assert.Equal(1, PlayerManager.Instance.BarrelsDestroyed);
 		Assert.NotNull(GameObject.Find("BarrelExplosion(Clone)"));
-		Assert.True(Find<Rigidbody>("PileCorpseLimb").velocity.magnitude > 0f);
+		Assert.True(pushed.magnitude > 0f);
+		Assert.Equal(pushed, limb.velocity);	// pushed once, not on every frame
 
 		Host.Run(1.2f);
 		Assert.False(Find<Renderer>("CorpsePile").enabled);

@@ -25,7 +25,10 @@ public class Morgue_PileRagdoll : MonoBehaviour {
 	}
 
 	void Update() {
-		AddForceAtPos();
+		if (!_forceAdded) {
+			AddForceAtPos();
+			_forceAdded = true;
+		}
 		if (_timer <= dissolveTimeFromEnd) {
 			modelRenderer.material.SetFloat("_Alpha", Mathf.Lerp(1.0f, 0.0f, 1.0f - (_timer / dissolveTimeFromEnd)));
 		}
