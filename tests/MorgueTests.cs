@@ -37,6 +37,7 @@ public class MorgueTests : LevelRig
 	{
 		LoadMorgue();
 		Morgue_RunnerController runner = Find<Morgue_RunnerController>("Runner");
+		Host.Run(0.5f);	// turned to its run, it looks back once at the far node
 		Assert.Equal(Morgue_RunnerController.AIState.Patrol, runner.State);
 		Assert.Equal(9f, runner.transform.position.z, 1);
 
