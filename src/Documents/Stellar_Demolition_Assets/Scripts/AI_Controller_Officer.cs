@@ -228,6 +228,11 @@ public class AI_Controller_Officer : AI_Controller
             if (!canSeePlayer && originalState != AIState.Follow)
             {
                 followTimer -= Time.deltaTime;
+                if (followTimer <= 0)
+                {
+                    healthScript.IsHit = false;
+                    ExitState_FollowPlayer(GetTargetState(originalState));
+                }
             }
 
             if (playerDistance <= AttackDistance && canSeePlayer)
@@ -298,7 +303,7 @@ public class AI_Controller_Officer : AI_Controller
         void ExitState_AttackPlayer(FState targetState)
         {
             StopCoroutine("CheckShootingCone");
-            TargetPoint(myTransform.forward);
+            TargetPoint(myTransform.position + myTransform.forward);
             stateMethod = targetState;
         }
         #endregion

@@ -370,7 +370,7 @@ public class AI_Controller_SWAT : AI_Controller
             _playerSeenOnLastFrame = false;
             _isReloading = false;
             steeringScript.Agent.speed = _maxSpeed;
-            TargetPoint(myTransform.TransformDirection(myTransform.forward));
+            TargetPoint(myTransform.position + myTransform.forward);
             StopCoroutine("CheckShootingCone");
             stateMethod = targetState;
         }

@@ -300,7 +300,7 @@ public class Bank1SwatController : AI_Controller {
 	void ExitState_AttackPlayer()
 	{
 		StopCoroutine("CheckShootingCone");
-		TargetPoint(myTransform.forward);
+		TargetPoint(myTransform.position + myTransform.forward);
 	}
 	
 	#endregion

@@ -253,7 +253,7 @@ public class LevelManager : MonoBehaviour {
 	
 	public void RespawnEnemy (AI_Controller enemy)
 	{
-		if (Physics.Linecast (enemy.transform.position, player.position) && Vector3.Distance (player.position, enemy.transform.position) > 30f)
+		if (Physics.Linecast (enemy.transform.position, player.position, VisibilityLayers) && Vector3.Distance (player.position, enemy.transform.position) > 30f)
 		{
 			enemy.RespawnAfterDelay();
 		}
