@@ -40,6 +40,8 @@ public class PlayerHealth : MonoBehaviour
 	public Vector3 KillerPosition{get; set;}
 	private Transform deathCamTarget;
 	private AudioListener MainCamAudio;	
+	private Vector3 startPosition;
+	private float startYaw;
 	public bool SpawnPlaneRunning
 	{
 		get{return isSpawnPlaneRunning;}
@@ -64,6 +66,8 @@ public class PlayerHealth : MonoBehaviour
 		MainCamAudio.enabled = true;
 		StartCoroutine(FadeOutSpawnPlane());
 		myTransform = transform;
+		startPosition = myTransform.position;
+		startYaw = myTransform.eulerAngles.y;
 		deathCamTarget = Ragdoll.transform;
 		deathCamera.DisableCamera();
 		PlayerMaterial.color = PlayerStartColor;
@@ -167,7 +171,7 @@ public class PlayerHealth : MonoBehaviour
 		if(curHealth > maxHealth)
 			curHealth = maxHealth;
 		
-		if(curHealth<0)
+		if(curHealth<=0 && PlayerManager.state == PlayerManager.PlayerState.Play)
 		{
 			curHealth = 0;
 			
@@ -252,7 +256,7 @@ public class PlayerHealth : MonoBehaviour
 			yield return null;
 		}
 		
-		myTransform.position = PlayerManager.Instance.CheckpointList[PlayerManager.Instance.activeCheckpointID].PlayerSpawnpoint.transform.position;
+		myTransform.position = PlayerManager.Instance.activeCheckpointID == -1 ? startPosition : PlayerManager.Instance.CheckpointList[PlayerManager.Instance.activeCheckpointID].PlayerSpawnpoint.transform.position;
 		
 		TP_Camera.Instance.camera.enabled = true;
 		deathCamera.DisableCamera();
@@ -264,7 +268,7 @@ public class PlayerHealth : MonoBehaviour
 		SpawnEffectPlane.renderer.material.color += new Color(0f, 0f, 0f, 1f);
 		SpawnEffectPlane.renderer.enabled = true;
 		
-		TP_Camera.Instance.Reset(PlayerManager.Instance.CheckpointList[PlayerManager.Instance.activeCheckpointID].PlayerSpawnpoint.transform.eulerAngles.y);
+		TP_Camera.Instance.Reset(PlayerManager.Instance.activeCheckpointID == -1 ? startYaw : PlayerManager.Instance.CheckpointList[PlayerManager.Instance.activeCheckpointID].PlayerSpawnpoint.transform.eulerAngles.y);
 		KillEffectPlane.renderer.enabled = false;
 		StartCoroutine(FadeOutSpawnPlane());
 		
