@@ -152,7 +152,7 @@ public class SaveGame_Helper
         }
         else
         {
-            PlayerPrefs.SetInt("BarrelsDestroyed", 0);
+            PlayerPrefs.SetInt("BarrelsDestroyed", PlayerManager.Instance.BarrelsDestroyed);
         }
         PlayerPrefs.Save();
         Debug.Log("Player data saved!");
