@@ -122,7 +122,7 @@ public class Flamer : MonoBehaviour, IWeapon
             }
 
         }
-        if (_hitDamageables.Count > 0)
+        while (_hitDamageables.Count > 0)
         {
             IDamageable<int> hitDamageable = _hitDamageables.Dequeue();
             hitDamageable.AdjustHealth(-_dataScript.Damage - (int)(UnityEngine.Random.value * _dataScript.RandomDamageModifier));
