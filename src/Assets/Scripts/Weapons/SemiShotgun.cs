@@ -93,7 +93,7 @@ public class SemiShotgun : MonoBehaviour, IWeapon
 	#region IWeapon implementation
 	public void FireWeapon ()
 	{
-		if(_nextShotTimer <= 0)
+		if(_nextShotTimer <= 0 && _canShoot)
 		{
 			if(_dataScript.RoundsTotal <= 0)
 			{
