@@ -78,7 +78,7 @@ public class Audio_PlayerVoiceController : MonoBehaviour
 
         foreach(Audio_PlayerPhrase phrase in phrases) {
             if(phrase.state == state) {
-                if(Random.value < phrase.chanceToSay) {
+                if(Random.value > phrase.chanceToSay) {
                     return;
                 } else {
                     audioSource.clip = phrase.clips[Random.Range(0, phrase.clips.Length)];
