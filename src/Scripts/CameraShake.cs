@@ -108,8 +108,8 @@ public class CameraShake : MonoBehaviour {
 	// Simple blur init, with distance:
 	private void InitBlur(float distance)
 	{
-		m_blurAmount = Mathf.Lerp(minBlurAmount, maxBlurAmount, Mathf.Clamp(distance, 0, MaxDistance)/MaxDistance);
-		m_explosionTime = Mathf.Lerp(minBlurTime, maxBlurTime, Mathf.Clamp(distance, 0, MaxDistance)/MaxDistance);
+		m_blurAmount = Mathf.Lerp(maxBlurAmount, minBlurAmount, Mathf.Clamp(distance, 0, MaxDistance)/MaxDistance);
+		m_explosionTime = Mathf.Lerp(maxBlurTime, minBlurTime, Mathf.Clamp(distance, 0, MaxDistance)/MaxDistance);
 		m_explosionTimer = m_explosionTime;
 		m_isShaking = true;
 	}
