@@ -99,6 +99,10 @@ public class Targeting : MonoBehaviour {
             
             Crosshair.enabled = true;
 		}
+        else
+        {
+            targetEnemy = null;
+        }
 	}
 	
 	private void DrawCrosshair(Vector3 hitPoint)
