@@ -153,6 +153,42 @@ public class DamageTests : LevelRig
 		Assert.True(TP_Camera.Instance.camera.enabled);
 	}
 
+	// fire that burns the health to exactly zero kills; dying before any checkpoint, the player respawns where he started
+	[Fact]
+	public void BurnedToZeroBeforeACheckpointThePlayerDiesAndRespawnsAtTheStart()
+	{
+		PlayerPrefs.SetInt("Checkpoint ID", -1);	// a new game
+		Load(() =>
+		{
+			GameObject.Find("Checkpoint").transform.position = new Vector3(0f, 0f, 40f);
+			PlayerScenes.Zone<FireDamage>(new Vector3(0f, 1f, 0f)).Damage = 20;
+		});
+		Host.Run(2.5f);
+		Assert.Equal(PlayerManager.PlayerState.Respawn, PlayerManager.state);
+		Assert.Equal(1, PlayerManager.Instance.DeathsInLevel);
+		Host.Run(5f);
+		Assert.Equal(PlayerManager.PlayerState.Play, PlayerManager.state);
+		Assert.Equal(new Vector3(0f, 1f, 0f), player.position);
+		Assert.Equal(1, PlayerManager.Instance.DeathsInLevel);
+	}
+
+	float BlurAfterExplosion(float distance)
+	{
+		ExampleLevel.Make("Explosion", null, TP_Camera.Instance.transform.position + new Vector3(0f, 0f, distance)).AddComponent<ExplosionSimple>();
+		Host.Step();
+		Host.Step();
+		return Player_ScreenFX.instance.blurEffect.blurAmount;
+	}
+
+	// an explosion close to the camera blurs the view more than one far off
+	[Fact]
+	public void ANearExplosionBlursMoreThanAFarOne()
+	{
+		Load(() => { });
+		float near = BlurAfterExplosion(3f);
+		Assert.True(near > BlurAfterExplosion(30f));
+	}
+
 	// enemy fire from a side lights that side's hit indicator, from behind the bottom one
 	[Theory]
 	[InlineData(6f, 0f, "Right")]

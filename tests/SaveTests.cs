@@ -59,6 +59,28 @@ public class SaveTests : MenuRig
 		Assert.True(Vector3.Distance(new Vector3(0f, 1f, 11f), PlayerHealth.Instance.transform.position) < 0.1f);
 	}
 
+	// J5: the level's first save, at a checkpoint ahead, keeps the barrel blown up before it
+	[Fact]
+	public void TheFirstSaveKeepsTheBarrelsBlownUpBeforeIt()
+	{
+		PlayerPrefs.SetInt("Checkpoint ID", -1);	// a new game
+		LoadLevel(ExampleLevel.Index, ExampleLevel.Name, () =>
+		{
+			ExampleLevel.Rig("Blow the barrel");
+			EnemyScenes.Shake();
+			EnemyScenes.Destructible<Barrel>("Barrel", null, new Vector3(0f, 0f, 8f), EnemyScenes.Explosion(1f));
+			GameObject.Find("Checkpoint").transform.position = new Vector3(0f, 0f, 4f);
+		});
+		Input.SetButton("Fire1", true);
+		Host.Run(4f);
+		Input.SetButton("Fire1", false);
+		Assert.Equal(1, PlayerManager.Instance.BarrelsDestroyed);
+		Input.SetAxis("Vertical", 1f);
+		Host.Run(1f);
+		Assert.Equal(0, PlayerPrefs.GetInt("Checkpoint ID"));
+		Assert.Equal(1, PlayerPrefs.GetInt("BarrelsDestroyed"));
+	}
+
 	// a turret with its lever at the spawn; the level's first checkpoint lies ahead
 	static void LeverLevel()
 	{

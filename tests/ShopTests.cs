@@ -87,6 +87,20 @@ public class ShopTests : LevelRig
 		Assert.True(hud.activeSelf);
 	}
 
+	// J12: entering the shop speaks its phrase by the phrase's chance to say: always at 1, never at 0
+	[Theory]
+	[InlineData(1f, 1)]
+	[InlineData(0f, 0)]
+	public void TheShopPhraseIsSpokenByItsChance(float chance, int plays)
+	{
+		LoadShopLevel();
+		Audio_PlayerVoiceController voice = Audio_PlayerVoiceController.instance;
+		voice.phrases = new Audio_PlayerPhrase[] { new Audio_PlayerPhrase { state = Audio_PlayerVoiceController.PhraseState.Shop, clips = new AudioClip[] { new AudioClip("shop", 1f) }, chanceToSay = chance } };
+		Click("WeaponShopButton");
+		Host.Run(2f);
+		Assert.Equal(plays, voice.audioSource.playCount);
+	}
+
 	// opens the shop from the HUD, swipes `swipes` classes on and taps the item
 	static void ShopFor(string item, int swipes)
 	{

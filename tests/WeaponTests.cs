@@ -110,6 +110,40 @@ public class WeaponClassTests : LevelRig
 		Assert.Equal(data.RoundsTotal.ToString(), AmmoDisplay.Instance.ammoLabel.text);
 	}
 
+	// one burst of the flamer hurts every guard in its cone
+	[Fact]
+	public void OneFlameShotHurtsEveryGuardInTheCone()
+	{
+		Load(() => { Build("Flamer", 30); ExampleLevel.Guard(new Vector3(1.5f, 0f, 8f)).name = "Guard2"; });
+		WeaponSelection.Instance.SelectWeapon((int)PlayerManager.WeaponType.Heavy);
+		Host.Run(1f);
+		Input.SetButton("Fire1", true);
+		Host.Step();
+		Host.Step();
+		Input.SetButton("Fire1", false);
+		Host.Run(0.5f);
+		Assert.Equal(29, Find<WeaponData>("Flamer").RoundsTotal);
+		foreach (string name in new[] { "Guard", "Guard2" })
+			Assert.True(Find<EnemyHealth>(name).curHealth < Find<EnemyHealth>(name).maxHealth, name + " unhurt");
+	}
+
+	// the semi-automatic shotgun fires once a press, however long Fire is held
+	[Fact]
+	public void TheSemiShotgunFiresOncePerPress()
+	{
+		Load(() => Build("SemiShotgun", 30));
+		WeaponSelection.Instance.SelectWeapon((int)PlayerManager.WeaponType.Shotgun);
+		Host.Run(1f);
+		for (int press = 1; press <= 2; press++)
+		{
+			Input.SetButton("Fire1", true);
+			Host.Run(1f);
+			Input.SetButton("Fire1", false);
+			Host.Run(0.5f);
+			Assert.Equal(30 - press, Find<WeaponData>("SemiShotgun").RoundsTotal);
+		}
+	}
+
 	// the next weapon with ammo may sit in the last slot
 	[Fact]
 	public void AnEmptyWeaponSwitchesToTheNextWithAmmo()
