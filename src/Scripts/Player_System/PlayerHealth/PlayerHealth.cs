@@ -171,7 +171,7 @@ public class PlayerHealth : MonoBehaviour
 		if(curHealth > maxHealth)
 			curHealth = maxHealth;
 		
-		if(curHealth<=0 && PlayerManager.state == PlayerManager.PlayerState.Play)
+		if(curHealth<=0 && PlayerManager.state != PlayerManager.PlayerState.Respawn)
 		{
 			curHealth = 0;
 			
