@@ -181,6 +181,7 @@ public class MenuTests : MenuRig
 				new System.Uri(good).AbsoluteUri, new System.Uri(good + "-missing").AbsoluteUri, new System.Uri(good).AbsoluteUri };
 		});
 		File.Delete(good);
+		Assert.Same(downloader, MainMenu_DownloadAllScenes.Instance);
 		Assert.Equal(1, downloader.CurrentLevelNum);
 		Assert.Single(Host.Log, l => l.StartsWith("Error: Couldn't open file"));
 	}

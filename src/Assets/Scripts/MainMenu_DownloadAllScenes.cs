@@ -23,6 +23,10 @@ public class MainMenu_DownloadAllScenes : MonoBehaviour
         get { return m_currentLevelNum; }
     }
 
+    void Awake()
+    {
+        m_instance = this;
+    }
 
     void Start()
     {
@@ -43,9 +47,11 @@ public class MainMenu_DownloadAllScenes : MonoBehaviour
             if (download.error != null)
             {
                 Debug.LogError(download.error);
+                download.Dispose();
                 yield break;
             }
             AssetBundle bundle = download.assetBundle;
+            download.Dispose();
         }
     }
 }
