@@ -238,6 +238,7 @@ public class ShopTests : LevelRig
 		WeaponShop_IAPController iap = WeaponShop_IAPController.Instance;
 		Assert.True(menu.menuAnchor.activeSelf);
 		Assert.Equal("0 / 50", menu.unlockKillsLabel.text);
+		Assert.True(menu.weaponStats.DamageMesh.enabled);
 
 		Click("Unlock");
 		Assert.True(iap.purchaseProgressAnchor.activeSelf);
@@ -251,7 +252,7 @@ public class ShopTests : LevelRig
 		Assert.Equal(0, PlayerPrefs.GetInt("Pump_unlocked"));
 	}
 
-	// Escape leaves the shop from the unlock menu, and the menu is hidden in play
+	// Escape leaves the shop from the unlock menu, and the menu is hidden in play; the shop opens again at the class view
 	[Fact]
 	public void EscapeFromTheUnlockMenuHidesIt()
 	{
@@ -265,6 +266,11 @@ public class ShopTests : LevelRig
 		Assert.Equal(PlayerManager.PlayerState.Play, PlayerManager.state);
 		Assert.False(WeaponShop_UnlockMenu.Instance.menuAnchor.activeSelf);
 		Assert.False(WeaponShop_UnlockMenu.Instance.unlockButton.isEnabled);
+
+		Click("WeaponShopButton");
+		Host.Run(2f);
+		Assert.False(WeaponShop_UnlockMenu.Instance.menuAnchor.activeSelf);
+		Assert.Equal(WeaponShopSelection.Instance.ClassPreviewPositions[0].position, WeaponShopSelection.Instance.ShopCamera.position);
 	}
 
 	[Fact]

@@ -704,6 +704,11 @@ public class WeaponShopSelection : MonoBehaviour
             if (WeaponShop_UnlockMenu.Instance != null)
                 WeaponShop_UnlockMenu.Instance.HideGUI();
 
+            SelectedWeapon.Selected = false;
+            SelectedWeapon = null;
+
+            cameraState = CameraState.ClassView;
+
         }
 
         WeaponShopButton.Instance.InShop = false;

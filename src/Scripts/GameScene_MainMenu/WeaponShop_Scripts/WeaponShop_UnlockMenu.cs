@@ -52,6 +52,7 @@ public class WeaponShop_UnlockMenu : MonoBehaviour
         SetUnlockKillsLabel();
 
         weaponStats.AdjustStats(_selectedItem.Damage, _selectedItem.ROF, _selectedItem.Acuracy);
+        weaponStats.EnableStats();
 
         if (!_selectedItem.WeaponData.IsAvailable)
         {
