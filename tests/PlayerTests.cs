@@ -55,6 +55,29 @@ public class PlayerTests : LevelRig
 		Assert.Equal(before.z, player.position.z, 1);
 	}
 
+	// a held touch button (here one that levels the camera) stays down while a finger listed before it lifts
+	[Fact]
+	public void AHeldButtonStaysDownWhenAnEarlierFingerLifts()
+	{
+		Load();
+		GameObject go = ExampleLevel.Make("LevelButton", null, new Vector3(0.9f, 0.1f, 0f));
+		go.AddComponent<GUITexture>().pixelInset = new Rect(-32f, -32f, 64f, 64f);
+		go.AddComponent<AudioSource>();
+		Button button = go.AddComponent<Button>();
+		button.target = TP_Camera.Instance;
+		button.message = "ResetY";
+		button.buttonDownTexture = new Texture2D(1, 1);
+		Input.SetTouches(new Touch(0, new Vector2(200f, 200f), TouchPhase.Began), new Touch(1, new Vector2(920f, 77f), TouchPhase.Began));
+		Host.Step();
+		Input.SetTouches(new Touch(0, new Vector2(200f, 200f), TouchPhase.Ended), new Touch(1, new Vector2(920f, 77f), TouchPhase.Stationary));
+		Host.Step();
+		Host.Step();
+		Assert.Same(button.buttonDownTexture, go.GetComponent<GUITexture>().texture);
+		Input.SetTouches(new Touch(1, new Vector2(920f, 77f), TouchPhase.Ended));
+		Host.Step();
+		Assert.Null(go.GetComponent<GUITexture>().texture);
+	}
+
 	// in a cutscene or the pause menu neither the keys nor the joystick move the player or turn the camera
 	[Theory]
 	[InlineData(PlayerManager.PlayerState.Cutscene)]
@@ -166,6 +189,20 @@ public class DamageTests : LevelRig
 		Assert.True(health.curHealth < health.maxHealth);
 		Assert.True(Find<UISprite>(side).enabled);
 		Assert.Single(new[] { "Left", "Right", "Bottom" }, n => Find<UISprite>(n).enabled);
+	}
+
+	// a hit indicator held by the hit flag fades once the flag has had its frame (nothing in the game sets it yet)
+	[Fact]
+	public void AHeldHitIndicatorFades()
+	{
+		Load(() => { });
+		ExampleLevel.Make("Explosion", null, player.position + new Vector3(2f, 0f, 0f)).AddComponent<ExplosionSimple>().ExplosionLayers = Physics.DefaultRaycastLayers;
+		Host.Run(0.1f);
+		Assert.True(health.curHealth < health.maxHealth);
+		UISprite lit = Array.Find(GameObject.Find("HitIndicator").GetComponentsInChildren<UISprite>(), s => s.enabled);
+		HUD_HitIndicator.Instance.SetHit();
+		Host.Run(1f);
+		Assert.True(lit.color.a < 0.9f);
 	}
 
 	// fire and explosions hurt in Play; in a cutscene the same fire leaves the health alone

@@ -18,6 +18,7 @@ public class Button : MonoBehaviour {
     private bool touchBegan = false;
 
     private int touchIndex = -1;
+    private int fingerId = -1;
 
     void Awake()
     {
@@ -55,10 +56,14 @@ public class Button : MonoBehaviour {
                 if (gui.HitTest(touch.position))
                 {
                     touchIndex = i;
+                    fingerId = touch.fingerId;
                     break;
                 }
             }
         }
+
+        if (touchIndex != -1)       // the held finger's index shifts when a finger with a lower index lifts
+            touchIndex = System.Array.FindIndex(Input.touches, t => t.fingerId == fingerId);
 
         if (touchIndex != -1 && touchIndex < Input.touchCount)               // check the finger isn't off the screen, etc.
         {

@@ -36,6 +36,7 @@ public class HUD_HitIndicator : MonoBehaviour {
 			FadeIndicator(Right, FadeRate);
 			FadeIndicator(Bottom, FadeRate);
 		}
+		hit = false;
 	}
 	
 	public void ShowIndicator(Transform playerTransform, Vector3 hitDirection)
