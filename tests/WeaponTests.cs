@@ -148,6 +148,15 @@ public class WeaponClassTests : LevelRig
 	public void TheWeaponWheelMakesTheChosenSlotActive()
 	{
 		Load(() => { Build("Machinegun", 30); PlayerScenes.WeaponWheel(); });
+		// the mouse wheel opens it only in Play: not in the frame the Pause key pauses
+		Input.SetButton("Pause", true);
+		Input.SetAxis("Mouse ScrollWheel", 1f);
+		Host.Step();
+		Input.SetButton("Pause", false);
+		Input.SetAxis("Mouse ScrollWheel", 0f);
+		Assert.Equal(PlayerManager.PlayerState.Pause, PlayerManager.state);
+		PlayerScenes.Click("Resume");
+		Host.Step();
 
 		PlayerScenes.Click("WeaponMenuButton");
 		Host.Step();

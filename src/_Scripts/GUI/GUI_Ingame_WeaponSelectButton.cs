@@ -26,7 +26,7 @@ public class GUI_Ingame_WeaponSelectButton : MonoBehaviour
 
     void Update()
     {
-        if (Input.GetAxis("Mouse ScrollWheel") != 0)
+        if (Input.GetAxis("Mouse ScrollWheel") != 0 && PlayerManager.state == PlayerManager.PlayerState.Play)
             OpenMenu(gameObject);
     }
 
