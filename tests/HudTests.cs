@@ -86,6 +86,21 @@ public class HudTests : LevelRig
 		Assert.Equal("$ 000040", Find<UILabel>("ScoreLabel").text);
 	}
 
+	// an objective off to the right puts its icon at the right edge of the UI root's space (720 high)
+	[Fact]
+	public void TheObjectiveIconKeepsToTheRootsRightEdge()
+	{
+		LoadLevel(ExampleLevel.Index, ExampleLevel.Name, () =>
+		{
+			PlayerScenes.Hud();
+			ObjectiveIcon icon = ExampleLevel.Make("ObjectiveMarker", ExampleLevel.Make("UI Root", null, Vector3.zero).AddComponent<UIRoot>().transform, Vector3.zero).AddComponent<ObjectiveIcon>();
+			icon.objectiveSprite = ExampleLevel.Child<UISprite>("ObjectiveMarkerSprite", icon.transform);
+		});
+		LevelManager.Instance.Objectives[0].transform.position = new Vector3(10f, 0f, 0f);
+		Host.Step();
+		Assert.Equal(Screen.width * 720f / Screen.height, Find<Transform>("ObjectiveMarkerSprite").localPosition.x, 1);
+	}
+
 	// the map button (or the Map key) opens the map and stops time; its close button or the Map key closes it
 	[Fact]
 	public void TheMapOpensAndCloses()

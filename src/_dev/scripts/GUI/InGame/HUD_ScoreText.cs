@@ -47,6 +47,7 @@ public class HUD_ScoreText : MonoBehaviour
 	{
 		_previousScore = _playerManager.CurrentScore;
 		_targetScore = _playerManager.CurrentScore;
+		_score = _playerManager.CurrentScore;
 		
 		scoreText.text = "$ " + _score.ToString("000000");
         _timer = -1;

@@ -48,7 +48,7 @@ public class ObjectiveIcon : MonoBehaviour
 				(PlayerManager.Instance.activeObjective.transform.position - TP_Camera.Instance.transform.position).normalized);
 			if(dotRight > 0)
 			{
-				objectiveSprite.transform.localPosition = new Vector3(Screen.width, objectiveSprite.transform.localPosition.y, objectiveSprite.transform.position.z);
+				objectiveSprite.transform.localPosition = new Vector3(Screen.width * _rootOffset, objectiveSprite.transform.localPosition.y, objectiveSprite.transform.position.z);
 			}
 			else
 			{
