@@ -31,8 +31,9 @@ public class ArrowScript : MonoBehaviour {
 				targetPos = PlayerManager.Instance.activeObjective.ObjectiveTransform[i].position;
 				targetPos.y = 0;
 			}
-			yield return new WaitForSeconds(1);
 		}
+		yield return new WaitForSeconds(1);
+		StartCoroutine(FindClosestObjective());	// again, as the player moves and the objective changes
 	}
 
 }

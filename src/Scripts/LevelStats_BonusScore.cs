@@ -44,7 +44,7 @@ public class LevelStats_BonusScore: MonoBehaviour {
 				_done = true;
 			}
 			
-			_timer-=Time.fixedDeltaTime;
+			_timer-=Time.deltaTime;
 		}
 
 	}

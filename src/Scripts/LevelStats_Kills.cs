@@ -44,7 +44,7 @@ public class LevelStats_Kills: MonoBehaviour {
 				_done = true;
 			}
 			
-			_timer-=Time.fixedDeltaTime;
+			_timer-=Time.deltaTime;
 		}
 	}
 

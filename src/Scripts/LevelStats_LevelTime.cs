@@ -51,7 +51,7 @@ public class LevelStats_LevelTime : MonoBehaviour {
 				_done = true;
 			}
 			
-			_timer-=Time.fixedDeltaTime;
+			_timer-=Time.deltaTime;
 		}
 	}
 

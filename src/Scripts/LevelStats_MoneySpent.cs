@@ -44,7 +44,7 @@ public class LevelStats_MoneySpent : MonoBehaviour {
 				_done = true;
 			}
 			
-			_timer-=Time.fixedDeltaTime;
+			_timer-=Time.deltaTime;
 		}
 		
 

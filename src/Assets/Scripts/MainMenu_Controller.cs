@@ -39,8 +39,8 @@ public class MainMenu_Controller : MonoBehaviour {
 		}
 		SetCamPoint(State);
 		
-		StartCoroutine(FadePlaneIn());
 		FadePlane.renderer.enabled = false;
+		StartCoroutine(FadePlaneIn());
 		
 		if(PlayerPrefs.HasKey("Last Unlocked Level")){
 			PlayerManager.Instance.lastUnlockedLevel = PlayerPrefs.GetInt("Last Unlocked Level");

@@ -36,7 +36,7 @@ public class MainMenu_Settings_Sensitivity : MonoBehaviour {
 	
 	void OnPlusButton(GameObject go){
 		if(_curSens < 1f){
-			_curSens += 0.1f;
+			_curSens = Mathf.Min(_curSens + 0.1f, 1f);
 		}else{
 			_curSens = 1f;	
 		}

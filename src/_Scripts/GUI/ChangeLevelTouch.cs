@@ -20,6 +20,7 @@ public class ChangeLevelTouch : MonoBehaviour {
         if (Input.GetButtonDown("Fire1"))
         {
             StartCoroutine(StartFade());
+            return;
         }
 
         for (int i = 0, n = Input.touchCount; i < n; ++i)

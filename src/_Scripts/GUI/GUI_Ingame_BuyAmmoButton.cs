@@ -47,13 +47,13 @@ public class GUI_Ingame_BuyAmmoButton : MonoBehaviour
         else if (_activeWeaponItem.WeaponData.RoundsTotal < _activeWeaponItem.WeaponData.RoundsMax)
         {
             int roundsDiff = _activeWeaponItem.WeaponData.RoundsMax - _activeWeaponItem.WeaponData.RoundsTotal;
-            if (PlayerManager.Instance.CurrentScore < (_activeWeaponItem.AmmoCost / _activeWeaponItem.AmmoCount) * roundsDiff)
+            if (PlayerManager.Instance.CurrentScore < _activeWeaponItem.AmmoCost * roundsDiff / _activeWeaponItem.AmmoCount)
                 return;
 
             _activeWeaponItem.WeaponData.RoundsTotal += roundsDiff;
             AmmoDisplay.Instance.ammoLabel.text = _activeWeaponItem.WeaponData.RoundsTotal.ToString();
 
-            int costDiff = (_activeWeaponItem.AmmoCost / _activeWeaponItem.AmmoCount) * roundsDiff;
+            int costDiff = _activeWeaponItem.AmmoCost * roundsDiff / _activeWeaponItem.AmmoCount;
             PlayerManager.Instance.AddScore(-costDiff);
             PlayerManager.Instance.MoneySpentInLevel += costDiff;
         }

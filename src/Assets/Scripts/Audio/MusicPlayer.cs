@@ -34,7 +34,8 @@ public class MusicPlayer : MonoBehaviour {
         }
 
         MainClip.volume = Mathf.Lerp(MainClip.volume, targetVolume, PauseFadeTime * Time.fixedDeltaTime);
-        if(MainClip.volume == targetVolume) {
+        if(Mathf.Abs(MainClip.volume - targetVolume) < 0.01f) {
+            MainClip.volume = targetVolume;
             isFading = false;
         }
     }

@@ -27,10 +27,11 @@ public class ActionButton : MonoBehaviour {
 
     public void EnableButton()
     {
+        StopCoroutine("DisableButtonDelayed");    // a disable from this frame
         if(button.isEnabled) {
             return;
         }
-        StartCoroutine(EnableButtonDelayed());
+        StartCoroutine("EnableButtonDelayed");
     }
 
     IEnumerator EnableButtonDelayed()
@@ -42,10 +43,11 @@ public class ActionButton : MonoBehaviour {
 
     public void DisableButton()
     {
+        StopCoroutine("EnableButtonDelayed");    // an enable from this frame
         if(!button.isEnabled) {
             return;
         }
-        StartCoroutine(DisableButtonDelayed());
+        StartCoroutine("DisableButtonDelayed");
     }
 
     IEnumerator DisableButtonDelayed()

@@ -173,6 +173,7 @@ public class WeaponBuyMenu : MonoBehaviour
 				m_oldAmount = PlayerManager.Instance.CurrentScore;
 				PlayerManager.Instance.AddScore(-_selectedItem.WeaponCost);
 				m_scoreChanged = true;
+				m_changeScoreTimer = m_changeScoreTime;
 				PlayerManager.Instance.MoneySpentInLevel += _selectedItem.WeaponCost;
 				
 				_selectedItem.WeaponData.AddToInventory(weapSlot);

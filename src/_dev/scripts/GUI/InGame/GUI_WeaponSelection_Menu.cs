@@ -112,6 +112,7 @@ public class GUI_WeaponSelection_Menu : MonoBehaviour
 			button.DeselectSlot();
 			
 		}
+		_selectedSlot = _equipedSlots.IndexOf(_activeSlot);
 
 		SelectButton(_activeSlot);
 	}

@@ -254,7 +254,7 @@ public class PauseMenu_Settings : MonoBehaviour
 	{
 		if(_curSens < 1)
 		{
-			_curSens += 0.1f;
+			_curSens = Mathf.Min(_curSens + 0.1f, 1f);
 		}
 		else
 		{
