@@ -146,7 +146,8 @@ public class Barrel : MonoBehaviour, IDamageable<int>, IKillable
 				curHealth-=1;
 				yield return new WaitForSeconds(timer);
 			}
-		audio.loop=false;
+		if(audio)
+			audio.loop=false;
 	}
 	
 	public void Kill()
@@ -188,7 +189,7 @@ public class Barrel : MonoBehaviour, IDamageable<int>, IKillable
 		
 		fadingHitColor=true;
 		BarrelMesh.renderer.material.color=originalColor;
-		while(BarrelMesh.renderer.material.color.r<HitColor.r && BarrelMesh.renderer.material.color.g<HitColor.g && BarrelMesh.renderer.material.color.b<HitColor.b)
+		while(BarrelMesh.renderer.material.color.r<HitColor.r || BarrelMesh.renderer.material.color.g<HitColor.g || BarrelMesh.renderer.material.color.b<HitColor.b)
 		{
 			if(BarrelMesh.renderer.material.color.r<HitColor.r)
 				BarrelMesh.renderer.material.color+=new Color((difR/3),0,0);
@@ -200,7 +201,7 @@ public class Barrel : MonoBehaviour, IDamageable<int>, IKillable
 			yield return null;
 		}
 		
-		while(BarrelMesh.renderer.material.color.r>originalColor.r && BarrelMesh.renderer.material.color.g>originalColor.g && BarrelMesh.renderer.material.color.b>originalColor.b)
+		while(BarrelMesh.renderer.material.color.r>originalColor.r || BarrelMesh.renderer.material.color.g>originalColor.g || BarrelMesh.renderer.material.color.b>originalColor.b)
 		{
 			if(BarrelMesh.renderer.material.color.r>originalColor.r)
 				BarrelMesh.renderer.material.color-=new Color((difR/5),0,0);

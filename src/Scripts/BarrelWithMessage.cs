@@ -130,7 +130,7 @@ public class BarrelWithMessage : MonoBehaviour, IDamageable<int>, IKillable
 			    curHealth = MaxHealth;
 		}
 		
-		if(curHealth < 0)
+		if(curHealth <= 0)
 		{
 			curHealth = 0;
 			
@@ -157,6 +157,9 @@ public class BarrelWithMessage : MonoBehaviour, IDamageable<int>, IKillable
 		
 		if(audio)
 			audio.loop=false;
+		
+		if(!_inKill)
+			Kill();
 	}
 	
 	public void Kill()
@@ -206,7 +209,7 @@ public class BarrelWithMessage : MonoBehaviour, IDamageable<int>, IKillable
 		
 		fadingHitColor=true;
 		BarrelMesh.renderer.material.color=originalColor;
-		while(BarrelMesh.renderer.material.color.r<HitColor.r && BarrelMesh.renderer.material.color.g<HitColor.g && BarrelMesh.renderer.material.color.b<HitColor.b)
+		while(BarrelMesh.renderer.material.color.r<HitColor.r || BarrelMesh.renderer.material.color.g<HitColor.g || BarrelMesh.renderer.material.color.b<HitColor.b)
 		{
 			if(BarrelMesh.renderer.material.color.r<HitColor.r)
 				BarrelMesh.renderer.material.color+=new Color((difR/3),0,0);
@@ -218,7 +221,7 @@ public class BarrelWithMessage : MonoBehaviour, IDamageable<int>, IKillable
 			yield return null;
 		}
 		
-		while(BarrelMesh.renderer.material.color.r>originalColor.r && BarrelMesh.renderer.material.color.g>originalColor.g && BarrelMesh.renderer.material.color.b>originalColor.b)
+		while(BarrelMesh.renderer.material.color.r>originalColor.r || BarrelMesh.renderer.material.color.g>originalColor.g || BarrelMesh.renderer.material.color.b>originalColor.b)
 		{
 			if(BarrelMesh.renderer.material.color.r>originalColor.r)
 				BarrelMesh.renderer.material.color-=new Color((difR/5),0,0);

@@ -106,7 +106,7 @@ public class CarExploding : MonoBehaviour, IDamageable<int>, IKillable
 	
 	public void AdjustHealth(int amount)
 	{
-		if(amount>curHealth-StartBurnHealth) {
+		if(!isBurning && amount>curHealth-StartBurnHealth) {
 			curHealth=StartBurnHealth;
 			return;
 		}
@@ -179,7 +179,7 @@ public class CarExploding : MonoBehaviour, IDamageable<int>, IKillable
 		
 		fadingHitColor=true;
 		CarMesh.renderer.material.color=originalColor;
-		while(CarMesh.renderer.material.color.r<HitColor.r && CarMesh.renderer.material.color.g<HitColor.g && CarMesh.renderer.material.color.b<HitColor.b)
+		while(CarMesh.renderer.material.color.r<HitColor.r || CarMesh.renderer.material.color.g<HitColor.g || CarMesh.renderer.material.color.b<HitColor.b)
 		{
 			if(CarMesh.renderer.material.color.r<HitColor.r)
 				CarMesh.renderer.material.color+=new Color((difR/3),0,0);
@@ -191,7 +191,7 @@ public class CarExploding : MonoBehaviour, IDamageable<int>, IKillable
 			yield return null;
 		}
 		
-		while(CarMesh.renderer.material.color.r>originalColor.r && CarMesh.renderer.material.color.g>originalColor.g && CarMesh.renderer.material.color.b>originalColor.b)
+		while(CarMesh.renderer.material.color.r>originalColor.r || CarMesh.renderer.material.color.g>originalColor.g || CarMesh.renderer.material.color.b>originalColor.b)
 		{
 			if(CarMesh.renderer.material.color.r>originalColor.r)
 				CarMesh.renderer.material.color-=new Color((difR/5),0,0);

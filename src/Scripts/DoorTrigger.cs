@@ -20,8 +20,8 @@ public class DoorTrigger : MonoBehaviour {
         OpenDoor(); 
       } 
     } else { 
-      occupants++; 
       if (other.tag == "Player" || other.tag == "Enemy") { 
+        occupants++; 
         OpenDoor(); 
       } 
     } 
@@ -33,8 +33,8 @@ public class DoorTrigger : MonoBehaviour {
         CloseDoor(); 
       } 
     } else { 
-      occupants--; 
       if (other.tag == "Player" || other.tag == "Enemy") { 
+        occupants--; 
         if (occupants <= 0) { 
           CloseDoor();  
           occupants = 0;  

@@ -96,8 +96,10 @@ public class ElevatorTrigger : MonoBehaviour {
 			PlayerPrefs.SetInt("Elevator activated", 1);
 			PlayerPrefs.DeleteKey("Elevator triggered");
 			PlayerPrefs.Save();
-			PlayerManager.Instance.activeObjective.ObjectiveText = this.elevatorObjectiveText;
-			PlayerManager.Instance.activeObjective.ObjectiveDescriptionText = this.elevatorObjectiveDescription;
+			if (this.elevatorObjectiveText != null) {	// kept only when the generators were asked for in this session
+				PlayerManager.Instance.activeObjective.ObjectiveText = this.elevatorObjectiveText;
+				PlayerManager.Instance.activeObjective.ObjectiveDescriptionText = this.elevatorObjectiveDescription;
+			}
 		}
 		if (this.triggered) {
 			foreach (ParticleEmitter particle in Particles) {

@@ -74,6 +74,8 @@ public class Street2WaterTower : MonoBehaviour, IDamageable<int>, IKillable
 			_destroyed = true;
 
 			Destroy(KillTrigger);
+			TowerMesh.SetActive(false);
+			DestroyedTower.SetActive(true);
 			
 			foreach(ParticleEmitter p in FlameParticles)
 			{
@@ -118,7 +120,7 @@ public class Street2WaterTower : MonoBehaviour, IDamageable<int>, IKillable
 			curHealth = MaxHealth;
 		}
 	
-		if(curHealth < 0)
+		if(curHealth <= 0)
 		{
 			PlayerPrefs.SetInt("Street2WaterTower destroyed", 1);
 			PlayerPrefs.Save();

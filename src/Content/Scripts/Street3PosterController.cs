@@ -87,7 +87,7 @@ public class Street3PosterController : MonoBehaviour
 	public void Activate()
 	{
 		timer = CompleteTime;
-		GUI_ProgresBar.Instance.progress.sliderValue = timer;
+		GUI_ProgresBar.Instance.progress.sliderValue = timer / CompleteTime;
 		GUI_ProgresBar.Instance.ShowGUI(fonsText);
 		triggered = true;
 	}

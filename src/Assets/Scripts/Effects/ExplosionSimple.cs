@@ -58,7 +58,7 @@ public class ExplosionSimple : MonoBehaviour
         foreach (Collider hit in colliders)	{
 
             if (!hit) {
-                yield break;
+                continue;
             }
 
             Vector3 closestPoint = hit.collider.ClosestPointOnBounds(explosionPosition);

@@ -59,7 +59,7 @@ public class ExplosionWithMessage : MonoBehaviour
         foreach (Collider hit in _colliders)
         {
             if (!hit) {
-                yield break;
+                continue;
             }
 
             Vector3 closestPoint = hit.collider.ClosestPointOnBounds(_explosionPosition);
@@ -83,14 +83,13 @@ public class ExplosionWithMessage : MonoBehaviour
                 hitDamageable.AdjustHealth((int)-hitPoints);
                 hitDamageable.SetHitPosition(closestPoint);
             }
-            Target.SendMessageUpwards(Message, SendMessageOptions.DontRequireReceiver);
-            Destroy(gameObject, explosionTime);
-
             yield return null;
 
             if(hit.rigidbody) {
                 hit.rigidbody.AddExplosionForce(explosionPower, _explosionPosition, explosionRadius, 3f);
             }
         }
+        Target.SendMessageUpwards(Message, SendMessageOptions.DontRequireReceiver);
+        Destroy(gameObject, explosionTime);
     }
 }

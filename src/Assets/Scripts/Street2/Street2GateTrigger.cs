@@ -47,7 +47,7 @@ public class Street2GateTrigger : MonoBehaviour {
 	public void DestroyGates(){
 		foreach (Rigidbody item in Gates)
 		{
-			Destroy(item.gameObject);
+			if (item) Destroy(item.gameObject);
 		}
 	}
 }

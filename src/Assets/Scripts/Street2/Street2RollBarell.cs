@@ -24,6 +24,7 @@ public class Street2RollBarell : MonoBehaviour, IDamageable<int>, IKillable {
 	void Awake(){
 		
 		_myTransform = transform;
+		_audio = audio;
 		_enemyManager = FindObjectOfType(typeof (EnemyManager)) as EnemyManager;
 	}
 	
@@ -152,7 +153,7 @@ public class Street2RollBarell : MonoBehaviour, IDamageable<int>, IKillable {
 	
 		BarrelMesh.renderer.material.color = _originalColor;
 		
-		while((BarrelMesh.renderer.material.color.r < HitColor.r && BarrelMesh.renderer.material.color.g < HitColor.g && BarrelMesh.renderer.material.color.b < HitColor.b))
+		while((BarrelMesh.renderer.material.color.r < HitColor.r || BarrelMesh.renderer.material.color.g < HitColor.g || BarrelMesh.renderer.material.color.b < HitColor.b))
 		{
 			
 			if(BarrelMesh.renderer.material.color.r < HitColor.r)
@@ -170,7 +171,7 @@ public class Street2RollBarell : MonoBehaviour, IDamageable<int>, IKillable {
 			yield return null;
 		}
 		
-		while(BarrelMesh.renderer.material.color.r > _originalColor.r && BarrelMesh.renderer.material.color.g > _originalColor.g && BarrelMesh.renderer.material.color.b > _originalColor.b)
+		while(BarrelMesh.renderer.material.color.r > _originalColor.r || BarrelMesh.renderer.material.color.g > _originalColor.g || BarrelMesh.renderer.material.color.b > _originalColor.b)
 		{
 			if(BarrelMesh.renderer.material.color.r > _originalColor.r)
 			{

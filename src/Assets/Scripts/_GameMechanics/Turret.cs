@@ -264,7 +264,7 @@ public class Turret : MonoBehaviour {
     private void DrawLaser()
     {
         lr.SetPosition(0, seekRay.origin);
-        lr.SetPosition(1, seekHit.point);
+        lr.SetPosition(1, seekHit.collider ? seekHit.point : seekRay.origin + seekRay.direction * SeekDistance);
     }
 
     void OnDisable()

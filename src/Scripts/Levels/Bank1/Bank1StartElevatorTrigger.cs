@@ -67,7 +67,7 @@ public class Bank1StartElevatorTrigger : MonoBehaviour {
 	void Update()
 	{
 		// Check if player is dead and if triggered and invoke reset swat position
-		if(PlayerHealth.Instance.curHealth <= 0 && triggered)
+		if(PlayerHealth.Instance.curHealth <= 0 && triggered && !IsInvoking("ResetSwatPosition"))
 		{
 			Invoke("ResetSwatPosition", 5); // 5 seconds
 		}

@@ -122,6 +122,7 @@ public class LevelManager : MonoBehaviour {
 			yield return null;						// DONT REMOVE --- Frame based Loop rejects points each frame
 		}
 		
+		if (ValidBagPointList.Count == 0) { StartCoroutine (SpawnBag (BagToSpawn)); yield break; }	// no hidden free point yet: try again after the timer
 		int randomIndexer = Random.Range (0, ValidBagPointList.Count);
 		BagToSpawn.position = ValidBagPointList[randomIndexer].position;
 	}
@@ -286,11 +287,13 @@ public class LevelManager : MonoBehaviour {
 		PlayerManager.Instance.activeObjective.ChangeToOriginal();
 		PlayerManager.Instance.activeObjective.StopAllCoroutines();
 
-		int nextObjective = ++CurrentObjectiveID;
+		int nextObjective = CurrentObjectiveID + 1;
 		
 		PlayerManager.Instance.activeObjective.PlayAudio();
 		
-		if (nextObjective < Objectives.Length) PlayerManager.Instance.activeObjective = Objectives[nextObjective];
+		if (nextObjective >= Objectives.Length) return;	// the final objective is done: nothing left to announce
+		CurrentObjectiveID = nextObjective;
+		PlayerManager.Instance.activeObjective = Objectives[nextObjective];
 		
 		InfoText.Instance.ShowNotification (PlayerManager.Instance.activeObjective.ObjectiveText);
 		PlayerManager.Instance.activeObjective.StartCoroutine (PlayerManager.Instance.activeObjective.RemindObjective(RemindObjectiveDelay));

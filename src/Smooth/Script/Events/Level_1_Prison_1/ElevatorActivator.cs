@@ -174,7 +174,8 @@ public class ElevatorActivator : MonoBehaviour
 	{
 		Timer = ArrivalTimer;
 		triggered = false;
-		EventManager.onActionButton += OnActionButton;
+		if(inTrigger)
+			EventManager.onActionButton += OnActionButton;
 		
 		PlayerManager.Instance.activeObjective.ObjectiveText = CallElevatorText;
 		GUI_ProgresBar.Instance.HideGUI();

@@ -31,11 +31,11 @@ public class Street1PipelineEndCutscene : MonoBehaviour
 		if (PlayerPrefs.HasKey("Pipeline End isTriggered"))
 		{
 			OriginalTarget.SetActive(false);
-			DestroyedTarget.SetActive(false);
+			DestroyedTarget.SetActive(true);
 			
 			foreach (MeshCollider meshCol in DestroyedTarget.GetComponentsInChildren<MeshCollider>())
 			{
-				meshCol.enabled = false;
+				meshCol.enabled = true;
 			}
 			
 			foreach (GameObject box in ExplosiveCrates)

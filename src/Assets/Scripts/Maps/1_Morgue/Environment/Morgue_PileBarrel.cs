@@ -131,7 +131,7 @@ public class Morgue_PileBarrel : MonoBehaviour, IKillable, IDamageable<int> {
 		_fadingHitColor = true;
 		BarrelMesh.renderer.material.color = _originalColor;
 
-		while (BarrelMesh.renderer.material.color.r < HitColor.r && BarrelMesh.renderer.material.color.g < HitColor.g && BarrelMesh.renderer.material.color.b < HitColor.b)
+		while (BarrelMesh.renderer.material.color.r < HitColor.r || BarrelMesh.renderer.material.color.g < HitColor.g || BarrelMesh.renderer.material.color.b < HitColor.b)
 		{
 			if (BarrelMesh.renderer.material.color.r < HitColor.r)
 			{
@@ -147,7 +147,7 @@ public class Morgue_PileBarrel : MonoBehaviour, IKillable, IDamageable<int> {
 			}
 			yield return null;
 		}
-		while (BarrelMesh.renderer.material.color.r > _originalColor.r && BarrelMesh.renderer.material.color.g > _originalColor.g && BarrelMesh.renderer.material.color.b > _originalColor.b)
+		while (BarrelMesh.renderer.material.color.r > _originalColor.r || BarrelMesh.renderer.material.color.g > _originalColor.g || BarrelMesh.renderer.material.color.b > _originalColor.b)
 		{
 			if (BarrelMesh.renderer.material.color.r > _originalColor.r)
 			{
