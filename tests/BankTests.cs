@@ -92,6 +92,22 @@ public class BankTests : LevelRig
 		Assert.True(Find<Camera>("Main Camera").enabled);
 	}
 
+	// J28: a death after the elevator cutscene puts the flamer SWAT back at the elevator once, not again after the respawn
+	[Fact]
+	public void DeathAfterTheElevatorResetsTheFlamerOnce()
+	{
+		PlayerPrefs.SetInt("Bank1 keycode counter", 2);
+		LoadLevel(BankScenes.Bank1Index, "Bank1", BankScenes.Bank1);
+		Hold(Walk, () => InState(PlayerManager.PlayerState.Cutscene), 6f);
+		Hold(Wait, () => InState(PlayerManager.PlayerState.Play), 20f);
+		PlayerHealth.Instance.AdjustCurrentHealth(-1000);
+		Host.Run(5.2f);
+		Transform flamer = GameObject.Find("FlamerSwat").transform;
+		flamer.position = new Vector3(0f, 0f, -36f);
+		Host.Run(1f);
+		Assert.True(flamer.position.z > -40f);
+	}
+
 	static int Explosions()
 	{
 		int n = 0;

@@ -292,6 +292,22 @@ public class PrisonTests : LevelRig
 		Assert.Equal(1, LevelManager.Instance.CurrentObjectiveID);
 	}
 
+	// J22: after a death away from the call button the action key there does not call the elevator
+	[Fact]
+	public void Prison1DeathAwayFromTheCallLeavesTheKeyToIt()
+	{
+		LoadLevel(PrisonScenes.Prison1, "Prison1", PrisonScenes.BuildPrison1);
+		Walk(10f);
+		Key(KeyCode.E);
+		Walk(-8f);
+		PlayerHealth.Instance.AdjustCurrentHealth(-500);
+		Host.Run(12f);
+		Key(KeyCode.E);
+		Host.Run(0.5f);
+		Assert.False(GUI_ProgresBar.Instance.guiAnchor.activeSelf);
+		Assert.Equal("Call elevator", PlayerManager.Instance.activeObjective.ObjectiveText);
+	}
+
 	// J23: continued from the checkpoint beyond the kitchen: the doors open without the cutscene and the fire stays out
 	[Fact]
 	public void Prison2KitchenFireIsRestoredFromTheCheckpointBeyondIt()
@@ -333,6 +349,25 @@ public class PrisonTests : LevelRig
 		Key(KeyCode.E);
 		Assert.Equal("Activated generators 1/2", PlayerManager.Instance.activeObjective.ObjectiveText);
 		Assert.Equal(1, Find<ElevatorTrigger>("Elevator").enabledCount);
+	}
+
+	// J24: continued with the generators asked for, the last one pulled leaves the next objective its text
+	[Fact]
+	public void Prison3GeneratorsFromACheckpointKeepTheObjectiveText()
+	{
+		PlayerPrefs.SetInt("Checkpoint ID", 0);
+		PlayerPrefs.SetInt("objective ID", 1);
+		PlayerPrefs.SetInt("Elevator triggered", 1);
+		PlayerPrefs.SetInt("Enabled generator count", 2);
+		LoadLevel(PrisonScenes.Prison3, "Prison3", PrisonScenes.BuildPrison3);
+		Walk(6f);
+		Walk(-20f, "Horizontal");
+		Key(KeyCode.E);
+		Walk(40f, "Horizontal");
+		Key(KeyCode.E);
+		Host.Run(9f);
+		Assert.Equal(2, LevelManager.Instance.CurrentObjectiveID);
+		Assert.Equal("Ride the elevator up", PlayerManager.Instance.activeObjective.ObjectiveText);
 	}
 
 	// J24: ten seconds in the Winner corner give 5000 once; leaving earlier gives nothing

@@ -220,6 +220,31 @@ public class StreetTests : LevelRig
 		Assert.Equal(PlayerManager.PlayerState.Play, PlayerManager.state);
 	}
 
+	// J25: the barrel shot once burns down and still explodes: the pipeline comes down
+	[Fact]
+	public void Street1BarrelShotOnceBurnsDownToTheCollapse()
+	{
+		LoadLevel(10, "Street_1", StreetScenes.Street1);
+		Detour(46f);
+		WalkTo(50f);
+		Host.Run(10f);
+		Shoot(0.1f);
+		Host.Run(20f);
+		Assert.Null(GameObject.Find("ExplosiveBarrel"));
+		Assert.True(GameObject.Find("PipelineDown").activeSelf);
+	}
+
+	// J26: continued after the water tower fell, the tower stands destroyed
+	[Fact]
+	public void Street2FallenWaterTowerIsRestoredFromACheckpoint()
+	{
+		PlayerPrefs.SetInt("Checkpoint ID", 0);
+		PlayerPrefs.SetInt("Street2WaterTower destroyed", 1);
+		LoadLevel(11, "Street_2", StreetScenes.Street2);
+		Assert.Null(GameObject.Find("TowerMesh"));
+		Assert.NotNull(GameObject.Find("DestroyedTower"));
+	}
+
 	// a generator pulled alone resets when its time runs out, and when the player dies
 	[Fact]
 	public void Street2GeneratorsResetOnTimeoutAndDeath()

@@ -11,6 +11,7 @@ public class WorldTests : LevelRig
 		ExampleLevel.Rig("Shut down the turret");
 		turret = EnemyScenes.Turret(new Vector3(6f, 1f, 15f));
 		lever = EnemyScenes.Lever(turret, Vector3.zero);
+		lever.Objective = true;
 	}
 
 	// J19: the turret sweeps, locks on the player and shoots; the lever (action key) shuts it down for its points
@@ -34,6 +35,12 @@ public class WorldTests : LevelRig
 		Assert.Equal(40, PlayerManager.Instance.CurrentScore);
 		Assert.Equal(40, PlayerManager.Instance.MoneyEarnedInLevel);
 		Assert.Equal(0, PlayerPrefs.GetInt("object" + PlayerManager.Instance.SaveableEntityList.IndexOf(lever.gameObject), 1));
+		// the level's last objective done: the map still shows it
+		Input.SetButton("Map", true);
+		Host.Step();
+		Input.SetButton("Map", false);
+		Host.Step();
+		Assert.Equal(PlayerManager.PlayerState.Map, PlayerManager.state);
 	}
 
 	static DoorGeneratorMessage generatorDoor;
@@ -175,6 +182,47 @@ public class WorldTests : LevelRig
 		locked.PointsToUnlock = 50;
 		locked.lockedTransform = ExampleLevel.Visual("Locked", gate, gate.position);
 		locked.unlockedTransform = ExampleLevel.Visual("Unlocked", gate, gate.position);
+		DoorTrigger shared = Zone<DoorTrigger>("SharedDoorZone", new Vector3(0f, 1f, 8f));
+		shared.Door = ExampleLevel.Visual("SharedDoor", null, new Vector3(0f, 1f, 11f)).gameObject;
+		shared.Target = ExampleLevel.Make("SharedDoorOpen", null, new Vector3(3f, 1f, 11f)).transform;
+		EnemyScenes.Box("Crate", new Vector3(0f, 0.5f, 8f), Vector3.one, false).gameObject.AddComponent<Rigidbody>().isKinematic = true;
+	}
+
+	// J20: a door that also opens for enemies closes behind the player, though a crate lies in its zone
+	[Fact]
+	public void ADoorClosesBehindThePlayerPastACrate()
+	{
+		LoadLevel(5, "Doors", DoorsLevel);
+		Transform door = Find<Transform>("SharedDoor");
+		Input.SetAxis("Vertical", 1f);
+		Host.Run(1.2f);
+		Input.SetAxis("Vertical", 0f);
+		Host.Run(1.5f);
+		Assert.Equal(new Vector3(3f, 1f, 11f), door.position);
+		Input.SetAxis("Vertical", -1f);
+		Host.Run(1.2f);
+		Input.SetAxis("Vertical", 0f);
+		Host.Run(1.5f);
+		Assert.Equal(new Vector3(0f, 1f, 11f), door.position);
+	}
+
+	static void CarLevel()
+	{
+		ExampleLevel.Rig("Blow up the car");
+		EnemyScenes.Shake();
+		EnemyScenes.Destructible<CarExploding>("Car", null, new Vector3(0f, 0f, 8f), EnemyScenes.Explosion(1f));
+		Find<WeaponData>("Pistol").Damage = 5;
+	}
+
+	// J20: pistol fire at a burning car burns it down faster; hits never heal it
+	[Fact]
+	public void ShotsAtABurningCarBlowItUp()
+	{
+		LoadLevel(5, "Car", CarLevel);
+		CarExploding car = Find<CarExploding>("Car");
+		Input.SetButton("Fire1", true);
+		Host.Run(8f);
+		Assert.True(car.ExplodedReplacement.renderer.enabled);
 	}
 
 	// doors open for the player walking in, for the action key at the generator, and once the score pays the gate
