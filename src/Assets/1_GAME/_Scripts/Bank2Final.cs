@@ -131,6 +131,8 @@ public class Bank2Final : MonoBehaviour
 					ActionButton.Instance.DisableButton();
 				}
 			}
+			else
+				ActionButton.Instance.DisableButton();
 		}
 		else if(triggered || (triggered && arrived && explosionsStarted))
 		{

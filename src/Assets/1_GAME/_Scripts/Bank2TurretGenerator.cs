@@ -104,6 +104,8 @@ public class Bank2TurretGenerator : MonoBehaviour
 						ActionButton.Instance.DisableButton();
 					}
 				}
+				else
+					ActionButton.Instance.DisableButton();
 		}
 	}
 	
