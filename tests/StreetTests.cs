@@ -243,6 +243,7 @@ public class StreetTests : LevelRig
 		LoadLevel(11, "Street_2", StreetScenes.Street2);
 		Assert.Null(GameObject.Find("TowerMesh"));
 		Assert.NotNull(GameObject.Find("DestroyedTower"));
+		Assert.Null(GameObject.Find("FireLight"));
 	}
 
 	// a generator pulled alone resets when its time runs out, and when the player dies

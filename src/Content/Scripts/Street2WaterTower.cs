@@ -76,6 +76,7 @@ public class Street2WaterTower : MonoBehaviour, IDamageable<int>, IKillable
 			Destroy(KillTrigger);
 			TowerMesh.SetActive(false);
 			DestroyedTower.SetActive(true);
+			flickerLight.gameObject.SetActive(false);
 			
 			foreach(ParticleEmitter p in FlameParticles)
 			{
@@ -103,7 +104,7 @@ public class Street2WaterTower : MonoBehaviour, IDamageable<int>, IKillable
 
 	public void AdjustHealth(int amount)
 	{
-		if(!_activated)
+		if(!_activated || _destroyed)
 			return;
 
 		curHealth += amount;
