@@ -74,6 +74,9 @@ public class Street2WaterTower : MonoBehaviour, IDamageable<int>, IKillable
 			_destroyed = true;
 
 			Destroy(KillTrigger);
+			TowerMesh.SetActive(false);
+			DestroyedTower.SetActive(true);
+			flickerLight.gameObject.SetActive(false);
 			
 			foreach(ParticleEmitter p in FlameParticles)
 			{
@@ -101,7 +104,7 @@ public class Street2WaterTower : MonoBehaviour, IDamageable<int>, IKillable
 
 	public void AdjustHealth(int amount)
 	{
-		if(!_activated)
+		if(!_activated || _destroyed)
 			return;
 
 		curHealth += amount;
@@ -118,7 +121,7 @@ public class Street2WaterTower : MonoBehaviour, IDamageable<int>, IKillable
 			curHealth = MaxHealth;
 		}
 	
-		if(curHealth < 0)
+		if(curHealth <= 0)
 		{
 			PlayerPrefs.SetInt("Street2WaterTower destroyed", 1);
 			PlayerPrefs.Save();
