@@ -258,20 +258,22 @@ public class EnemyTests : LevelRig
 		Assert.True(guards[2].gameObject.activeSelf);
 	}
 
-	// every spare guard has a slot of its own, so none is left to stand in for the locked officer
+	// every spare guard has a slot of its own, so none is left to stand in for the locked officer; it asks for four enemies
 	static void FullSectorLevel()
 	{
 		SectorLevel();
 		sector.SectorEnemyList.Add(guards[2].GetComponent<AI_PoolEntity>());
+		sector.MinEnemyCount = 4;
 	}
 
-	// the locked officer's slot with no stand-in is dropped; the sector still sends its guard
+	// the locked officer's slot with no stand-in is dropped; the sector still sends its guards, and none past the three it holds
 	[Fact]
 	public void ALockedEnemyWithNoStandInLeavesTheSector()
 	{
 		LoadLevel(5, "FullSector", FullSectorLevel);
 		Assert.Equal(new string[] { "Guard0", "Guard1", "Guard2" }, sector.SectorEnemyList.ConvertAll(e => e.name).ToArray());
 		Assert.True(guards[0].gameObject.activeSelf);
+		Assert.DoesNotContain(Host.Log, l => l.Contains("Exception"));
 	}
 
 	// the sector, with a kill zone off to one side

@@ -202,7 +202,7 @@ public class LevelManager : MonoBehaviour {
 
 	public void ActivateEnemies()
 	{
-		for (int i = 0; i < CurrentActiveEnemies; i++)
+		for (int i = 0; i < CurrentActiveEnemies && i < ActiveEnemyList.Count; i++)
 		{
 			
 			if (actualActiveEnemies.Count>ActiveEnemyList.Count-1) break;
@@ -218,7 +218,7 @@ public class LevelManager : MonoBehaviour {
 	
 	public void ActivateEnemies(float delay)
 	{
-		for (int i = 0; i < CurrentActiveEnemies; i++)
+		for (int i = 0; i < CurrentActiveEnemies && i < ActiveEnemyList.Count; i++)
 		{
 			if (actualActiveEnemies.Count>ActiveEnemyList.Count-1) break;
 
