@@ -57,6 +57,7 @@ public class Street2WarehouseGate : MonoBehaviour
 		if(PlayerPrefs.HasKey("Street2Gate triggered"))
 		{
 			cutsceneTriggered = true;
+			triggered = true;
 
 			foreach(Street2WarehouseGateGenerator g in Generators)
 			{
