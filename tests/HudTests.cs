@@ -200,21 +200,14 @@ public class ObjectiveTests : LevelRig
 		Assert.Equal(new Vector3(20f, 0.5f, 22f), bag.position);
 
 		// taken where every spawner is in sight, it waits for one out of sight
-		Move("Horizontal", 17f);
-		Move("Vertical", 22f);
+		Walk(17f, "Horizontal");
+		Walk(22f);
 		Assert.Equal(200, PlayerManager.Instance.CurrentScore);
 		Host.Run(36f);
 		Assert.Equal(new Vector3(0f, -50f, 0f), bag.position);
-		Move("Vertical", -22f);
+		Walk(-22f);
 		Host.Run(32f);
 		Assert.Equal(new Vector3(20f, 0.5f, 22f), bag.position);
-	}
-
-	static void Move(string axis, float metres)
-	{
-		Input.SetAxis(axis, Mathf.Sign(metres));
-		Host.Run(Mathf.Abs(metres) / 6f);
-		Input.SetAxis(axis, 0f);
 	}
 
 	[Fact]

@@ -54,6 +54,15 @@ public abstract class LevelRig : IDisposable
 		Host.Run(1f);
 	}
 
+	// the player runs (6 m/s) forward, or right, for `metres`
+	protected static void Walk(float metres, string axis = "Vertical")
+	{
+		Input.SetAxis(axis, Mathf.Sign(metres));
+		Host.Run(Mathf.Abs(metres) / 6f);
+		Input.SetAxis(axis, 0f);
+		Host.Run(0.2f);
+	}
+
 	protected static T Find<T>(string name) where T : Component
 	{
 		return GameObject.Find(name).GetComponent<T>();

@@ -12,15 +12,6 @@ public class PrisonTests : LevelRig
 		LoadLevel(index, "Level" + index, build);
 	}
 
-	// the player runs (6 m/s) forward, or right, for `metres`
-	static void Walk(float metres, string axis = "Vertical")
-	{
-		Input.SetAxis(axis, Math.Sign(metres));
-		Host.Run(Math.Abs(metres) / 6f);
-		Input.SetAxis(axis, 0f);
-		Host.Run(0.2f);
-	}
-
 	static void Key(KeyCode key)
 	{
 		Input.SetKey(key, true);
