@@ -82,7 +82,7 @@ public class Morgue_RunnerController : MonoBehaviour {
 	}
 
 	void ExitState_Idle(FState targetState) {
-		stateMethod = new FState(targetState);
+		stateMethod = targetState;
 	}
 	#endregion Idle State
 
@@ -108,7 +108,7 @@ public class Morgue_RunnerController : MonoBehaviour {
 
 	void ExitState_Patrol(FState targetState) {
 		_steeringScript.CancelNavigationRequest();
-		stateMethod = new FState(targetState);
+		stateMethod = targetState;
 	}
 	#endregion Patrol State
 
