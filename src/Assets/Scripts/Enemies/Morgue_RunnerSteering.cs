@@ -177,8 +177,7 @@ public class Morgue_RunnerSteering : MonoBehaviour {
 	Vector3 GetPatrolNodePosition(int index) {
 		if (patrolNodes != null && patrolNodes.Count > 0) {
 			if (index >= 0 && index < patrolNodes.Count) {
-				Vector3 pos = patrolNodes[index].transform.position;
-				return pos;
+				return patrolNodes[index].transform.position;
 			}
 			else {
 				Debug.LogError("PatrolNode index out of bounds");
