@@ -25,13 +25,13 @@ public class MainMenu_SelectableLevel : MonoBehaviour {
 	public void SetUnlocked(){
 
 		if(PlayerPrefs.HasKey("Last Unlocked Level")){
-			int lvlTmp = PlayerPrefs.GetInt("Last Unlocked Level");
+			int lastUnlockedLevel = PlayerPrefs.GetInt("Last Unlocked Level");
 
-			if(lvlTmp <= _firstLevelLoaderID){
-				lvlTmp = _firstLevelLoaderID;
+			if(lastUnlockedLevel <= _firstLevelLoaderID){
+				lastUnlockedLevel = _firstLevelLoaderID;
 			}
 			
-			if(lvlTmp < LevelID){
+			if(lastUnlockedLevel < LevelID){
 				locked = true;
 				transform.renderer.material = LockedMaterial;
 				Lock.SetActive(true);
