@@ -16,7 +16,7 @@ public class Level_LightFlicker : MonoBehaviour {
   } 
    
   void Start () { 
-    m_targetIntensity = (float)Random.Range(minIntensity, maxIntensity); 
+    m_targetIntensity = Random.Range(minIntensity, maxIntensity); 
     light.intensity = m_targetIntensity; 
     m_flickerTime = (Random.value * rateRandom); 
     m_flickerTimer = m_flickerTime; 
@@ -24,7 +24,7 @@ public class Level_LightFlicker : MonoBehaviour {
    
   void Update () { 
     if (m_flickerTimer <= 0) { 
-      m_targetIntensity = (float)Random.Range(minIntensity, maxIntensity); 
+      m_targetIntensity = Random.Range(minIntensity, maxIntensity); 
       m_flickerTime = (Random.value * rateRandom); 
       m_flickerTimer = m_flickerTime; 
     } 
