@@ -8,10 +8,10 @@ public class DisableKinematicMessage : MonoBehaviour
 	public float explosionRadius=30f;
 	
 	private void DisableKinematic() {
-		Vector3 otherVector=callerTransform.position;
+		Vector3 explosionPosition=callerTransform.position;
 		if(rigidbody.isKinematic) rigidbody.isKinematic=false;
 		
-		rigidbody.AddExplosionForce(force, otherVector, explosionRadius);
+		rigidbody.AddExplosionForce(force, explosionPosition, explosionRadius);
 		
 		if(DestroyOnTimer) {
 			Invoke("DestroyObject", 5f);
