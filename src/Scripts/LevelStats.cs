@@ -188,27 +188,25 @@ public class LevelStats : MonoBehaviour {
 	
 	private int CalculateBonus()
 	{
-		float b1 = 300;		
-		float b2 = 300;
+		float kdBonus = 300;		
+		float timeBonus = 300;
 		
 		
 		if(BestTime >= levelTime)
 		{
-			b2 *= BestTimeModifier;
+			timeBonus *= BestTimeModifier;
 			BestTimeGUI.SetActive(true);
 		}
 		
 		if(((float)PlayerManager.Instance.KillsInLevel/(float)(PlayerManager.Instance.DeathsInLevel + 1)) >= BestKD)
 		{
-			b1 *= BestKDModifier;
+			kdBonus *= BestKDModifier;
 			BestKDGUI.SetActive(true);
 		}
 		
 		
 		
-		int result = (int)(b2 + b1);
-		
-		return result;
+		return (int)(timeBonus + kdBonus);
 	}
 	
 	void SaveUnlockedLevel()
