@@ -184,8 +184,8 @@ public class PlayerHealth : MonoBehaviour
 				}
 				else
 				{
-					int removerScore = (int)((float)PlayerManager.Instance.CurrentScore * 0.2f);
-					PlayerManager.Instance.AddScore(-removerScore);
+					int lostScore = (int)(PlayerManager.Instance.CurrentScore * 0.2f);
+					PlayerManager.Instance.AddScore(-lostScore);
 				}
 			}
 			
