@@ -182,9 +182,9 @@ public class PlayerManager : MonoBehaviour {
 			return heavyKills;
 	}
 	
-	public void AddScore(int newScore){
+	public void AddScore(int amount){
 		_previousScore = _currentScore;
-		_currentScore += newScore;
+		_currentScore += amount;
 		if(_currentScore < 0)
 			_currentScore = 0;
 		OnScoreAdded();
