@@ -298,7 +298,7 @@ public class WeaponShopSelection : MonoBehaviour
     {
         if (cameraState == CameraState.ClassView)
         {
-            Ray r;
+            Ray ray;
             RaycastHit hit;
 
             if (Input.GetMouseButtonDown(0))
@@ -350,9 +350,9 @@ public class WeaponShopSelection : MonoBehaviour
             {
                 if (!scrolling)
                 {
-                    r = ShopCamera.camera.ScreenPointToRay(Input.mousePosition);
+                    ray = ShopCamera.camera.ScreenPointToRay(Input.mousePosition);
 
-                    if (Physics.Raycast(r, out hit))
+                    if (Physics.Raycast(ray, out hit))
                     {
                         foreach (ShopItem item in Weapons)
                         {
