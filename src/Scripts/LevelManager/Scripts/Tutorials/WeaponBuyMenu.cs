@@ -161,10 +161,10 @@ public class WeaponBuyMenu : MonoBehaviour
 
 				// must i replace a item first?
 				if (PlayerManager.Instance.EquipedWeaponList.Contains(weapSlot.ChildData)) {
-					WeaponData tmpData = weapSlot.ChildData;
-					if (tmpData != this._selectedItem.WeaponData) {
-						ShowReplace(tmpData.Icon.spriteName);
-						replaceWeapon = tmpData;
+					WeaponData slotWeapon = weapSlot.ChildData;
+					if (slotWeapon != this._selectedItem.WeaponData) {
+						ShowReplace(slotWeapon.Icon.spriteName);
+						replaceWeapon = slotWeapon;
 						return;
 					}
 				}
