@@ -14,7 +14,7 @@ public class LevelStats_LevelTime : MonoBehaviour {
 	public bool done { get { return _done; }}
 	
 	// convert to time:
-	TimeSpan _t;
+	TimeSpan _shownTime;
 
 	// Use this for initialization
 	void Start () {
@@ -29,8 +29,8 @@ public class LevelStats_LevelTime : MonoBehaviour {
 		_timer = time;
 		_done = false;
 
-		_t = TimeSpan.FromSeconds(_levelTime);
-		textLabel.text = string.Format("{0:D2}:{1:D2}:{2:D2}", _t.Hours, _t.Minutes, _t.Seconds );
+		_shownTime = TimeSpan.FromSeconds(_levelTime);
+		textLabel.text = string.Format("{0:D2}:{1:D2}:{2:D2}", _shownTime.Hours, _shownTime.Minutes, _shownTime.Seconds );
 	}
 	
 	public void UpdateLabel()
@@ -42,8 +42,8 @@ public class LevelStats_LevelTime : MonoBehaviour {
 			if(_timer > 0)
 			{
 				_levelTimeCounter = Mathf.CeilToInt(Mathf.Lerp(_levelTime, _levelTimeCounter, _timer));
-				_t = TimeSpan.FromSeconds(_levelTimeCounter);
-				textLabel.text = string.Format("{0:D2}:{1:D2}:{2:D2}", _t.Hours, _t.Minutes, _t.Seconds );
+				_shownTime = TimeSpan.FromSeconds(_levelTimeCounter);
+				textLabel.text = string.Format("{0:D2}:{1:D2}:{2:D2}", _shownTime.Hours, _shownTime.Minutes, _shownTime.Seconds );
 			}
 			else
 			{
