@@ -67,14 +67,14 @@ public class WeaponData : MonoBehaviour {
 
 		if(AddOnStart) {
 			//仅实例化，如果武器槽是免费的
-			bool test = false;
+			bool sameTypeEquipped = false;
 			foreach(WeaponData weapon in PlayerManager.Instance.EquipedWeaponList) {
 				if(weapon.Type == Type && weapon.gameObject != gameObject) {
 					Debug.Log("Already has weapon: " + weapon.gameObject.name + ", can't replace : " + gameObject.name);
-					test = true;
+					sameTypeEquipped = true;
 				}
 			}
-			if(!test)
+			if(!sameTypeEquipped)
 				AddToInventory();
 			else {
 				OnDisable();
