@@ -109,8 +109,7 @@ public class WeaponData : MonoBehaviour {
 				
 				//if has same weapon already
 				if(PlayerManager.Instance.EquipedWeaponList.Contains(slot.ChildData) && slot.ChildData != this && slot.ChildData != null) {
-					WeaponData weapon = slot.ChildData;
-					weapon.RemoveFromInventory(true);
+					slot.ChildData.RemoveFromInventory(true);
 				}
 				
 				IsInInventory = true;
