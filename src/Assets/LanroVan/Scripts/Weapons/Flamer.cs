@@ -110,11 +110,11 @@ public class Flamer : MonoBehaviour, IWeapon
             {
                 if (Physics.Linecast(_myTransform.position, col.transform.position, (int)LayersChecked))
                 {
-                    foreach (IDamageable<int> obj in _enemyManager.damagableListInt)
+                    foreach (IDamageable<int> damageable in _enemyManager.damagableListInt)
                     {
-                        if (col.collider == obj.GetCollider())
+                        if (col.collider == damageable.GetCollider())
                         {
-                            _hitDamageables.Enqueue(obj);
+                            _hitDamageables.Enqueue(damageable);
                             break; 
                         }
                     }
