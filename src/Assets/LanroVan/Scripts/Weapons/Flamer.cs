@@ -102,13 +102,13 @@ public class Flamer : MonoBehaviour, IWeapon
 
     private void FireSingleShot()
     {
-        Collider[] cols = Physics.OverlapSphere(_myTransform.position, Range, (int)EnemyLayers);
+        Collider[] cols = Physics.OverlapSphere(_myTransform.position, Range, EnemyLayers);
 
         foreach (Collider col in cols)
         {
             if (Vector3.Angle(_myTransform.forward, col.transform.position - _myTransform.position) < Angle * 0.5f)
             {
-                if (Physics.Linecast(_myTransform.position, col.transform.position, (int)LayersChecked))
+                if (Physics.Linecast(_myTransform.position, col.transform.position, LayersChecked))
                 {
                     foreach (IDamageable<int> damageable in _enemyManager.damagableListInt)
                     {
