@@ -49,14 +49,14 @@ public class Bank2DestructionCutscene : MonoBehaviour
 		// remove enemy target
 		Targeting.Instance.TargetEnemy = null;
 		// remove active enemies
-		var _enemiesToRemove = new Queue<AI_Controller>();
+		var enemiesToRemove = new Queue<AI_Controller>();
 		foreach(AI_Controller enemy in LevelManager.Instance.actualActiveEnemies)
 		{
 			enemy.CancelRespawnAfterDelay();
-			_enemiesToRemove.Enqueue(enemy);
+			enemiesToRemove.Enqueue(enemy);
 		}
-		while(_enemiesToRemove.Count > 0)
-			_enemiesToRemove.Dequeue().SetDead();
+		while(enemiesToRemove.Count > 0)
+			enemiesToRemove.Dequeue().SetDead();
 		
 		// enable camera
 		Cam1.enabled = true;
