@@ -44,9 +44,9 @@ public class Bank2Final : MonoBehaviour
 		}
 		
 		EndgameTrigger.collider.enabled = false;
-		foreach(Bank2DestroyTrigger _trigger in DestroyTriggers)
+		foreach(Bank2DestroyTrigger trigger in DestroyTriggers)
 		{
-			_trigger.gameObject.SetActive(false);
+			trigger.gameObject.SetActive(false);
 		}
 
 		GUI_ProgresBar.Instance.HideGUI();
@@ -76,9 +76,9 @@ public class Bank2Final : MonoBehaviour
 					Bank2DestructionCutscene.Instance.EnableSectors();
 					Bank2DestructionCutscene.Instance.RunningDestructionScreen.renderer.enabled = false;
 					Bank2DestructionCutscene.Instance.StartDestructionScreen.renderer.enabled = true;
-					foreach(Bank2DestroyTrigger _trigger in DestroyTriggers)
+					foreach(Bank2DestroyTrigger trigger in DestroyTriggers)
 					{
-						_trigger.gameObject.SetActive(false);
+						trigger.gameObject.SetActive(false);
 					}
 					if(PlayerManager.Instance.activeObjective.ID != StartDestructionObjective.ID)
 					LevelManager.Instance.SetObjective(StartDestructionObjective.ID);
@@ -171,9 +171,9 @@ public class Bank2Final : MonoBehaviour
 		{
 			explosionsStarted = true;
 			Bank2DestructionCutscene.Instance.StartCoroutine(Bank2DestructionCutscene.Instance.StartCutscene());
-			foreach(Bank2DestroyTrigger _trigger in DestroyTriggers)
+			foreach(Bank2DestroyTrigger trigger in DestroyTriggers)
 			{
-				_trigger.gameObject.SetActive(true);
+				trigger.gameObject.SetActive(true);
 			}
 			EndgameTrigger.collider.enabled = true;
 			EventManager.onActionButton -= OnActionButton;
