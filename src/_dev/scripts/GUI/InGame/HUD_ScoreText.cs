@@ -57,7 +57,7 @@ public class HUD_ScoreText : MonoBehaviour
 	{
 		if (_timer >= 0)
         {
-            _score = Mathf.CeilToInt(Mathf.Lerp((float)_targetScore, (float)_score, _timer - Time.deltaTime));
+            _score = Mathf.CeilToInt(Mathf.Lerp(_targetScore, _score, _timer - Time.deltaTime));
             scoreText.text = "$ " + _score.ToString("000000");
 
             _timer -= Time.deltaTime;
@@ -78,11 +78,11 @@ public class HUD_ScoreText : MonoBehaviour
          
         if(add > 0)
         {
-            _colorTween.@from = addScoreColor;
+            _colorTween.from = addScoreColor;
         }
         else
         {
-            _colorTween.@from = subScoreColor;
+            _colorTween.from = subScoreColor;
         }
 		
 		_colorTween.Reset();
