@@ -15,7 +15,7 @@ public class Joystick : MonoBehaviour
 	
 	Vector2 touchBeganPos;
 	
-	int touchIndex = -1;
+	int latchedFingerId = -1;
 	
 	void Awake (){
 		
@@ -51,15 +51,15 @@ public class Joystick : MonoBehaviour
 				{
 					touchBeganPos = touch.position;
 					
-					if(touchIndex == -1 || touch.fingerId != touchIndex)
+					if(latchedFingerId == -1 || touch.fingerId != latchedFingerId)
 					{
-						touchIndex = touch.fingerId;
+						latchedFingerId = touch.fingerId;
 						
 					}
 				}
 			}
 			
-			if(touchIndex == touch.fingerId)
+			if(latchedFingerId == touch.fingerId)
 			{
 				touchDistance = touch.position - touchBeganPos;
 				
@@ -94,18 +94,18 @@ public class Joystick : MonoBehaviour
 		// Release the finger control and set the joystick back to the default position
 		startingPosition = Vector2.zero;
 		touchDistance = Vector2.zero;
-		touchIndex = -1;
+		latchedFingerId = -1;
 	}
 	
 	bool IsFingerDown()
 	{
-		return (touchIndex != -1);
+		return (latchedFingerId != -1);
 	}
 	
 	void LatchedFinger(int fingerId)
 	{
 		// If another joystick has latched this finger, then we must release it
-		if(touchIndex == fingerId)
+		if(latchedFingerId == fingerId)
 			ResetJoystick();
 	}
 }
