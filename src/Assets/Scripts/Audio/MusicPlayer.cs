@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class MusicPlayer : MonoBehaviour {
 
-    public static MusicPlayer Insatance;
+    public static MusicPlayer Instance;
 
     public AudioSource MainClip;
     public AudioSource PauseClip;
@@ -20,7 +20,7 @@ public class MusicPlayer : MonoBehaviour {
 
     void Awake()
     {
-        Insatance = this;
+        Instance = this;
     }
 
     void Start () {

@@ -8,17 +8,17 @@ public class MusicVolumeController : MonoBehaviour {
         {
             GameManager.MusicVolume = PlayerPrefs.GetFloat("Settings_MusicVolume");
             if(GameManager.MusicVolume > 0f) {
-                MusicPlayer.Insatance.MainClip.volume = 1f;
-                MusicPlayer.Insatance.PauseClip.volume = 1f;
+                MusicPlayer.Instance.MainClip.volume = 1f;
+                MusicPlayer.Instance.PauseClip.volume = 1f;
             } else {
-                MusicPlayer.Insatance.MainClip.volume = 0f;
-                MusicPlayer.Insatance.PauseClip.volume = 0f;
+                MusicPlayer.Instance.MainClip.volume = 0f;
+                MusicPlayer.Instance.PauseClip.volume = 0f;
             }
         }
         else {
-            if(MusicPlayer.Insatance) {
-                MusicPlayer.Insatance.MainClip.volume = 1f;
-                MusicPlayer.Insatance.PauseClip.volume = 1f;
+            if(MusicPlayer.Instance) {
+                MusicPlayer.Instance.MainClip.volume = 1f;
+                MusicPlayer.Instance.PauseClip.volume = 1f;
             }
             GameManager.MusicVolume = 1f;
             PlayerPrefs.SetFloat("Settings_MusicVolume", 1f);
@@ -34,9 +34,9 @@ public class MusicVolumeController : MonoBehaviour {
     void OnChangeVolume()
     {
         if (GameManager.MusicVolume > 0f) {
-            MusicPlayer.Insatance.PauseClip.volume = 1f;
+            MusicPlayer.Instance.PauseClip.volume = 1f;
         } else {
-            MusicPlayer.Insatance.PauseClip.volume = 0f;
+            MusicPlayer.Instance.PauseClip.volume = 0f;
         }
     }
 }

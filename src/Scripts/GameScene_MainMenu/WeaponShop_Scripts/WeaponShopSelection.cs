@@ -636,7 +636,7 @@ public class WeaponShopSelection : MonoBehaviour
 
     public void EnterShop()
     {
-        MusicPlayer.Insatance.FadeOutMusic();
+        MusicPlayer.Instance.FadeOutMusic();
 
         StartCoroutine(FadePlaneIn());
 
@@ -679,7 +679,7 @@ public class WeaponShopSelection : MonoBehaviour
 
     public void ExitShop()
     {
-        MusicPlayer.Insatance.FadeInMusic();
+        MusicPlayer.Instance.FadeInMusic();
 
         ExitButton.isEnabled = false;
 

@@ -94,7 +94,7 @@ public class PauseMenu : MonoBehaviour {
 			Screen.showCursor = true;
 			Screen.lockCursor = false;
 			
-			MusicPlayer.Insatance.FadeOutMusic();
+			MusicPlayer.Instance.FadeOutMusic();
 			
 			EnableGUI();
 			
@@ -115,7 +115,7 @@ public class PauseMenu : MonoBehaviour {
 			Screen.showCursor = false;
 			Screen.lockCursor = true;
 			
-			MusicPlayer.Insatance.FadeInMusic();
+			MusicPlayer.Instance.FadeInMusic();
 			
 			Time.timeScale = 1;
 			
